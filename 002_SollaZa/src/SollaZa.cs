@@ -113,14 +113,12 @@ namespace SollaZa
             try
             {
                 m_currentProcess.Start();
-                this.m_running = false;
+                this.m_running = true;
             }
             catch (Exception ex)
             {
                 LogManager.WriteError(ex.GetLogMessage("Exception while starting server process"));
             }
-
-            this.m_running = true;
         }
 
         public override Task StartAsync(CancellationToken cancellationToken)

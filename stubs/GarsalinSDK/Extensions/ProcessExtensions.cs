@@ -1,0 +1,22 @@
+// Stand-in for the vendor SDK's process extension helpers.
+using System.Diagnostics;
+
+namespace GarsalinSDK.Extensions
+{
+    public static class ProcessExtensions
+    {
+        /// <summary>
+        /// Asks the process to close its main window and waits up to <paramref name="timeout"/>
+        /// milliseconds; a process that has not exited by then is killed.
+        /// </summary>
+        public static void CloseOrThenKill(this Process process, int timeout)
+        {
+            if (process.HasExited)
+                return;
+            if (process.CloseMainWindow() && process.WaitForExit(timeout))
+                return;
+            process.Kill(true);
+            process.WaitForExit(timeout);
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System.IO;
+using System.Threading;
+using GarsalinSDK.Services.Enums;
+using SollaZaCommon.Communication.Command.Server;
+using Xunit;
+
+namespace SollaZa.Tests
+{
+    /// <summary>
+    /// The service's jobs, through the built program. They share the service's fixed endpoints,
+    /// so they run one at a time.
+    /// </summary>
+    public class ServiceTests
+    {
+        [Fact]
+        public void StartRunsTheChildAndPublishesEnabled_StopEndsIt()
+        {
+            using ServiceRun run = new ServiceRun();
+            using ServiceClient client = new ServiceClient();
+            run.Start();
+
+            ServiceRun.Assert(() => run.Children().Count == 1, "the child is not running");
+            ServiceRun.Assert(() => client.Reads(EnableStatus.Enabled), "the status does not read Enabled");
+            int child = run.Children()[0];
+
+            run.Stop();
+            Assert.False(Directory.Exists($"/proc/{child}"));
+        }
+
+        [Fact]
+        public void DisableStopsTheChild_EnableStartsItAgain()
+        {
+            using ServiceRun run = new ServiceRun();
+            using ServiceClient client = new ServiceClient();
+            run.Start();
+            ServiceRun.Assert(() => client.Reads(EnableStatus.Enabled), "the status does not read Enabled");
+
+            client.Forget();
+            client.Send(new EnableServer { Param = EnableStatus.Disabled });
+            ServiceRun.Assert(() => client.Reads(EnableStatus.Disabled), "the status does not read Disabled");
+            Assert.Empty(run.Children());
+
+            client.Send(new EnableServer { Param = EnableStatus.Enabled });
+            ServiceRun.Assert(() => client.Reads(EnableStatus.Enabled), "the status does not read Enabled again");
+            Assert.Single(run.Children());
+        }
+
+        [Fact]
+        public void RequestWithoutParameterChangesNothing()
+        {
+            using ServiceRun run = new ServiceRun();
+            using ServiceClient client = new ServiceClient();
+            run.Start();
+            ServiceRun.Assert(() => run.Children().Count == 1, "the child is not running");
+            int child = run.Children()[0];
+
+            client.Send(new EnableServer());
+            Thread.Sleep(1500);
+            client.Forget();
+            ServiceRun.Assert(() => client.Reads(EnableStatus.Enabled), "the status does not read Enabled");
+            Assert.Equal(new[] { child }, run.Children());
+        }
+
+        [Fact]
+        public void ChildThatExitsIsStartedAgain()
+        {
+            using ServiceRun run = new ServiceRun();
+            run.Start();
+            ServiceRun.Assert(() => run.Children().Count == 1, "the child is not running");
+            int first = run.Children()[0];
+
+            System.Diagnostics.Process.GetProcessById(first).Kill();
+            ServiceRun.Assert(() => run.Children().Count == 1 && run.Children()[0] != first, "the child was not started again");
+        }
+
+        [Fact]
+        public void SerialIsWrittenOnceAndKept()
+        {
+            using ServiceRun run = new ServiceRun();
+            run.Start();
+            string serial = File.ReadAllText(run.SerialPath);
+            Assert.Matches("^[0-9a-f]{32}$", serial);
+            run.Stop();
+
+            run.Start();
+            Assert.Equal(serial, File.ReadAllText(run.SerialPath));
+            Assert.Equal(1, Count(run.LogText, "new serial"));
+        }
+
+        [Fact]
+        public void MarkerFilesInTheWorkingDirectoryAddLogFlags()
+        {
+            using ServiceRun run = new ServiceRun();
+            string cwd = Directory.CreateDirectory(Path.Combine(run.Folder, "cwd")).FullName;
+            File.WriteAllText(Path.Combine(cwd, "enableNetworkTraceLogs.bin"), "");
+            File.WriteAllText(Path.Combine(cwd, "enableDeepLogs.bin"), "");
+            run.Start(workingDirectory: cwd);
+
+            Assert.Contains("Enabled logs: DEFAULT, NETWORK_TRACE, DEEP_LOG", run.LogText);
+            Assert.Contains($"running on path -> {run.Folder}", run.LogText);
+        }
+
+        [Fact]
+        public void MissingChildAtStartIsLoggedAndPublishedDisabled()
+        {
+            using ServiceRun run = new ServiceRun();
+            using ServiceClient client = new ServiceClient();
+            run.Start(withChild: false);
+
+            ServiceRun.Assert(() => client.Reads(EnableStatus.Disabled), "the status does not read Disabled");
+            Assert.Contains("Exception while starting server process", run.LogText);
+            Assert.Empty(run.Children());
+        }
+
+        private static int Count(string text, string part) => text.Split(part).Length - 1;
+    }
+}
