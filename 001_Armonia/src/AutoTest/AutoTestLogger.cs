@@ -1,5 +1,5 @@
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Diagnostics.Logging.Writers;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Diagnostics.Logging.Writers;
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -9,7 +9,7 @@ namespace Armonia.AutoTest
     /// <summary>
     /// Singleton log for one auto-test session, so every test writes to the same timestamped file.
     /// </summary>
-    public class AutoTestLogger : PowersoftSDK.Audio.Entities.AutoTests.IAutoTestLogger
+    public class AutoTestLogger : GarsalinSDK.Audio.Entities.AutoTests.IAutoTestLogger
     {
         private readonly string m_logPath;
         private readonly TextFileLogWriter m_textLogWriter;

@@ -1,11 +1,11 @@
 using Armonia.Common.Localization;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Utilities;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Utilities;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using PowersoftSDK.Versioning;
+using GarsalinSDK.Versioning;
 using Version = System.Version;
 
 namespace Armonia.Framework;

@@ -1,5 +1,5 @@
-using PowersoftSDK.AutoUpdate;
-using PowersoftSDK.AutoUpdate.Interfaces;
+using GarsalinSDK.AutoUpdate;
+using GarsalinSDK.AutoUpdate.Interfaces;
 using System.ComponentModel.Composition;
 
 namespace Armonia.Framework;

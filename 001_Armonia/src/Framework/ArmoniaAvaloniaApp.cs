@@ -5,7 +5,7 @@ using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Platform;
 using Armonia.Model;
 using Caliburn.Micro;
-using PowersoftSDK.MVVM.Interfaces;
+using GarsalinSDK.MVVM.Interfaces;
 
 namespace Armonia.Framework;
 

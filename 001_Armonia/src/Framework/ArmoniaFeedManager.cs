@@ -1,19 +1,19 @@
 using Armonia.Common.Resources;
 using Caliburn.Micro;
 using Newtonsoft.Json;
-using PowersoftSDK.AutoUpdate;
-using PowersoftSDK.AutoUpdate.Interfaces;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Interfaces;
-using PowersoftSDK.Network;
-using PowersoftSDK.Network.Extensions;
-using PowersoftSDK.Versioning;
+using GarsalinSDK.AutoUpdate;
+using GarsalinSDK.AutoUpdate.Interfaces;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Interfaces;
+using GarsalinSDK.Network;
+using GarsalinSDK.Network.Extensions;
+using GarsalinSDK.Versioning;
 using System;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Net.Http;
 using System.Runtime.InteropServices;
-using PowersoftSDK.WebSDK.OAuth;
+using GarsalinSDK.WebSDK.OAuth;
 using RequestHeader = System.Net.HttpRequestHeader;
 
 namespace Armonia.Framework;
@@ -84,8 +84,8 @@ public class ArmoniaFeedManager : AutoUpdaterFeedManager
             // Public-beta downloads carry the same identity token twice, in the standard
             // Authorization header and in X-Authorization. Other version types send neither
             // header.
-            request.Headers.Add(RequestHeader.Authorization.ToString(), $"Bearer {PowersoftIdentityTokenManager.Istance.Token}");
-            request.Headers.Add("X-Authorization", $"Bearer {PowersoftIdentityTokenManager.Istance.Token}");
+            request.Headers.Add(RequestHeader.Authorization.ToString(), $"Bearer {GarsalinIdentityTokenManager.Istance.Token}");
+            request.Headers.Add("X-Authorization", $"Bearer {GarsalinIdentityTokenManager.Istance.Token}");
         }
 
         base.OnDownloadRequestCreated(request);

@@ -1,14 +1,14 @@
 using Armonia.Common.Services;
 using Armonia.Model;
-using PowersoftSDK.Configuration;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Diagnostics.Logging.Writers;
-using PowersoftSDK.IO;
+using GarsalinSDK.Configuration;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Diagnostics.Logging.Writers;
+using GarsalinSDK.IO;
 using System;
 using System.Globalization;
 using System.IO;
 using Caliburn.Micro;
-using Directory = PowersoftSDK.IO.Directory;
+using Directory = GarsalinSDK.IO.Directory;
 
 namespace Armonia.Framework;
 

@@ -1,13 +1,13 @@
 using Caliburn.Micro;
-using PowersoftSDK.AutoUpdate;
-using PowersoftSDK.AutoUpdate.Interfaces;
-using PowersoftSDK.Interfaces;
+using GarsalinSDK.AutoUpdate;
+using GarsalinSDK.AutoUpdate.Interfaces;
+using GarsalinSDK.Interfaces;
 using System;
 using System.ComponentModel.Composition;
 using System.Net.Http;
-using PowersoftSDK.Network.Extensions;
-using PowersoftSDK.Versioning;
-using PowersoftSDK.WebSDK.OAuth;
+using GarsalinSDK.Network.Extensions;
+using GarsalinSDK.Versioning;
+using GarsalinSDK.WebSDK.OAuth;
 using RequestHeader = System.Net.HttpRequestHeader;
 
 namespace Armonia.Framework;
@@ -22,8 +22,8 @@ public class ArmoniaUpdateDownloadManger : AutoUpdaterDownloadManager
             // Public-beta requests carry the identity token twice, as Authorization and as
             // X-Authorization. This must happen before the base call, so the headers are present
             // when the base class handles the request.
-            request.Headers.Add(RequestHeader.Authorization.ToString(), $"Bearer {PowersoftIdentityTokenManager.Istance.Token}");
-            request.Headers.Add("X-Authorization", $"Bearer {PowersoftIdentityTokenManager.Istance.Token}");
+            request.Headers.Add(RequestHeader.Authorization.ToString(), $"Bearer {GarsalinIdentityTokenManager.Istance.Token}");
+            request.Headers.Add("X-Authorization", $"Bearer {GarsalinIdentityTokenManager.Istance.Token}");
         }
 
         base.OnDownloadRequestCreated(request);

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
 using Avalonia.Platform.Storage;
-using PowersoftSDK.MVVM.SelectPathDialog;
+using GarsalinSDK.MVVM.SelectPathDialog;
 using AvaloniaUI.Xpf.WpfAbstractions;
 
 namespace Armonia.Framework;

@@ -37,7 +37,7 @@ namespace Armonia.Model {
 
         public bool LoggingMeasurementActivation { get; set; }
         public int MeasuresSamplingTime { get; set; } = 1;
-        public bool PowersoftArmoniaPlusServerEnabled { get; set; } = true;
+        public bool GarsalinArmoniaPlusServerEnabled { get; set; } = true;
         public double SpeakerMateCarrierVoltage { get; set; } = 10.0;
         public double SpeakerMateMinMeasuredVoltage { get; set; } = 8.5;
         public int SpeakerMateRefreshInterval { get; set; } = 1;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using PowersoftSDK.Audio.Entities.Status;
-using PowersoftSDK.Audio.Projects.Status;
-using PowersoftSDK.Entities;
+using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Audio.Projects.Status;
+using GarsalinSDK.Entities;
 
 namespace Armonia.Model {
     /// <summary>

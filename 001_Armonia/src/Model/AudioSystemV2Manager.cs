@@ -12,35 +12,35 @@ using Armonia.UI;
 using Armonia.UI.Shell;
 using Atlantis;
 using Caliburn.Micro;
-using PowersoftSDK.Audio.Common;
-using PowersoftSDK.Audio.Common.InstallSys.Statuses;
-using PowersoftSDK.Audio.Entities;
-using PowersoftSDK.Audio.Entities.Enums;
-using PowersoftSDK.Audio.Entities.Extensions;
-using PowersoftSDK.Audio.Entities.Features;
-using PowersoftSDK.Audio.Entities.InstallSys;
-using PowersoftSDK.Audio.Entities.Interfaces;
-using PowersoftSDK.Audio.Entities.Speakers;
-using PowersoftSDK.Audio.Entities.Status;
-using PowersoftSDK.Audio.Entities.Zones;
-using PowersoftSDK.Audio.Projects;
-using PowersoftSDK.Audio.Projects.Interfaces;
-using PowersoftSDK.Audio.Projects.Status.AudioSystem;
-using PowersoftSDK.Collections.Threading;
-using PowersoftSDK.Compressing.SevenZip;
-using PowersoftSDK.Controls.Screenshot;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Entities;
-using PowersoftSDK.Entities.Extensions;
-using PowersoftSDK.Entities.Grouping;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Globalization;
-using PowersoftSDK.IO;
-using PowersoftSDK.Interfaces;
-using PowersoftSDK.MVVM.Windows;
-using PowersoftSDK.Plugins;
-using PowersoftSDK.Serialization;
-using PowersoftSDK.Wrapper.Audinate;
+using GarsalinSDK.Audio.Common;
+using GarsalinSDK.Audio.Common.InstallSys.Statuses;
+using GarsalinSDK.Audio.Entities;
+using GarsalinSDK.Audio.Entities.Enums;
+using GarsalinSDK.Audio.Entities.Extensions;
+using GarsalinSDK.Audio.Entities.Features;
+using GarsalinSDK.Audio.Entities.InstallSys;
+using GarsalinSDK.Audio.Entities.Interfaces;
+using GarsalinSDK.Audio.Entities.Speakers;
+using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Audio.Entities.Zones;
+using GarsalinSDK.Audio.Projects;
+using GarsalinSDK.Audio.Projects.Interfaces;
+using GarsalinSDK.Audio.Projects.Status.AudioSystem;
+using GarsalinSDK.Collections.Threading;
+using GarsalinSDK.Compressing.SevenZip;
+using GarsalinSDK.Controls.Screenshot;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Entities;
+using GarsalinSDK.Entities.Extensions;
+using GarsalinSDK.Entities.Grouping;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Globalization;
+using GarsalinSDK.IO;
+using GarsalinSDK.Interfaces;
+using GarsalinSDK.MVVM.Windows;
+using GarsalinSDK.Plugins;
+using GarsalinSDK.Serialization;
+using GarsalinSDK.Wrapper.Audinate;
 using Directory = System.IO.Directory;
 using File = System.IO.File;
 using Size = System.Windows.Size;
@@ -259,7 +259,7 @@ namespace Armonia.Model
                     AudioSystemImportExportCommon.SaveStatusSaving("Installation Sys.");
 
                     string isFolder = System.IO.Path.Combine(workingFolder, "4221 settings");
-                    PowersoftSDK.IO.Directory.Ensure(isFolder);
+                    GarsalinSDK.IO.Directory.Ensure(isFolder);
 
                     if (!InstallationSystemHelper.ExportToFolder(isFolder, installConfigurationStatus, allEntities))
                     {
@@ -382,7 +382,7 @@ namespace Armonia.Model
                 }
                 else
                 {
-                    PowersoftSDK.IO.File.TryCopy(shell.LastPreviewPath, previewFile);
+                    GarsalinSDK.IO.File.TryCopy(shell.LastPreviewPath, previewFile);
                 }
 
                 SevenZipHelper.CompressFolder(

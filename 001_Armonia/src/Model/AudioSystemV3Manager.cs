@@ -1,8 +1,8 @@
-using PowersoftSDK.Versioning;
+using GarsalinSDK.Versioning;
 using System.Diagnostics.CodeAnalysis;
-using PowersoftSDK.Audio.Entities.Status;
-using PowersoftSDK.Audio.Projects.Status.AudioSystem;
-using PowersoftSDK.PrivateSecurity.Serialization;
+using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Audio.Projects.Status.AudioSystem;
+using GarsalinSDK.PrivateSecurity.Serialization;
 
 namespace Armonia.Model
 {
@@ -22,7 +22,7 @@ namespace Armonia.Model
 				return false;
 
 			//Common block
-			var tempPath = PowersoftSDK.IO.TempManager.GetUniqueTempFileName(".tmp");
+			var tempPath = GarsalinSDK.IO.TempManager.GetUniqueTempFileName(".tmp");
 			if (!AudioSystemV2Manager.ExportAudioSystem(tempPath, parameters, out var statusInfo, isTemplate))
 				return false;
 			return AudioSystemV3Helper.CreateAudioSystemStatus(tempPath, path, statusInfo);

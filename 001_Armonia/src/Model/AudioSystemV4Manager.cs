@@ -1,14 +1,14 @@
 using Caliburn.Micro;
 using Armonia.UI.Shell;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Audio.Entities.Status;
-using PowersoftSDK.Audio.Entities.Status.Proto;
-using PowersoftSDK.Audio.Projects.Status.AudioSystem;
-using PowersoftSDK.Compressing.SevenZip;
-using PowersoftSDK.Entities;
-using PowersoftSDK.PrivateSecurity.Serialization;
-using PowersoftSDK.Versioning;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Audio.Entities.Status.Proto;
+using GarsalinSDK.Audio.Projects.Status.AudioSystem;
+using GarsalinSDK.Compressing.SevenZip;
+using GarsalinSDK.Entities;
+using GarsalinSDK.PrivateSecurity.Serialization;
+using GarsalinSDK.Versioning;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
@@ -138,7 +138,7 @@ namespace Armonia.Model
 
 				// Everything below is staged in this folder, and the finally block deletes it on
 				// every exit path, success included.
-				archiveFolderPath = PowersoftSDK.IO.TempManager.GetUniqueTempFolder();
+				archiveFolderPath = GarsalinSDK.IO.TempManager.GetUniqueTempFolder();
 
 				//entities
 				var entities = Path.Combine(archiveFolderPath, "Entities");
@@ -180,10 +180,10 @@ namespace Armonia.Model
 					// The folder name must match the one import checks for. Import only sets
 					// InstSysDataPath when this folder exists.
 					var instSysArchivePath = Path.Combine(archiveFolderPath, "4221 settings");
-					PowersoftSDK.IO.Directory.Ensure(instSysArchivePath);
+					GarsalinSDK.IO.Directory.Ensure(instSysArchivePath);
 					// A failed copy aborts the export, so no archive is written without the
 					// installed system settings.
-					if (!PowersoftSDK.IO.Directory.TryCopy(instSysPath!, instSysArchivePath, true))
+					if (!GarsalinSDK.IO.Directory.TryCopy(instSysPath!, instSysArchivePath, true))
 						return false;
 				}
 
@@ -231,18 +231,18 @@ namespace Armonia.Model
 				}
 				else
 				{
-					PowersoftSDK.IO.File.TryCopy(shell.LastPreviewPath, screenShot, true);
+					GarsalinSDK.IO.File.TryCopy(shell.LastPreviewPath, screenShot, true);
 				}
 
 				AudioSystemImportExportCommon.SaveStatus(Armonia.Common.Localization.TextKeysArmoniaCommon.ZipData, -1);
 				// The temp archive is created inside the folder it compresses. It is removed
 				// together with that folder in the finally block.
-				var tempPath = PowersoftSDK.IO.Path.GetUniqueFileName(archiveFolderPath, ".tmp");
+				var tempPath = GarsalinSDK.IO.Path.GetUniqueFileName(archiveFolderPath, ".tmp");
 				if (!SevenZipHelper.CompressFolder(archiveFolderPath, tempPath, false))
 					return false;
 				// The application name, version and version type are stored so import can warn
 				// about files from other software, newer versions or unofficial builds.
-				var appInfo = new SoftwareInfoStatus(IoC.Get<PowersoftSDK.Interfaces.IApplicationInfo>().Name,
+				var appInfo = new SoftwareInfoStatus(IoC.Get<GarsalinSDK.Interfaces.IApplicationInfo>().Name,
 					VersionHandler.GlobalVersion,
 					VersionHandler.Type);
 				return AudioSystemV4Helper.CreateAudioSystemStatus(tempPath, path, status.SystemInfo, appInfo);
@@ -288,7 +288,7 @@ namespace Armonia.Model
 				// These checks only log warnings and never stop the import. Only the first
 				// matching case is reported: a different application, then a newer version, then
 				// an unofficial build.
-				if (appInfo.Name != IoC.Get<PowersoftSDK.Interfaces.IApplicationInfo>().Name)
+				if (appInfo.Name != IoC.Get<GarsalinSDK.Interfaces.IApplicationInfo>().Name)
 				{
 					LogManager.WriteWarning($"The system file {path} was created with a different software named '{appInfo.Name}' ver {appInfo.Version} {VersionHandler.ToSuffix(appInfo.VersionType)}");
 				}
@@ -301,7 +301,7 @@ namespace Armonia.Model
 					LogManager.WriteWarning($"The system file {path} was created with an {appInfo.VersionType} version of '{appInfo.Name}' (ver {appInfo.Version}), it is dangerous to use unofficial versions.");
 				}
 
-				archiveFolderPath = PowersoftSDK.IO.TempManager.GetUniqueTempFolder();
+				archiveFolderPath = GarsalinSDK.IO.TempManager.GetUniqueTempFolder();
 				if (!SevenZipHelper.Extract(tempFile, archiveFolderPath))
 				{
 					data = null;
@@ -416,7 +416,7 @@ namespace Armonia.Model
 			{
 				//cleanup
 				if (System.IO.Directory.Exists(archiveFolderPath)) 
-					PowersoftSDK.IO.Directory.TryDelete(archiveFolderPath, true);
+					GarsalinSDK.IO.Directory.TryDelete(archiveFolderPath, true);
 				AudioSystemImportExportCommon.SaveStatusEmpty();
 			}
 

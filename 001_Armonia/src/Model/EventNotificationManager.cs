@@ -1,11 +1,11 @@
-using PowersoftSDK.Events.Enums;
-using PowersoftSDK.Events.Logging;
-using PowersoftSDK.Events.Models;
-using PowersoftSDK.Events.Manager;
-using PowersoftSDK.Utilities;
-using PowersoftSDK.WebSDK.EventsManager;
-using PowersoftSDK.WebSDK.EventsManager.Enums;
-using PowersoftSDK.WebSDK.EventsManager.Models.Requests;
+using GarsalinSDK.Events.Enums;
+using GarsalinSDK.Events.Logging;
+using GarsalinSDK.Events.Models;
+using GarsalinSDK.Events.Manager;
+using GarsalinSDK.Utilities;
+using GarsalinSDK.WebSDK.EventsManager;
+using GarsalinSDK.WebSDK.EventsManager.Enums;
+using GarsalinSDK.WebSDK.EventsManager.Models.Requests;
 using Armonia.Extensions;
 using System;
 using System.Collections.Generic;
@@ -53,7 +53,7 @@ public class EventNotificationManager:BaseEventNotificationManager
 	{
 		if (events.Count == 0) return true;
 
-		var sessionId = PIoC.Get<PowersoftSDK.Interfaces.IProvideSessionId>().SessionId;
+		var sessionId = PIoC.Get<GarsalinSDK.Interfaces.IProvideSessionId>().SessionId;
 		var request = new EventsNotifyRequest
 		{
 			SessionId = sessionId,

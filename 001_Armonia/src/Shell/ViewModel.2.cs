@@ -1,27 +1,27 @@
 using Armonia.UI;
 using Armonia.UI.ViewModels.About;
 using Armonia.UI.ViewModels.Menu;
-using PowersoftSDK.Audio.Common.Extensions;
-using PowersoftSDK.Audio.Common.Localization;
-using PowersoftSDK.Audio.Entities.InstallSys;
-using PowersoftSDK.Audio.Projects.Interfaces;
-using PowersoftSDK.Audio.Windows.Interfaces;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Globalization;
-using PowersoftSDK.Interfaces;
-using PowersoftSDK.MVVM.Windows;
-using PowersoftSDK.MVVM.Windows.Extensions;
-using PowersoftSDK.MVVM.Windows.Interfaces;
-using PowersoftSDK.MVVM.Windows.MessageBoxes;
-using PowersoftSDK.Network;
-using PowersoftSDK.PackageManager;
-using PowersoftSDK.Security;
-using PowersoftSDK.WebSDK.OAuth.Interfaces;
-using PowersoftSDK.Windows.Input;
-using PowersoftSDK.Windows.Threading;
+using GarsalinSDK.Audio.Common.Extensions;
+using GarsalinSDK.Audio.Common.Localization;
+using GarsalinSDK.Audio.Entities.InstallSys;
+using GarsalinSDK.Audio.Projects.Interfaces;
+using GarsalinSDK.Audio.Windows.Interfaces;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Globalization;
+using GarsalinSDK.Interfaces;
+using GarsalinSDK.MVVM.Windows;
+using GarsalinSDK.MVVM.Windows.Extensions;
+using GarsalinSDK.MVVM.Windows.Interfaces;
+using GarsalinSDK.MVVM.Windows.MessageBoxes;
+using GarsalinSDK.Network;
+using GarsalinSDK.PackageManager;
+using GarsalinSDK.Security;
+using GarsalinSDK.WebSDK.OAuth.Interfaces;
+using GarsalinSDK.Windows.Input;
+using GarsalinSDK.Windows.Threading;
 using System.Windows;
 using Caliburn.Micro;
-using DispatcherExtensions = PowersoftSDK.Extensions.DispatcherExtensions;
+using DispatcherExtensions = GarsalinSDK.Extensions.DispatcherExtensions;
 
 namespace Armonia.Shell
 {

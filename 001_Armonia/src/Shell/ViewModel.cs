@@ -17,62 +17,62 @@ using Armonia.UI.Views.Options;
 using Armonia.UI.Workspace;
 using Avalonia;
 using Avalonia.Controls;
-using PowersoftSDK;
-using PowersoftSDK.AutoUpdate.Delegates;
-using PowersoftSDK.AutoUpdate.Enums;
-using PowersoftSDK.AutoUpdate.Interfaces;
-using PowersoftSDK.Audio.Common.Interfaces;
-using PowersoftSDK.Audio.Common.Localization;
-using PowersoftSDK.Audio.Common.Windows;
-using PowersoftSDK.Audio.Entities;
-using PowersoftSDK.Audio.Entities.Enums;
-using PowersoftSDK.Audio.Entities.Features;
-using PowersoftSDK.Audio.Entities.InstallSys;
-using PowersoftSDK.Audio.Entities.PhysicalEntities;
-using PowersoftSDK.Audio.Entities.Status;
-using PowersoftSDK.Audio.Projects.Enums;
-using PowersoftSDK.Audio.Projects.Entities;
-using PowersoftSDK.Audio.Projects.Extensions;
-using PowersoftSDK.Audio.Projects.Interfaces;
-using PowersoftSDK.Audio.Windows;
-using PowersoftSDK.Audio.Windows.Interfaces;
-using PowersoftSDK.Audio.Entities.Interfaces;
-using PowersoftSDK.Audio.Entities.Wrappers.Interfaces;
-using PowersoftSDK.BaseImplementations;
-using PowersoftSDK.ComponentModel;
-using PowersoftSDK.Diagnostics;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Entities;
-using PowersoftSDK.Entities.Components.Base;
-using PowersoftSDK.Entities.Enums;
-using PowersoftSDK.Events;
-using PowersoftSDK.Events.Interfaces;
-using PowersoftSDK.Exceptions;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Globalization;
-using PowersoftSDK.Globalization.Extensions;
-using PowersoftSDK.Interfaces;
-using PowersoftSDK.IO;
-using PowersoftSDK.Logging;
-using PowersoftSDK.MVVM;
-using PowersoftSDK.MVVM.Enums;
-using PowersoftSDK.MVVM.Windows;
-using PowersoftSDK.MVVM.Windows.Extensions;
-using PowersoftSDK.MVVM.Windows.Interfaces;
-using PowersoftSDK.MVVM.Windows.MessageBoxes;
-using PowersoftSDK.Plugins;
-using PowersoftSDK.Security;
-using PowersoftSDK.Versioning;
-using PowersoftSDK.WebSDK.OAuth.Extensions;
-using PowersoftSDK.WebSDK.OAuth.Interfaces;
-using PowersoftSDK.WebSDK.OAuth.Responses;
-using PowersoftSDK.Windows.Input;
-using PowersoftSDK.Windows.Threading;
+using GarsalinSDK;
+using GarsalinSDK.AutoUpdate.Delegates;
+using GarsalinSDK.AutoUpdate.Enums;
+using GarsalinSDK.AutoUpdate.Interfaces;
+using GarsalinSDK.Audio.Common.Interfaces;
+using GarsalinSDK.Audio.Common.Localization;
+using GarsalinSDK.Audio.Common.Windows;
+using GarsalinSDK.Audio.Entities;
+using GarsalinSDK.Audio.Entities.Enums;
+using GarsalinSDK.Audio.Entities.Features;
+using GarsalinSDK.Audio.Entities.InstallSys;
+using GarsalinSDK.Audio.Entities.PhysicalEntities;
+using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Audio.Projects.Enums;
+using GarsalinSDK.Audio.Projects.Entities;
+using GarsalinSDK.Audio.Projects.Extensions;
+using GarsalinSDK.Audio.Projects.Interfaces;
+using GarsalinSDK.Audio.Windows;
+using GarsalinSDK.Audio.Windows.Interfaces;
+using GarsalinSDK.Audio.Entities.Interfaces;
+using GarsalinSDK.Audio.Entities.Wrappers.Interfaces;
+using GarsalinSDK.BaseImplementations;
+using GarsalinSDK.ComponentModel;
+using GarsalinSDK.Diagnostics;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Entities;
+using GarsalinSDK.Entities.Components.Base;
+using GarsalinSDK.Entities.Enums;
+using GarsalinSDK.Events;
+using GarsalinSDK.Events.Interfaces;
+using GarsalinSDK.Exceptions;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Globalization;
+using GarsalinSDK.Globalization.Extensions;
+using GarsalinSDK.Interfaces;
+using GarsalinSDK.IO;
+using GarsalinSDK.Logging;
+using GarsalinSDK.MVVM;
+using GarsalinSDK.MVVM.Enums;
+using GarsalinSDK.MVVM.Windows;
+using GarsalinSDK.MVVM.Windows.Extensions;
+using GarsalinSDK.MVVM.Windows.Interfaces;
+using GarsalinSDK.MVVM.Windows.MessageBoxes;
+using GarsalinSDK.Plugins;
+using GarsalinSDK.Security;
+using GarsalinSDK.Versioning;
+using GarsalinSDK.WebSDK.OAuth.Extensions;
+using GarsalinSDK.WebSDK.OAuth.Interfaces;
+using GarsalinSDK.WebSDK.OAuth.Responses;
+using GarsalinSDK.Windows.Input;
+using GarsalinSDK.Windows.Threading;
 using Caliburn.Micro;
-using PowersoftSDK.Graphics.Core.Screen;
-using PowersoftSDK.Graphics.Core.Layout;
-using PowersoftSDK.Images;
-using PowersoftSDK.Audio.Projects.Enums;
+using GarsalinSDK.Graphics.Core.Screen;
+using GarsalinSDK.Graphics.Core.Layout;
+using GarsalinSDK.Images;
+using GarsalinSDK.Audio.Projects.Enums;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -88,7 +88,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Armonia.Shell.StatusBar.DownloadStatus;
-using PowersoftSDK.WebSDK.OAuth.Enums;
+using GarsalinSDK.WebSDK.OAuth.Enums;
 
 namespace Armonia.Shell
 {
@@ -157,7 +157,7 @@ namespace Armonia.Shell
 		public event EventHandler LoginSucceded;
 		public event EventHandler LogoutSucceded;
 
-		public event PowersoftEventHandler RaiseEvent;
+		public event GarsalinEventHandler RaiseEvent;
 
 		#endregion
 
@@ -410,7 +410,7 @@ namespace Armonia.Shell
 		{
 			m_host.UserEmail = e.UserName;
 			m_host.TrackedInfos.UserRegistered = true;
-			m_host.TrackedInfos.IsPowersoftUser = e.UserName.Contains("@vendor.example", StringComparison.OrdinalIgnoreCase);
+			m_host.TrackedInfos.IsGarsalinUser = e.UserName.Contains("@vendor.example", StringComparison.OrdinalIgnoreCase);
 
 			FireEvent(true, "{4A3BA3CD-CACB-4BAB-85C2-6DF776D866A8}", $"{e.Name} {e.Surname} ({e.UserName})");
 		}
@@ -419,7 +419,7 @@ namespace Armonia.Shell
 		{
 			m_host.UserEmail = null;
 			m_host.TrackedInfos.UserRegistered = false;
-			m_host.TrackedInfos.IsPowersoftUser = false;
+			m_host.TrackedInfos.IsGarsalinUser = false;
 		}
 
 		/// <summary>
@@ -436,7 +436,7 @@ namespace Armonia.Shell
 			onLoginSucceeded();
 		}
 
-		private void m_autoUpdater_CheckCompleted(IAutoUpdaterFeedManager obj, PowersoftSDK.AutoUpdate.Event.CheckCompletedEventArgs e)
+		private void m_autoUpdater_CheckCompleted(IAutoUpdaterFeedManager obj, GarsalinSDK.AutoUpdate.Event.CheckCompletedEventArgs e)
 		{
 			// A failed check is reported only when the user forced it; background checks fail
 			// silently.
@@ -496,7 +496,7 @@ namespace Armonia.Shell
 			m_autoUpdater.DownloadManager.DoDownloadAsync(version);
 		}
 
-		private void m_autoUpdater_DownloadCompleted(IAutoUpdaterDownloadManager obj, PowersoftSDK.AutoUpdate.Event.DownloadCompletedEventArgs e)
+		private void m_autoUpdater_DownloadCompleted(IAutoUpdaterDownloadManager obj, GarsalinSDK.AutoUpdate.Event.DownloadCompletedEventArgs e)
 		{
 			var downloadStatus = IoC.Get<StatusBar.DownloadStatus.ViewModel>();
 
@@ -517,7 +517,7 @@ namespace Armonia.Shell
 			}
 		}
 
-		private void m_autoUpdater_DownloadProgress(IAutoUpdaterDownloadManager obj, PowersoftSDK.AutoUpdate.Event.DownloadProgressEventArgs e)
+		private void m_autoUpdater_DownloadProgress(IAutoUpdaterDownloadManager obj, GarsalinSDK.AutoUpdate.Event.DownloadProgressEventArgs e)
 		{
 			var downloadStatus = IoC.Get<StatusBar.DownloadStatus.ViewModel>();
 			downloadStatus.DownloadPercentage = e.Percentage;
@@ -1420,7 +1420,7 @@ namespace Armonia.Shell
 			var raiseEventHandler = RaiseEvent;
 			if (raiseEventHandler != null)
 			{
-				raiseEventHandler(this, new PowersoftEvent(active, eventIdentifier, values));
+				raiseEventHandler(this, new GarsalinEvent(active, eventIdentifier, values));
 			}
 		}
 	}

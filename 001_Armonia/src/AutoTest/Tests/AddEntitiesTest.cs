@@ -1,10 +1,10 @@
 using Armonia.Model;
 using Armonia.UI;
 using Caliburn.Micro;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Entities;
-using PowersoftSDK.Extensions;
-using PowersoftSDK.Utilities;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Entities;
+using GarsalinSDK.Extensions;
+using GarsalinSDK.Utilities;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -67,10 +67,10 @@ namespace Armonia.AutoTest.Tests
             // Setup mode.
             if (SystemModeManager.Instance.IsCurrentSystemDeployed(out var deployedDevices))
             {
-                PowersoftSDK.Audio.Entities.InstallSys.InstallationSystemManager
+                GarsalinSDK.Audio.Entities.InstallSys.InstallationSystemManager
                     .Instance.ForceUndeploy(deployedDevices).GetAwaiter().GetResult();
             }
-            SystemModeManager.Instance.TrySetSystemMode(PowersoftSDK.Audio.Entities.Enums.SystemMode.Setup).GetAwaiter().GetResult();
+            SystemModeManager.Instance.TrySetSystemMode(GarsalinSDK.Audio.Entities.Enums.SystemMode.Setup).GetAwaiter().GetResult();
 
             if (base.BeforeExecuteTest(host) == false) { return false; }
 

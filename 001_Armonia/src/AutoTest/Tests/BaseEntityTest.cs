@@ -1,6 +1,6 @@
-using PowersoftSDK.Audio.Entities;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Entities;
+using GarsalinSDK.Audio.Entities;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
-using PowersoftSDK.Audio.Entities;
-using PowersoftSDK.Collections.LinqOverrides;
-using PowersoftSDK.Diagnostics.Logging;
+using GarsalinSDK.Audio.Entities;
+using GarsalinSDK.Collections.LinqOverrides;
+using GarsalinSDK.Diagnostics.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using PowersoftSDK.Audio.Entities.AutoTests;
+using GarsalinSDK.Audio.Entities.AutoTests;
 using System;
 namespace Armonia.AutoTest.Tests
 {

@@ -1,8 +1,8 @@
 using Armonia.UI.Shell;
 using Caliburn.Micro;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Network;
-using PowersoftSDK.Network.EventArguments;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Network;
+using GarsalinSDK.Network.EventArguments;
 using System;
 using System.Threading;
 

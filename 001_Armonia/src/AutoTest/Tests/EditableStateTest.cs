@@ -1,6 +1,6 @@
-using PowersoftSDK.Audio.Entities.AutoTests;
-using PowersoftSDK.Diagnostics.Logging;
-using PowersoftSDK.Entities;
+using GarsalinSDK.Audio.Entities.AutoTests;
+using GarsalinSDK.Diagnostics.Logging;
+using GarsalinSDK.Entities;
 using System.Collections.Generic;
 using System.Linq;
 namespace Armonia.AutoTest.Tests
