@@ -78,11 +78,13 @@ namespace SollaZa.Tests
         {
             using ServiceRun run = new ServiceRun();
             run.Start();
+            ServiceRun.Assert(() => run.LogText.Contains("new serial"), "no serial was written");
             string serial = File.ReadAllText(run.SerialPath);
             Assert.Matches("^[0-9a-f]{32}$", serial);
             run.Stop();
 
             run.Start();
+            ServiceRun.Assert(() => run.LogText.Contains("serial already exists"), "the serial was not looked up");
             Assert.Equal(serial, File.ReadAllText(run.SerialPath));
             Assert.Equal(1, Count(run.LogText, "new serial"));
         }
@@ -107,8 +109,9 @@ namespace SollaZa.Tests
             using ServiceClient client = new ServiceClient();
             run.Start(withChild: false);
 
+            ServiceRun.Assert(() => run.LogText.Contains("Exception while starting server process"), "the failed start was not logged");
+            client.Forget();
             ServiceRun.Assert(() => client.Reads(EnableStatus.Disabled), "the status does not read Disabled");
-            Assert.Contains("Exception while starting server process", run.LogText);
             Assert.Empty(run.Children());
         }
 
