@@ -16,6 +16,7 @@ using AvaloniaUI.Xpf.WinApiShim;
 using Caliburn.Micro;
 using GarsalinSDK.Audio.Common.Equalizers.Interfaces;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Entities;
 using GarsalinSDK.Entities.Enums;
 using GarsalinSDK.Extensions;
@@ -144,11 +145,11 @@ namespace Armonia
             SubPageCategory? subPage;
 
             // A list parameter carries the entity at index 0 and an optional subpage category at
-            // index 1; a single-item list throws on index 1.
+            // index 1.
             if (e.Parameter is IList<Object> list)
             {
                 detailedObject = (IEntity) list[0];
-                subPage = list[1] as SubPageCategory?;
+                subPage = list.Count > 1 ? list[1] as SubPageCategory? : null;
             }
             else
             {

@@ -14,7 +14,7 @@ namespace Armonia.AccessManagerLogin
     /// MEF exports this view model as the access-manager login screen.
     /// </summary>
     [Export(typeof(IAccessManagerLogin))]
-    public class ViewModel : AccessManagerLogin
+    public class ViewModel : UI.ViewModels.AccessManagerLogin.AccessManagerLogin
     {
         public IConductor DialogsConductor
         {

@@ -56,7 +56,7 @@ public class ArmoniaAvaloniaApp : DefaultXpfAvaloniaApplication
             // URI and file activations both open files once the host has started; other activation
             // kinds are ignored.
             case ProtocolActivatedEventArgs { Kind: ActivationKind.OpenUri } protocolArgs:
-                OnHostStarted(() => OpenOnStartupManager.TryOpenFile(protocolArgs.Uri.ToString(), true));
+                OnHostStarted(() => OpenOnStartupManager.TryOpenFile(protocolArgs.Uri.LocalPath, true));
                 break;
             case FileActivatedEventArgs { Kind: ActivationKind.File } fileArgs:
                 OnHostStarted(() =>

@@ -7,6 +7,7 @@ using GarsalinSDK.IO;
 using System;
 using System.Globalization;
 using System.IO;
+using Path = System.IO.Path;
 using Caliburn.Micro;
 using Directory = GarsalinSDK.IO.Directory;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Globalization;
 using System.IO;
+using File = System.IO.File;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -13,14 +14,12 @@ using Armonia.Common.Localization;
 using Armonia.Common.Service;
 using Armonia.Config;
 using Armonia.Model;
-using Armonia.Model.AudioSystemV2Manager;
+using static Armonia.Model.AudioSystemV2Manager;
 using Armonia.UI;
 using Armonia.UI.Shell;
 using Armonia.UI.SavingProjBox;
 using Caliburn.Micro;
 using CsvHelper;
-using CsvHelper.Configuration;
-using CsvHelper.Configuration.Attributes;
 using GarsalinSDK.Audio.Common;
 using GarsalinSDK.Audio.Common.Enums;
 using GarsalinSDK.Audio.Common.Interfaces;
@@ -47,6 +46,7 @@ using GarsalinSDK.Audio.Windows.Status.Converters;
 using GarsalinSDK.ComponentModel;
 using GarsalinSDK.Controls.Layout;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Entities;
 using GarsalinSDK.Entities.Components.Generic;
 using GarsalinSDK.Entities.Enums;
@@ -77,7 +77,7 @@ namespace Armonia.Framework
 {
     [Export(typeof(IAudioSystemManagementService))]
     [Export(typeof(IProvideProjectInfos))]
-    public class AudioSystemManagementService : IAudioSystemManagementService, IProvideProjectInfos, ISupportEventDrivenCondition
+    public partial class AudioSystemManagementService : IAudioSystemManagementService, IProvideProjectInfos, ISupportEventDrivenCondition
     {
         [ImportingConstructor]
         public AudioSystemManagementService(
@@ -489,7 +489,7 @@ namespace Armonia.Framework
                                 LogManager.Write(LogMessageType.Error, "Could not remove oldest auto-save subfolder ({0}){1}", autosavedSubDir, Environment.NewLine + e);
                             }
 
-                            return;
+                            continue;
                         }
 
                         // Example: 12 files with a maximum of 10 gives excess 2, so the first two
@@ -897,10 +897,11 @@ namespace Armonia.Framework
             });
 
             AudioSystemStatus oldLoadStatus = null;
+            bool loaded = false;
             try
             {
                 bool result;
-                result = m_fileTypeManager.TryImport(System.IO.Path.GetExtension(path) == ".pawtpl" ||
+                loaded = result = m_fileTypeManager.TryImport(System.IO.Path.GetExtension(path) == ".pawtpl" ||
                                                             System.IO.Path.GetExtension(path) == ".pawtpl2"
                     ? "SystemTemplate"
                     : "System",
@@ -950,12 +951,13 @@ namespace Armonia.Framework
             }
             catch (Exception e)
             {
+                loaded = false;
                 LogManager.WriteError(e.GetLogMessage($"Could not load audio system file ({path})"));
             }
 
             IoC.Get<IModificationManager>().IsLocked = false;
             IoC.Get<IDesynchHandler>().DesynchAction = DesynchHandlingMode.ShowWarning;
-            return true;
+            return loaded;
         }
 
         protected bool SaveAudioSystemStatus(string path, AdvancedSaveAudioSystemOptions options)
@@ -1264,9 +1266,9 @@ namespace Armonia.Framework
                     // InvariantCulture keeps numbers like MainsCurrentLimiter written with '.'
                     // whatever the user's locale. The import uses the same culture so the round
                     // trip matches.
-                    var csvConfiguration = new CsvConfiguration(CultureInfo.InvariantCulture)
+                    var csvConfiguration = new CsvWriterOptions
                     {
-                        Delimiter = ","
+                        Separator = ',', FormatProvider = CultureInfo.InvariantCulture
                     };
 
                     using (var writer = new StreamWriter(filePath))
@@ -1274,7 +1276,7 @@ namespace Armonia.Framework
                         // The "sep=," hint line makes spreadsheet programs split on commas
                         // whatever the locale. The import skips this line when it reads the file.
                         writer.WriteLine("sep=,");
-                        using var csvWriter = new CsvWriter(writer, csvConfiguration, leaveOpen: false);
+                        using var csvWriter = CsvWriter.Create(writer, csvConfiguration, leaveOpen: false);
                         csvWriter.WriteRecords(bulkEdits);
                     }
 
@@ -1314,9 +1316,9 @@ namespace Armonia.Framework
                 try
                 {
                     List<BulkEditData> bulkEdits;
-                    var csvConfiguration = new CsvConfiguration(CultureInfo.InvariantCulture)
+                    var csvConfiguration = new CsvReaderOptions
                     {
-                        Delimiter = ","
+                        Separator = ',', FormatProvider = CultureInfo.InvariantCulture
                     };
 
                     using (var reader = new StreamReader(filePath))
@@ -1327,9 +1329,9 @@ namespace Armonia.Framework
                             var separator = firstLine.Split('=').Last();
                             if (separator.Length > 0)
                             {
-                                // Distinct removes repeated characters, so "sep=;;" gives the
-                                // delimiter ";". The part after the last '=' is used.
-                                csvConfiguration.Delimiter = string.Join("", separator.Distinct());
+                                // The first character after the last '=' is the separator, so
+                                // "sep=;;" gives ";".
+                                csvConfiguration = csvConfiguration with { Separator = separator[0] };
                             }
                         }
                         else
@@ -1338,7 +1340,7 @@ namespace Armonia.Framework
                             // asked to detect the delimiter itself.
                             if (firstLine?.Split(",").Length == 1)
                             {
-                                csvConfiguration.DetectDelimiter = true;
+                                csvConfiguration = csvConfiguration with { Separator = null };
                             }
 
                             // The first line was only peeked at here; it is the header. The stream
@@ -1348,7 +1350,7 @@ namespace Armonia.Framework
                             reader.DiscardBufferedData();
                         }
 
-                        using var csvReader = new CsvReader(reader, csvConfiguration, leaveOpen: false);
+                        using var csvReader = CsvReader.Create(reader, csvConfiguration, leaveOpen: false);
                         bulkEdits = csvReader.GetRecords<BulkEditData>().ToList();
                     }
 
@@ -1445,7 +1447,7 @@ namespace Armonia.Framework
             {
                 try
                 {
-                    string pathName = System.IO.Path.Combine(AutoSavesDirectory, $"ERROR_{DateTime.Now:yyyyMMdd_hhmmss}.paw4");
+                    string pathName = System.IO.Path.Combine(AutoSavesDirectory, $"ERROR_{DateTime.Now:yyyyMMdd_HHmmss}.paw4");
 
                     // This uses the auto-save options, so the file goes to the root of
                     // AutoSavesDirectory instead of a project subfolder. The ERROR_ prefix is what
@@ -1529,7 +1531,7 @@ namespace Armonia.Framework
                 // Several entities use "Entity List", a single container uses "Rack", and a single
                 // plain entity uses "Entity".
                 string tag = isList ? "Entity List" : containerCount == 1 ? "Rack" : "Entity";
-                if (!m_fileTypeManager.CanImport(tag))
+                if (!m_fileTypeManager.CanExport(tag))
                 {
                     return false;
                 }
@@ -2196,7 +2198,7 @@ namespace Armonia.Framework
         {
             var advancedOptions = options == null
                 ? AdvancedLoadAudioSystemOptions.Default
-                : new AdvancedLoadAudioSystemOptions(options);
+                : options as AdvancedLoadAudioSystemOptions ?? new AdvancedLoadAudioSystemOptions(options);
 
             IoC.Get<IApplicationBusyManager>().DoAsyncBusyOperation(() =>
             {
@@ -2521,7 +2523,8 @@ namespace Armonia.Framework
 
         #region private
 
-        protected class BulkEditData
+        [CsvRecord]
+        internal partial class BulkEditData
         {
             private const string SPLIT_REDUNDANT = "Split-Redundant";
 
@@ -2530,67 +2533,67 @@ namespace Armonia.Framework
             /// exported files depend on it. Changing an index makes older files load into the wrong
             /// properties.
             /// </summary>
-            [Index(0)]
+            [CsvColumn(Index = 0)]
             public string DeviceSerial { get; set; }
 
-            [Index(1)]
+            [CsvColumn(Index = 1)]
             public Guid DeviceId { get; set; }
 
-            [Index(2)]
+            [CsvColumn(Index = 2)]
             public string DeviceName { get; set; }
 
-            [Index(3)]
+            [CsvColumn(Index = 3)]
             public string DanteName { get; set; }
 
-            [Index(4)]
+            [CsvColumn(Index = 4)]
             public int? DanteLatency { get; set; }
 
-            [Index(5)]
+            [CsvColumn(Index = 5)]
             public int? DanteSampleRate { get; set; }
 
-            [Index(6)]
+            [CsvColumn(Index = 6)]
             public double? MainsCurrentLimiter { get; set; }
 
-            [Index(7)]
+            [CsvColumn(Index = 7)]
             public string NetworkMode { get; set; }
 
-            [Index(8)]
+            [CsvColumn(Index = 8)]
             public string Port1Ip { get; set; }
 
-            [Index(9)]
+            [CsvColumn(Index = 9)]
             public string Port1Subnet { get; set; }
 
-            [Index(10)]
+            [CsvColumn(Index = 10)]
             public string Port2Ip { get; set; }
 
-            [Index(11)]
+            [CsvColumn(Index = 11)]
             public string Port2Subnet { get; set; }
 
-            [Index(12)]
+            [CsvColumn(Index = 12)]
             public string Port3Ip { get; set; }
 
-            [Index(13)]
+            [CsvColumn(Index = 13)]
             public string Port3Subnet { get; set; }
 
-            [Index(14)]
+            [CsvColumn(Index = 14)]
             public string ControlIp { get; set; }
 
-            [Index(15)]
+            [CsvColumn(Index = 15)]
             public string ControlSubnet { get; set; }
 
-            [Index(16)]
+            [CsvColumn(Index = 16)]
             public string AoipPrimaryIp { get; set; }
 
-            [Index(17)]
+            [CsvColumn(Index = 17)]
             public string AoipPrimarySubnet { get; set; }
 
-            [Index(18)]
+            [CsvColumn(Index = 18)]
             public string AoipSecondaryIp { get; set; }
 
-            [Index(19)]
+            [CsvColumn(Index = 19)]
             public string AoipSecondarySubnet { get; set; }
 
-            [Index(20)]
+            [CsvColumn(Index = 20)]
             public int? DanteDisableTx { get; set; }
 
             private static void getProtocolInfo(IProvideNetworkConfig provideNetworkConfig, PortProtocol protocol, out string ip, out string subnet)

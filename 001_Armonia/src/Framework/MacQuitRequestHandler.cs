@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Threading;
 using Armonia.UI.Shell;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Windows;
 
 namespace Armonia.Framework

@@ -2,6 +2,9 @@ namespace Armonia.Model;
 
 using System;
 using System.IO;
+using Directory = System.IO.Directory;
+using File = System.IO.File;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
@@ -18,6 +21,7 @@ using GarsalinSDK.Compressing.SevenZip;
 using GarsalinSDK.Controls.Designer;
 using GarsalinSDK.Controls.Layout;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Entities;
 using GarsalinSDK.Extensions;
 using GarsalinSDK.Globalization;
@@ -81,7 +85,7 @@ public static class AudioSystemImportExportCommon
                 {
                     if (stream.Length <= 0)
                     {
-                        return roomsStatus;
+                        continue;
                     }
 
                     var pluginStatus = Serializer<BaseStatus>.LoadBinary(stream);

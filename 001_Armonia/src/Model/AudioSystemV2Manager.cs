@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,6 +13,7 @@ using Armonia.UI;
 using Armonia.UI.Shell;
 using Atlantis;
 using Caliburn.Micro;
+using GarsalinSDK;
 using GarsalinSDK.Audio.Common;
 using GarsalinSDK.Audio.Common.InstallSys.Statuses;
 using GarsalinSDK.Audio.Entities;
@@ -30,6 +32,7 @@ using GarsalinSDK.Collections.Threading;
 using GarsalinSDK.Compressing.SevenZip;
 using GarsalinSDK.Controls.Screenshot;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Entities;
 using GarsalinSDK.Entities.Extensions;
 using GarsalinSDK.Entities.Grouping;
@@ -62,10 +65,10 @@ namespace Armonia.Model
 
                 LogManager.WriteTrace($"Adding entity from file {shortFileName}");
 
-                using Stream stream = File.OpenRead(file);
-
                 try
                 {
+                    using Stream stream = File.OpenRead(file);
+
                     if (stream.Length <= 0L)
                     {
                         status = null;

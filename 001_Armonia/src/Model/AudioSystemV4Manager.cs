@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Armonia.UI.Shell;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Extensions;
 using GarsalinSDK.Audio.Entities.Status;
 using GarsalinSDK.Audio.Entities.Status.Proto;
@@ -27,7 +28,7 @@ namespace Armonia.Model
 
 		/// <summary>
 		/// Reads one plugin or feature record off the calling thread. The key is the file name
-		/// without extension and falls back to the serialized Id only when that name is blank. Any
+		/// (the id it was written under) and falls back to the serialized Id only when that name is blank. Any
 		/// failure is logged and gives a null status, which makes the whole import fail.
 		/// </summary>
 		private static Task<(string, BaseStatus?)> getBlockStatusAsync(string path)
@@ -35,7 +36,7 @@ namespace Armonia.Model
 			return Task.Run(() =>
 			{
 				BaseStatus? blockStatus;
-				var key = Path.GetFileNameWithoutExtension(path);
+				var key = Path.GetFileName(path);
 				try
 				{
 					pbBlockStatus pb;
@@ -63,7 +64,7 @@ namespace Armonia.Model
 			return Task.Run(() =>
 			{
 				AudioSystemStatusEntity? entityStatus;
-				var key = Path.GetFileNameWithoutExtension(path);
+				var key = Path.GetFileName(path);
 				try
 				{
 					pbAudioEntityStatus pb;
@@ -90,7 +91,7 @@ namespace Armonia.Model
 			return Task.Run(() =>
 			{
 				AudioSystemStatusRemoteEntity? entityStatus;
-				var key = Path.GetFileNameWithoutExtension(path);
+				var key = Path.GetFileName(path);
 				try
 				{
 					pbAudioRemoteEntityStatus pb;

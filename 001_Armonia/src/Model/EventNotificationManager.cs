@@ -86,7 +86,7 @@ public class EventNotificationManager:BaseEventNotificationManager
 				Language = target.LanguageCode,
 				Events = request.Events.Where(x => x.Value.Severity switch
 					{
-						EventSeverity.Info => target.NotificationLevel.HasFlag(EventNotificationLevel.Info),
+						EventSeverity.Info or EventSeverity.Success => target.NotificationLevel.HasFlag(EventNotificationLevel.Info),
 						EventSeverity.Warning => target.NotificationLevel.HasFlag(EventNotificationLevel.Warning),
 						EventSeverity.Error => target.NotificationLevel.HasFlag(EventNotificationLevel.Error),
 						_ => throw new ArgumentOutOfRangeException(),

@@ -4,6 +4,7 @@ using GarsalinSDK.Audio.Entities;
 using GarsalinSDK.Audio.Entities.Status;
 using GarsalinSDK.Workstation.Converters;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Extensions;
 using GarsalinSDK.Graphics.Attributes;
 using GarsalinSDK.Images;
@@ -18,6 +19,7 @@ using GarsalinSDK.Windows.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Path = System.IO.Path;
 using static GarsalinSDK.Audio.Entities.Status.AudioSystemStatus;
 using GarsalinSDK.Audio.Common.Enumerations;
 using GarsalinSDK.Audio.Entities.RoutingLayout;
@@ -260,7 +262,7 @@ namespace Armonia.Model
         //--------------------------------------------------------------------------------------
         public static bool ImportAudioSystemV4(string path, Type dataType, out object data)
         {
-            var result = AudioSystemV4Manager.ImportAudioSystem(path, out AudioSystemStatus o);
+            var result = AudioSystemV4Manager.ImportAudioSystem(path, out AudioSystemStatus o, false);
 
             if (result)
             {

@@ -78,6 +78,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using File = System.IO.File;
+using Path = System.IO.Path;
 using System.Xml;
 using Armonia.Common.Localization;
 using GarsalinSDK.Events.Manager;
@@ -581,8 +583,7 @@ namespace Armonia.Model
         private void initializeActiveNetworkInterfaces()
         {
             // An empty or missing setting deserializes to null. InitializeLinkManagers handles a
-            // null ActiveNetworkInterfaces and a null DanteNetworksIds, but ResetDanteInterface
-            // iterates m_danteNetworksIds directly.
+            // null ActiveNetworkInterfaces, and both it and ResetDanteInterface a null DanteNetworksIds.
             m_activeNetworkInterfaces = JsonConvert.DeserializeObject<List<NetworkSettings>>(Settings.Data.ActiveNetworkInterfaces);
             m_danteNetworksIds = JsonConvert.DeserializeObject<List<string>>(Settings.Data.DanteNetworksIds);
         }
@@ -815,7 +816,7 @@ namespace Armonia.Model
 
                 // The first saved id that matches a present NIC becomes the Dante interface. At
                 // most one NIC is marked, and nothing is marked if one already is.
-                foreach (var id in m_danteNetworksIds)
+                foreach (var id in m_danteNetworksIds ?? new List<string>())
                 {
                     var currentId = id;
                     var nic = NetworkInterfaceManager.NicDetails.FirstOrDefault(nic => nic.ID == currentId);
@@ -1242,9 +1243,9 @@ namespace Armonia.Model
 
                 var msgTitle = String.Format(LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.NetworkAddressNotReachable), deviceInfo);
                 // CommunicationId is expected to be "current_possible" with optional ports; with
-                // no '_' the index [1] throws.
+                // no '_' the possible NIC is the current one.
                 var currentNic = entity.CommunicationId.Split('_')[0].Split(':')[0];
-                var possibleNic = entity.CommunicationId.Split('_')[1].Split(':')[0];
+                var possibleNic = entity.CommunicationId.Split('_').Last().Split(':')[0];
 
                 var msgContent = String.Format(LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.NetworkAddressDetails),
                                                 possibleNic,

@@ -8,6 +8,7 @@ namespace Armonia.Model
     using GarsalinSDK.Audio.Entities.Interfaces;
     using GarsalinSDK.Audio.Projects.Status.AudioSystem;
     using GarsalinSDK.Diagnostics.Logging;
+    using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
     using GarsalinSDK.Globalization;
     using GarsalinSDK.MVVM.Windows;
     using GarsalinSDK.PackageManager;
@@ -63,7 +64,7 @@ namespace Armonia.Model
                 return;
             }
             //Find out the type of file we are trying to open
-            var extension = Path.GetExtension(path);
+            var extension = Path.GetExtension(path).ToLowerInvariant();
             string resourceMessage = string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.ConfirmOpenFileFormat), path);
             string resourceMessageTitle = LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.OpenFileQuestion);
             Action openAction;

@@ -42,6 +42,7 @@ using GarsalinSDK.BaseImplementations;
 using GarsalinSDK.ComponentModel;
 using GarsalinSDK.Diagnostics;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Entities;
 using GarsalinSDK.Entities.Components.Base;
 using GarsalinSDK.Entities.Enums;
@@ -80,6 +81,8 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Globalization;
 using System.IO;
+using File = System.IO.File;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -478,13 +481,13 @@ namespace Armonia.Shell
 				}
 
 				var result = IoC.Get<ShowAutoUpdateMessageBox>().Invoke(e.VersionsValid);
-				if (result == AutoUpdateBox.AutoUpdateMessageBoxResult.Skip)
+				if (result == UI.AutoUpdateBox.AutoUpdateMessageBoxResult.Skip)
 				{
 					obj.SkipVersion(version.Version);
 				}
 
 				// Skip and any answer other than Yes both end here without downloading.
-				if (result != AutoUpdateBox.AutoUpdateMessageBoxResult.Yes)
+				if (result != UI.AutoUpdateBox.AutoUpdateMessageBoxResult.Yes)
 				{
 					return;
 				}
@@ -685,6 +688,46 @@ namespace Armonia.Shell
 			}
 		}
 
+		/// <summary>
+		/// Startup gates, in order: the license must be accepted, a public beta needs an authorized
+		/// beta tester, and the access manager login must be valid. False closes the shell.
+		/// </summary>
+		private bool doStartupCheck()
+		{
+			if (!checkAcceptedLicense())
+				return false;
+
+			if (VersionHandler.Type == VersionType.PublicBeta && !checkLicense())
+				return false;
+
+			onLoginSucceeded();
+			return !m_invalidAccessManagerLogin;
+		}
+
+		/// <summary>
+		/// Creates the application menu items, wires them to their handlers and adds them to the
+		/// shell menu.
+		/// </summary>
+		private void initializeMenu()
+		{
+			m_newProjectActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuNewProject.GetString(), () => ManagementService.ResetAudioSystemAsync(true));
+			m_saveActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuSaveProject.GetString(), DoSaveProject);
+			m_saveAsActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuSaveProjectAs.GetString(), DoSaveProjectAs);
+			m_templateActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuSaveTemplateAs.GetString(), DoSaveTemplateAs);
+			m_moveToCloudActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuMoveToCloud.GetString(), ShowSaveToCloudWindow, canMoveToCloud);
+			m_shareProjectActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuShareProject.GetString(), () => IoC.Get<IArmoniaWindowManager>().ShowShareProjectBox());
+			m_versionsActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuProjectVersions.GetString(), ShowProjectVersions);
+			m_browseAutosavesActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuBrowseAutosaves.GetString(), ShowProjectVersionsAndBrowse);
+			m_viewsHostsActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuViewsHosts.GetString(), () => IoC.Get<IProvideProjectInfos>().IsShownViewsHostTab = true, CanViewHostAndChassisViews);
+			m_convertToInstallSystemActionMenuItem = new ActionMenuItem(TextKeysArmoniaCommon.MenuConvertToInstallSystem.GetString(), () => IoC.Get<IProvideProjectMode>().ProjectMode = ProjectMode.Installation, () => !LockUserInteraction);
+			m_bulkEditImport = new ActionMenuItem(TextKeysArmoniaCommon.MenuBulkEditImport.GetString(), BulkEditImport, () => !LockUserInteraction);
+			var bulkEditExport = new ActionMenuItem(TextKeysArmoniaCommon.MenuBulkEditExport.GetString(), BulkEditExport);
+
+			var menu = IoC.Get<IMenu>();
+			foreach (var item in new[] { m_newProjectActionMenuItem, m_saveActionMenuItem, m_saveAsActionMenuItem, m_templateActionMenuItem, m_moveToCloudActionMenuItem, m_shareProjectActionMenuItem, m_versionsActionMenuItem, m_browseAutosavesActionMenuItem, m_viewsHostsActionMenuItem, m_convertToInstallSystemActionMenuItem, m_bulkEditImport, bulkEditExport })
+				menu.Items.Add(item);
+		}
+
 		private bool isLoggedUserAuthorizedToBeta()
 		{
 			return IoC.Get<ILoginManager>().LoggedUserInfo.Satisfies(Host.BetaTesterClaimExpression);
@@ -833,6 +876,68 @@ namespace Armonia.Shell
 					// Throws for any desync mode not listed above.
 					throw new ArgumentOutOfRangeException();
 			}
+		}
+
+		private bool CanOpenProjectProperties()
+		{
+			// Project properties are unavailable while user interaction is locked.
+			return !LockUserInteraction;
+		}
+
+		private bool CanViewHostAndChassisViews()
+		{
+			return !LockUserInteraction;
+		}
+
+		private void DoSaveProject()
+		{
+			// Saves over the current project path or cloud entry without asking for a new
+			// location.
+			ManagementService.SaveAudioSystemStatusOverCurrentAsync();
+		}
+
+		private void DoSaveProjectAs()
+		{
+			ShowSavingProjectWindow();
+		}
+
+		private void DoSaveTemplateAs()
+		{
+			ManagementService.SaveAudioSystemStatusAsTemplateAsync();
+		}
+
+		private void ShowProjectVersions()
+		{
+			ShowProjectVersionsWindow();
+		}
+
+		private void ShowProjectVersionsAndBrowse()
+		{
+			// true opens the versions window in browse mode; the other callers open it in the
+			// default mode.
+			ShowProjectVersionsWindow(true);
+		}
+
+		private void ShowProjectVersionsAndSave()
+		{
+			ShowProjectVersionsWindow();
+		}
+
+		private void ShowSaveToCloudWindow()
+		{
+			// true shows the save window targeting the cloud.
+			ShowSavingProjectWindow(true);
+		}
+
+		private bool canMoveToCloud()
+		{
+			// Moving to the cloud is blocked while user interaction is locked.
+			return !LockUserInteraction;
+		}
+
+		private bool canOpenProjectProperties()
+		{
+			return !LockUserInteraction;
 		}
 
 		#endregion
@@ -1051,7 +1156,7 @@ namespace Armonia.Shell
 					// loads into an empty system.
 					ManagementService.ResetAudioSystem(false);
 
-					OpenOnStartupManager.TryOpenFile(m_host.StartupPawPath);
+					OpenOnStartupManager.TryOpenFile(m_host.StartupPawPath, false);
 
 					// Runs after the busy lock taken by the file open is released.
 					WaitBusyLockAsync(() =>

@@ -10,6 +10,7 @@ using Armonia.UI.SplashScreen;
 using Armonia.UI.ViewModels.Localization;
 using Caliburn.Micro;
 using GarsalinSDK.Diagnostics.Logging;
+using LogManager = GarsalinSDK.Diagnostics.Logging.LogManager;
 using GarsalinSDK.Extensions;
 using GarsalinSDK.Globalization;
 using GarsalinSDK.MVVM.Windows.Extensions;

@@ -18,5 +18,14 @@ namespace GarsalinSDK.Extensions
             process.Kill(true);
             process.WaitForExit(timeout);
         }
+
+        /// <summary>
+        /// The bytes of memory the process holds privately.
+        /// </summary>
+        public static long GetUsedMemory(this Process process)
+        {
+            process.Refresh();
+            return process.PrivateMemorySize64;
+        }
     }
 }

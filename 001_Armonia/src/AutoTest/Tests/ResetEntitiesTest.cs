@@ -65,5 +65,10 @@ namespace Armonia.AutoTest.Tests
                 }
             }
         }
+
+        public override bool ValidateTest(Host host)
+        {
+            return !m_failInitialize;
+        }
     }
 }

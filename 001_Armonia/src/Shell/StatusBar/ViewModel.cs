@@ -28,6 +28,7 @@ namespace Armonia.Shell.StatusBar
             // The order of the Add calls is only insertion order; each item sets its own Priority
             // and DockSide.
             var group = new StatusBarItemGroup();
+            group.Items.Add(Caliburn.Micro.IoC.Get<MessageStatus.ViewModel>());
             group.Items.Add(Caliburn.Micro.IoC.Get<CurrentWindowToolsStatus.ViewModel>());
             group.Items.Add(Caliburn.Micro.IoC.Get<DownloadStatus.ViewModel>());
             group.Items.Add(Caliburn.Micro.IoC.Get<SaveStatus.ViewModel>());

@@ -14,5 +14,7 @@ namespace GarsalinSDK.Diagnostics.Logging
         Debug,
         Trace,
         Verbose,
+        INFO = Information,
+        WARNING = Warning,
     }
 }

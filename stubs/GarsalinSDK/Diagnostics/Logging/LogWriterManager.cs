@@ -6,7 +6,7 @@ using GarsalinSDK.Diagnostics.Logging.Writers;
 
 namespace GarsalinSDK.Diagnostics.Logging
 {
-    public class LogWriterManager
+    public class LogWriterManager : ILogWriterManager
     {
         private readonly List<ILogWriter> m_writers = new List<ILogWriter>();
         private LogMessageFilter m_globalFilter = LogMessageFilter.DEFAULT;

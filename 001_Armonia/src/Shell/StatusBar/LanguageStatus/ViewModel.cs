@@ -77,9 +77,9 @@ public class ViewModel : LanguageStatusBarItem
         }
 
         var culureHost = IoC.Get<ICultureHost>();
-        // The default culture is appended after the loop without the duplicate check, so it can
-        // appear twice if the localizations already include it.
-        AvailableCultures.Add(culureHost.DefaultCulture);
+        // The default culture is appended after the loop, unless the localizations include it.
+        if (!AvailableCultures.Contains(culureHost.DefaultCulture))
+            AvailableCultures.Add(culureHost.DefaultCulture);
         // Starts in step with the culture host's current culture.
         ActiveCulture = culureHost.Culture;
     }

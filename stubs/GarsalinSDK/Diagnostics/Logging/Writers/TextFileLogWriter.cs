@@ -39,6 +39,11 @@ namespace GarsalinSDK.Diagnostics.Logging.Writers
             }
         }
 
+        public void Write(LogMessage message)
+        {
+            Write(message.Time, message.Type, message.Text);
+        }
+
         public void Flush()
         {
             lock (m_lock)

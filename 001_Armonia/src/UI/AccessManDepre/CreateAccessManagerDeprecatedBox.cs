@@ -1,0 +1,7 @@
+namespace Armonia.UI.AccessManDepre
+{
+    /// <summary>
+    /// Creates the access-manager deprecation warning.
+    /// </summary>
+    public delegate AccessManagerDeprecatedViewModel CreateAccessManagerDeprecatedBox();
+}

@@ -1,0 +1,9 @@
+namespace Armonia.UI.AccessManagerLogin
+{
+    /// <summary>
+    /// The access-manager login screen.
+    /// </summary>
+    public interface IAccessManagerLogin : IAccessManagerLoginBox
+    {
+    }
+}

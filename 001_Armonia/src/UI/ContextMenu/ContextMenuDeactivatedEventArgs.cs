@@ -1,0 +1,17 @@
+namespace Armonia.UI.ContextMenu
+{
+    /// <summary>
+    /// Data of the event raised when a context menu is hidden or closed.
+    /// </summary>
+    public class ContextMenuDeactivatedEventArgs : ContextMenuEventArgs
+    {
+        public ContextMenuDeactivatedEventArgs(IHaveContextMenu provider, IContextMenu contextMenu, object context, bool wasClosed)
+            : base(provider, contextMenu, context)
+        {
+            WasClosed = wasClosed;
+        }
+
+        /// <summary>True when the menu was closed, false when only hidden.</summary>
+        public bool WasClosed { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Armonia.UI.Shell
+{
+    /// <summary>
+    /// Sub pages of an entity's details.
+    /// </summary>
+    public enum SubPageCategory
+    {
+        /// <summary>The main page.</summary>
+        Main,
+    }
+}

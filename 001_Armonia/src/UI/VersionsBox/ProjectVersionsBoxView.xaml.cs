@@ -1,0 +1,13 @@
+namespace Armonia.UI.VersionsBox
+{
+    /// <summary>
+    /// View of the project versions box.
+    /// </summary>
+    public partial class ProjectVersionsBoxView
+    {
+        public ProjectVersionsBoxView()
+        {
+            InitializeComponent();
+        }
+    }
+}

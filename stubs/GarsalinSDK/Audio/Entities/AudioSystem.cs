@@ -1,0 +1,116 @@
+// Stand-in for the vendor SDK's audio system: the workspace of entities, devices and features. Plain stand-in with empty collections.
+using System;
+using System.Collections.Generic;
+using GarsalinSDK.Audio.Entities.Features;
+using GarsalinSDK.Audio.Entities.Interfaces;
+using GarsalinSDK.Audio.Entities.Speakers;
+using GarsalinSDK.Audio.Entities.Zones;
+using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Entities;
+using GarsalinSDK.Network;
+
+namespace GarsalinSDK.Audio.Entities
+{
+    /// <summary>
+    /// The audio system: entities of the workspace, devices found on the network and features.
+    /// This stand-in holds plain lists and talks to no device.
+    /// </summary>
+    public class AudioSystem : BaseEntitySystem, IDisposable
+    {
+        public AudioSystem(TimeSpan defaultTimeout, TimeSpan discoveryDelay, int defaultRetries, int messageQueueLength)
+        { }
+
+        public string Name { get; set; }
+        public List<IEntity> Entities { get; } = new List<IEntity>();
+        public List<RemoteEntityWrapper> RemoteEntities { get; } = new List<RemoteEntityWrapper>();
+        public List<Feature> Features { get; } = new List<Feature>();
+        public CommunicationManager CommunicationManager { get; } = new CommunicationManager();
+        public EntityModelManager ModelManager { get; } = new EntityModelManager();
+        public IModificationManager ModificationManager { get; } = new ModificationManager();
+
+        public event EventHandler<EntityAddedEventArgs> EntityAdded;
+        public event EventHandler<EntityRemovedEventArgs> EntityRemoved;
+        public event EventHandler<(RemoteEntityWrapper oldEntity, RemoteEntityWrapper newEntity)> EasySwapFailed;
+        public event EventHandler<(RemoteEntityWrapper oldEntity, RemoteEntityWrapper newEntity)> EasySwapSucceeded;
+        public event EventHandler<AudioSystemResettedEventArgs> Resetted;
+        public event EventHandler<EntityUnhandledExceptionEventArgs> OperationExecuteUnhandledException;
+
+        /// <summary>Removes every entity and feature.</summary>
+        public void Reset()
+        {
+            Entities.Clear();
+            Features.Clear();
+            Resetted?.Invoke(this, new AudioSystemResettedEventArgs());
+        }
+
+        /// <summary>Removes an entity; false when it was not in the system.</summary>
+        public bool RemoveEntity(IEntity entity)
+        {
+            if (!Entities.Remove(entity))
+                return false;
+            EntityRemoved?.Invoke(this, new EntityRemovedEventArgs(entity));
+            return true;
+        }
+
+        public void RemoveEntities(IEnumerable<IEntity> entities)
+        {
+            foreach (var entity in new List<IEntity>(entities))
+                RemoveEntity(entity);
+        }
+
+        /// <summary>No entity model is installed in this stand-in, so no entity can be created.</summary>
+        public bool AddEntity(AudioSystemStatusEntity status, StatusOperation operation)
+        {
+            return false;
+        }
+
+        /// <summary>Applies a loaded project status. Nothing to apply in this stand-in.</summary>
+        public void SetStatus(AudioSystemStatus status, StatusOperation operation)
+        { }
+
+        /// <summary>Applies the saved status of a feature; false when no such feature exists.</summary>
+        public bool SetFeatureStatus(BaseStatus status, bool isTemplate)
+        {
+            return false;
+        }
+
+        public void RestoreSpeaker(ISpeaker speaker, List<Pair<string, string>> mapping)
+        { }
+
+        public void RestoreGroup(IGroup group, List<Pair<string, string>> mapping)
+        { }
+
+        public void RestoreZone(IZone zone, List<Pair<string, string>> mapping)
+        { }
+
+        public void RestoreSubZones(IZone zone, List<Pair<string, string>> mapping)
+        { }
+
+        /// <summary>Links an entity to a device again; false when the device is unknown.</summary>
+        public bool RestoreRemoteEntityLinks(string entityGuid, string uniqueId)
+        {
+            return false;
+        }
+
+        public static AudioSystemStatusEntity GetEntityRepresentation(IEntity entity, StatusOperation operation)
+        {
+            return new AudioSystemStatusEntity { Id = entity.Id.ToString(), Name = entity.Name };
+        }
+
+        public static BaseStatus GetFeatureRepresentation(Feature feature, StatusOperation operation)
+        {
+            return new BaseStatus { Id = feature.Id.ToString() };
+        }
+
+        public static List<AudioSystemStatusRemoteEntity> GetRemoteEntitiesRepresentation(RemoteEntityWrapper remoteEntity, StatusOperation operation)
+        {
+            return new List<AudioSystemStatusRemoteEntity>
+            {
+                new AudioSystemStatusRemoteEntity { UniqueId = remoteEntity.UniqueId, EntityGuid = remoteEntity.Entity?.Id.ToString() }
+            };
+        }
+
+        public void Dispose()
+        { }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor SDK's proposed fix of a desynchronised entity.
+
+namespace GarsalinSDK.Audio.Entities
+{
+    /// <summary>How a desynchronised entity is brought back in step.</summary>
+    public enum DesyncAction
+    {
+        ReadFromRemote
+    }
+}

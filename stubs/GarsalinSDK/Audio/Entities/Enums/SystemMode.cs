@@ -1,0 +1,13 @@
+// Stand-in for the vendor SDK's working mode of the audio system.
+
+namespace GarsalinSDK.Audio.Entities.Enums
+{
+    /// <summary>How the application works with the devices.</summary>
+    public enum SystemMode
+    {
+        Offline,
+        Emulation,
+        Setup,
+        Deployed
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the vendor SDK's handler of the desynchronisations with the devices.
+using System;
+using GarsalinSDK.Events;
+
+namespace GarsalinSDK.Audio.Entities.Interfaces
+{
+    /// <summary>Decides how differences between entities and devices are handled.</summary>
+    public interface IDesynchHandler
+    {
+        DesynchHandlingMode DesynchAction { get; set; }
+        event EventHandler<EventArgs> DesynchActionChanged;
+        event EventHandler<CancellableEventArgsWrapper<DesynchHandlingMode>> DesynchActionChanging;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor SDK's entity that links its zones again after a load.
+
+namespace GarsalinSDK.Audio.Entities.Interfaces
+{
+    /// <summary>An entity that links its zones again after a load.</summary>
+    public interface INeedRelinkZone
+    {
+        void RelinkZones();
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for the vendor SDK's synchronizable entity: an entity whose values are kept in step with a device. Plain stand-in.
+using System;
+using GarsalinSDK.Audio.Entities.Status;
+
+namespace GarsalinSDK.Entities
+{
+    /// <summary>An entity whose values are kept in step with a device.</summary>
+    public class SynchronizableEntity : IEntity
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public IEntityModel Model { get; set; }
+        public string ContainerName => Name;
+
+        public string GetLogInfos() => $"{Name} ({Model?.Name}, {Id})";
+
+        /// <summary>The saved state of the entity: its name, id and model.</summary>
+        public AudioSystemStatusEntity GetStatusTree(bool includeStatusProperties, StatusOperation statusOperation, string containerName = null)
+        {
+            return new AudioSystemStatusEntity { Id = Id.ToString(), Name = containerName ?? Name, ModelId = Model?.UniqueId };
+        }
+
+        /// <summary>Applies a saved state; the stand-in has no values to apply.</summary>
+        public bool SetStatusTree(AudioSystemStatusEntity status, bool includeStatusProperties, bool setOnLocalHost = false, StatusOperation statusOperation = StatusOperation.Data)
+        {
+            return IsValidTarget(status);
+        }
+
+        /// <summary>True when the state was saved from an entity of the same model.</summary>
+        public bool IsValidTarget(AudioSystemStatusEntity status, bool isActiveStateAware = false)
+        {
+            return status != null && status.ModelId == Model?.UniqueId;
+        }
+
+        /// <summary>Reads the device's values, or sends the local ones when <paramref name="sendLocal"/> is set; no device here.</summary>
+        public void ForceSynchronization(bool sendLocal)
+        {
+        }
+    }
+}

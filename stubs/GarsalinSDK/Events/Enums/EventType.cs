@@ -1,0 +1,10 @@
+// Stand-in for the vendor SDK's event kinds.
+namespace GarsalinSDK.Events.Enums
+{
+    public enum EventType
+    {
+        Unassigned,
+        DiagnosticsTest,
+        SpeakerPreset,
+    }
+}

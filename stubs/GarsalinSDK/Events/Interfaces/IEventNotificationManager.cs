@@ -1,0 +1,10 @@
+// Stand-in for the vendor SDK's event notification manager contract.
+namespace GarsalinSDK.Events.Interfaces
+{
+    public interface IEventNotificationManager
+    {
+        void StartMonitoring(IEventManager eventManager);
+
+        void SignalShutdown();
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the vendor SDK's culture host contract.
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using GarsalinSDK.ComponentModel;
+
+namespace GarsalinSDK.Globalization.Interfaces
+{
+    public interface ICultureHost
+    {
+        event EventHandler<ValueChangedEventArgs<CultureInfo>> CultureChanged;
+
+        ReadOnlyCollection<MeasureSystem> AvailableMeasureSystems { get; }
+
+        CultureInfo DefaultCulture { get; }
+
+        CultureInfo Culture { get; set; }
+
+        MeasureSystem MeasureSystem { get; set; }
+    }
+}

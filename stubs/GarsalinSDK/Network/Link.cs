@@ -1,0 +1,15 @@
+// Stand-in for the vendor SDK's communication link to a device.
+using GarsalinSDK.Network.Abstraction;
+
+namespace GarsalinSDK.Network
+{
+    public class Link
+    {
+        public Link(LinkManager manager)
+        {
+            Manager = manager;
+        }
+
+        public LinkManager Manager { get; }
+    }
+}

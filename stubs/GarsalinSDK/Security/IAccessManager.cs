@@ -1,0 +1,10 @@
+// Stand-in for the vendor SDK's access control contract.
+namespace GarsalinSDK.Security
+{
+    public interface IAccessManager
+    {
+        bool IsAccessControlEnabled { get; }
+
+        bool IsLoggedIn { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the vendor SDK's event data carrying one value.
+using System;
+
+namespace GarsalinSDK.Wrapper.Audinate.Events
+{
+    public class ValueEventArgs<T> : EventArgs
+    {
+        public ValueEventArgs(T value)
+        {
+            Value = value;
+        }
+
+        public T Value { get; }
+    }
+}
