@@ -10,6 +10,7 @@ namespace SollaZa.Tests
     /// The service's jobs, through the built program. They share the service's fixed endpoints,
     /// so they run one at a time.
     /// </summary>
+    [Collection("service")]
     public class ServiceTests
     {
         [Fact]
@@ -70,7 +71,7 @@ namespace SollaZa.Tests
             int first = run.Children()[0];
 
             System.Diagnostics.Process.GetProcessById(first).Kill();
-            ServiceRun.Assert(() => run.Children().Count == 1 && run.Children()[0] != first, "the child was not started again");
+            ServiceRun.Assert(() => run.Children() is { Count: 1 } children && children[0] != first, "the child was not started again");
         }
 
         [Fact]

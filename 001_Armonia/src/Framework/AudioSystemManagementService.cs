@@ -20,6 +20,8 @@ using Armonia.UI.Shell;
 using Armonia.UI.SavingProjBox;
 using Caliburn.Micro;
 using CsvHelper;
+using CsvHelper.Configuration;
+using CsvHelper.Configuration.Attributes;
 using GarsalinSDK.Audio.Common;
 using GarsalinSDK.Audio.Common.Enums;
 using GarsalinSDK.Audio.Common.Interfaces;
@@ -77,7 +79,7 @@ namespace Armonia.Framework
 {
     [Export(typeof(IAudioSystemManagementService))]
     [Export(typeof(IProvideProjectInfos))]
-    public partial class AudioSystemManagementService : IAudioSystemManagementService, IProvideProjectInfos, ISupportEventDrivenCondition
+    public class AudioSystemManagementService : IAudioSystemManagementService, IProvideProjectInfos, ISupportEventDrivenCondition
     {
         [ImportingConstructor]
         public AudioSystemManagementService(
@@ -1266,9 +1268,9 @@ namespace Armonia.Framework
                     // InvariantCulture keeps numbers like MainsCurrentLimiter written with '.'
                     // whatever the user's locale. The import uses the same culture so the round
                     // trip matches.
-                    var csvConfiguration = new CsvWriterOptions
+                    var csvConfiguration = new CsvConfiguration(CultureInfo.InvariantCulture)
                     {
-                        Separator = ',', FormatProvider = CultureInfo.InvariantCulture
+                        Delimiter = ","
                     };
 
                     using (var writer = new StreamWriter(filePath))
@@ -1276,7 +1278,7 @@ namespace Armonia.Framework
                         // The "sep=," hint line makes spreadsheet programs split on commas
                         // whatever the locale. The import skips this line when it reads the file.
                         writer.WriteLine("sep=,");
-                        using var csvWriter = CsvWriter.Create(writer, csvConfiguration, leaveOpen: false);
+                        using var csvWriter = new CsvWriter(writer, csvConfiguration, leaveOpen: false);
                         csvWriter.WriteRecords(bulkEdits);
                     }
 
@@ -1316,9 +1318,9 @@ namespace Armonia.Framework
                 try
                 {
                     List<BulkEditData> bulkEdits;
-                    var csvConfiguration = new CsvReaderOptions
+                    var csvConfiguration = new CsvConfiguration(CultureInfo.InvariantCulture)
                     {
-                        Separator = ',', FormatProvider = CultureInfo.InvariantCulture
+                        Delimiter = ","
                     };
 
                     using (var reader = new StreamReader(filePath))
@@ -1329,9 +1331,9 @@ namespace Armonia.Framework
                             var separator = firstLine.Split('=').Last();
                             if (separator.Length > 0)
                             {
-                                // The first character after the last '=' is the separator, so
-                                // "sep=;;" gives ";".
-                                csvConfiguration = csvConfiguration with { Separator = separator[0] };
+                                // Distinct removes repeated characters, so "sep=;;" gives the
+                                // delimiter ";". The part after the last '=' is used.
+                                csvConfiguration.Delimiter = string.Join("", separator.Distinct());
                             }
                         }
                         else
@@ -1340,7 +1342,7 @@ namespace Armonia.Framework
                             // asked to detect the delimiter itself.
                             if (firstLine?.Split(",").Length == 1)
                             {
-                                csvConfiguration = csvConfiguration with { Separator = null };
+                                csvConfiguration.DetectDelimiter = true;
                             }
 
                             // The first line was only peeked at here; it is the header. The stream
@@ -1350,7 +1352,7 @@ namespace Armonia.Framework
                             reader.DiscardBufferedData();
                         }
 
-                        using var csvReader = CsvReader.Create(reader, csvConfiguration, leaveOpen: false);
+                        using var csvReader = new CsvReader(reader, csvConfiguration, leaveOpen: false);
                         bulkEdits = csvReader.GetRecords<BulkEditData>().ToList();
                     }
 
@@ -2523,8 +2525,7 @@ namespace Armonia.Framework
 
         #region private
 
-        [CsvRecord]
-        internal partial class BulkEditData
+        protected class BulkEditData
         {
             private const string SPLIT_REDUNDANT = "Split-Redundant";
 
@@ -2533,67 +2534,67 @@ namespace Armonia.Framework
             /// exported files depend on it. Changing an index makes older files load into the wrong
             /// properties.
             /// </summary>
-            [CsvColumn(Index = 0)]
+            [Index(0)]
             public string DeviceSerial { get; set; }
 
-            [CsvColumn(Index = 1)]
+            [Index(1)]
             public Guid DeviceId { get; set; }
 
-            [CsvColumn(Index = 2)]
+            [Index(2)]
             public string DeviceName { get; set; }
 
-            [CsvColumn(Index = 3)]
+            [Index(3)]
             public string DanteName { get; set; }
 
-            [CsvColumn(Index = 4)]
+            [Index(4)]
             public int? DanteLatency { get; set; }
 
-            [CsvColumn(Index = 5)]
+            [Index(5)]
             public int? DanteSampleRate { get; set; }
 
-            [CsvColumn(Index = 6)]
+            [Index(6)]
             public double? MainsCurrentLimiter { get; set; }
 
-            [CsvColumn(Index = 7)]
+            [Index(7)]
             public string NetworkMode { get; set; }
 
-            [CsvColumn(Index = 8)]
+            [Index(8)]
             public string Port1Ip { get; set; }
 
-            [CsvColumn(Index = 9)]
+            [Index(9)]
             public string Port1Subnet { get; set; }
 
-            [CsvColumn(Index = 10)]
+            [Index(10)]
             public string Port2Ip { get; set; }
 
-            [CsvColumn(Index = 11)]
+            [Index(11)]
             public string Port2Subnet { get; set; }
 
-            [CsvColumn(Index = 12)]
+            [Index(12)]
             public string Port3Ip { get; set; }
 
-            [CsvColumn(Index = 13)]
+            [Index(13)]
             public string Port3Subnet { get; set; }
 
-            [CsvColumn(Index = 14)]
+            [Index(14)]
             public string ControlIp { get; set; }
 
-            [CsvColumn(Index = 15)]
+            [Index(15)]
             public string ControlSubnet { get; set; }
 
-            [CsvColumn(Index = 16)]
+            [Index(16)]
             public string AoipPrimaryIp { get; set; }
 
-            [CsvColumn(Index = 17)]
+            [Index(17)]
             public string AoipPrimarySubnet { get; set; }
 
-            [CsvColumn(Index = 18)]
+            [Index(18)]
             public string AoipSecondaryIp { get; set; }
 
-            [CsvColumn(Index = 19)]
+            [Index(19)]
             public string AoipSecondarySubnet { get; set; }
 
-            [CsvColumn(Index = 20)]
+            [Index(20)]
             public int? DanteDisableTx { get; set; }
 
             private static void getProtocolInfo(IProvideNetworkConfig provideNetworkConfig, PortProtocol protocol, out string ip, out string subnet)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GarsalinSDK.Audio.Entities;
 using GarsalinSDK.Entities;
 
 namespace Armonia.Model

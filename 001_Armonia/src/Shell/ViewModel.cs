@@ -723,9 +723,8 @@ namespace Armonia.Shell
 			m_bulkEditImport = new ActionMenuItem(TextKeysArmoniaCommon.MenuBulkEditImport.GetString(), BulkEditImport, () => !LockUserInteraction);
 			var bulkEditExport = new ActionMenuItem(TextKeysArmoniaCommon.MenuBulkEditExport.GetString(), BulkEditExport);
 
-			var menu = IoC.Get<IMenu>();
 			foreach (var item in new[] { m_newProjectActionMenuItem, m_saveActionMenuItem, m_saveAsActionMenuItem, m_templateActionMenuItem, m_moveToCloudActionMenuItem, m_shareProjectActionMenuItem, m_versionsActionMenuItem, m_browseAutosavesActionMenuItem, m_viewsHostsActionMenuItem, m_convertToInstallSystemActionMenuItem, m_bulkEditImport, bulkEditExport })
-				menu.Items.Add(item);
+				Menu.Items.Add(item);
 		}
 
 		private bool isLoggedUserAuthorizedToBeta()

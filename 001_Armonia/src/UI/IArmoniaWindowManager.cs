@@ -2,17 +2,13 @@ namespace Armonia.UI
 {
     #region Using Directives
 
-    using System;
     using System.Collections.Generic;
     using Armonia.UI.AcceptLicenseBox;
-    using Armonia.UI.AccessManDepre;
     using Armonia.UI.AutoUpdateBox;
-    using Armonia.UI.OfflineObjFinder;
     using Armonia.UI.SavingProjBox;
     using Armonia.UI.TemplateBox;
     using Armonia.UI.VersionsBox;
     using GarsalinSDK.AutoUpdate.Interfaces;
-    using GarsalinSDK.MVVM.Windows.Interfaces;
 
     #endregion Using Directives
 
@@ -25,29 +21,14 @@ namespace Armonia.UI
         /// <summary>Shows the new-version box and returns the user's choice.</summary>
         AutoUpdateMessageBoxResult ShowAutoUpdateMessageBox(IEnumerable<IVersionDetails> versions);
 
-        /// <summary>Shows a desynchronization window built by the caller.</summary>
-        void ShowDesynchWindow(object rootViewModel, IAdvancedWindow viewModel, Action<IAdvancedWindow> callback, object context);
-
         /// <summary>Shows the desynchronization window for <paramref name="item"/>.</summary>
         void ShowDesynchWindow(object rootViewModel, object item, string title = null);
-
-        /// <summary>Shows a message box for sync results.</summary>
-        void ShowDesyncMessageBox(object rootViewModel, IAdvancedMessageBox viewModel, Action<IAdvancedMessageBox> callback, object context);
 
         /// <summary>Asks the user to accept a changed licence.</summary>
         AcceptLicenseBoxReturn ShowAcceptNewLicenseBox();
 
-        /// <summary>Warns that the access manager is deprecated.</summary>
-        AccessManagerDeprecatedReturn ShowAccessManagerDeprecatedWarning();
-
         /// <summary>Shows the access-manager login box.</summary>
         void ShowAccessManagerLoginBox();
-
-        /// <summary>Shows the finder of offline objects in the given mode.</summary>
-        void ShowOfflineObjectsFinder(OfflineObjFinderMode mode);
-
-        /// <summary>Shows the vendor account login box.</summary>
-        void ShowGarsalinLoginBox();
 
         /// <summary>Shows the versions of the current cloud project.</summary>
         ProjectVersionsBoxReturn ShowProjectVersionsBox(bool newVersion = false);

@@ -15,5 +15,12 @@ namespace GarsalinSDK.Extensions
             var dispatcher = Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;
             return dispatcher.BeginInvoke(action, DispatcherPriority.Background).Task;
         }
+
+        /// <summary>Queues the action on the UI thread once <paramref name="delay"/> milliseconds have passed.</summary>
+        public static Task StartOnNextUiCycle(this TaskFactory factory, Action action, int delay)
+        {
+            var dispatcher = Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;
+            return Task.Delay(delay).ContinueWith(_ => dispatcher.BeginInvoke(action, DispatcherPriority.Background).Task).Unwrap();
+        }
     }
 }

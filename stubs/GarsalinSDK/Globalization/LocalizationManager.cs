@@ -1,5 +1,6 @@
 // Stand-in for the vendor SDK's localisation look-up: reads a key from its source's resources.
 using System.Globalization;
+using System.Resources;
 
 namespace GarsalinSDK.Globalization
 {
@@ -11,7 +12,7 @@ namespace GarsalinSDK.Globalization
         /// </summary>
         public static T GetResource<T>(LocalizationSource source, string key, CultureInfo culture = null)
         {
-            object value = source?.ResourceManager?.GetObject(key, culture ?? CultureInfo.CurrentUICulture);
+            object value = Find(source, key, culture);
             if (value == null && typeof(T) == typeof(string))
                 value = key;
             return value is T result ? result : default;
@@ -23,8 +24,7 @@ namespace GarsalinSDK.Globalization
         /// </summary>
         public static T GetResource<T>(LocalizationSource source, string key, MissingLocalizationPolicy policy, T fallback)
         {
-            object value = source?.ResourceManager?.GetObject(key, CultureInfo.CurrentUICulture);
-            return value is T result ? result : fallback;
+            return Find(source, key, null) is T result ? result : fallback;
         }
 
         public static string GetResource(TextKey key, CultureInfo culture = null)
@@ -35,6 +35,20 @@ namespace GarsalinSDK.Globalization
         public static T GetResource<T>(TextKey key, CultureInfo culture = null)
         {
             return GetResource<T>(key.LocalizationSource, key.Key, culture);
+        }
+
+        private static object Find(LocalizationSource source, string key, CultureInfo culture)
+        {
+            if (source?.ResourceManager == null || key == null)
+                return null;
+            try
+            {
+                return source.ResourceManager.GetObject(key, culture ?? CultureInfo.CurrentUICulture);
+            }
+            catch (MissingManifestResourceException)
+            {
+                return null;
+            }
         }
     }
 }

@@ -121,7 +121,7 @@ namespace GarsalinSDK.Network
         /// <summary>
         /// Adds a device saved in a project, to be looked for; no device is reached in this stand-in.
         /// </summary>
-        public bool TryAddRemoteEntity(string communicationId, string uniqueId, string protocolId, string modelId, object roleInfo, string serialNumber, string easySwapId, Guid linkId)
+        public bool TryAddRemoteEntity(string communicationId, string uniqueId, string protocolId, string modelId, string roleInfo, string serialNumber, string easySwapId, Guid linkId)
         {
             return false;
         }

@@ -1,6 +1,5 @@
 namespace Armonia.UI.Notifications
 {
-    using System;
     using GarsalinSDK.Entities.Enums;
 
     /// <summary>
@@ -13,7 +12,6 @@ namespace Armonia.UI.Notifications
             Title = title;
             Body = body;
             Type = type;
-            Time = DateTime.Now;
         }
 
         public string Title { get; }
@@ -21,8 +19,5 @@ namespace Armonia.UI.Notifications
         public string Body { get; }
 
         public NotificationType Type { get; }
-
-        /// <summary>When the notification was raised.</summary>
-        public DateTime Time { get; }
     }
 }

@@ -11,9 +11,6 @@ namespace Armonia.UI.Options
         /// <summary>Identifier of the group.</summary>
         Guid Id { get; }
 
-        /// <summary>Order of the group in the pane, lowest first.</summary>
-        int Priority { get; }
-
         /// <summary>The items of the group.</summary>
         BindableCollection<IOptionItem> Items { get; }
     }

@@ -16,6 +16,7 @@ namespace Armonia.UI.ViewModels.Options
 
         public Guid Id { get; }
 
+        /// <summary>Order of the group in the pane, lowest first.</summary>
         public int Priority { get; set; }
 
         /// <summary>Whether the group is disabled while the application is locked.</summary>

@@ -10,22 +10,18 @@ namespace Armonia.UI.ViewModels.Shell
     using System.Threading.Tasks;
     using System.Windows;
     using Armonia.UI.Menu;
-    using Armonia.UI.Notifications;
     using Armonia.UI.Shell;
     using Armonia.UI.StatusBar;
     using Armonia.UI.ViewModels.Options;
     using Armonia.UI.Workspace;
     using Caliburn.Micro;
-    using GarsalinSDK.Audio.Common.Interfaces;
     using GarsalinSDK.Audio.Entities;
-    using GarsalinSDK.Audio.Entities.Enums;
     using GarsalinSDK.Audio.Entities.Status;
     using GarsalinSDK.Audio.Projects.Interfaces;
     using GarsalinSDK.Diagnostics.Logging;
     using GarsalinSDK.Entities;
     using GarsalinSDK.Extensions;
     using GarsalinSDK.Globalization.Interfaces;
-    using GarsalinSDK.Interfaces;
     using GarsalinSDK.IO;
     using GarsalinSDK.MVVM.Windows;
     using GarsalinSDK.MVVM.Windows.Interfaces;
@@ -44,7 +40,7 @@ namespace Armonia.UI.ViewModels.Shell
         private readonly IAudioPluginHost m_audioHost;
         private readonly IWindowManagerEx m_windowManager;
         private readonly ShowMessageBox m_showMessageBox;
-        /// <summary>Count of the busy operations running; guarded by itself as a lock.</summary>
+        /// <summary>Guards <see cref="m_busyOperations"/>, the count of busy operations running.</summary>
         private readonly object m_busyLock = new object();
         private int m_busyOperations;
         private Uri m_imageUri;
@@ -70,7 +66,6 @@ namespace Armonia.UI.ViewModels.Shell
             m_audioHost = host;
             m_windowManager = windowManager;
             m_showMessageBox = showMessageBoxCallback;
-            FileTypeManager = fileTypeManager;
             ManagementService = managementService;
             StatusBar = statusBar;
             OptionsPane = optionsPane;
@@ -85,8 +80,6 @@ namespace Armonia.UI.ViewModels.Shell
         #region Properties
 
         public IAudioPluginHost AudioHost => m_audioHost;
-
-        public IFileTypeManager FileTypeManager { get; }
 
         public IAudioSystemManagementService ManagementService { get; }
 
