@@ -36,8 +36,8 @@ namespace GarsalinSDK.Versioning
         /// </summary>
         public static string ToSuffix(VersionType type) => type switch
         {
-            VersionType.Release or VersionType.Official => string.Empty,
-            VersionType.RC or VersionType.ReleaseCandidate => "RC",
+            VersionType.Official => string.Empty,
+            VersionType.ReleaseCandidate => "RC",
             VersionType.PublicBeta => "Beta",
             _ => type.ToString(),
         };

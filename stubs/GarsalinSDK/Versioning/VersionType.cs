@@ -3,10 +3,10 @@ namespace GarsalinSDK.Versioning
 {
     public enum VersionType
     {
-        Release,
-        RC,
         Official,
+        Release = Official,
         ReleaseCandidate,
+        RC = ReleaseCandidate,
         PreVersion,
         PublicBeta,
         ArmoniaPlus,
