@@ -16,12 +16,6 @@ namespace Armonia.DataMining
     /// </summary>
     public sealed class DataMiningManager : IDisposable
     {
-        #region Fields
-
-        private ISupportDataMining m_host;
-
-        #endregion Fields
-
         #region Constructors
 
         /// <summary>
@@ -30,7 +24,6 @@ namespace Armonia.DataMining
         /// <param name="host">The host that collects the tracked information.</param>
         public DataMiningManager(ISupportDataMining host)
         {
-            m_host = host;
         }
 
         #endregion Constructors
@@ -38,11 +31,10 @@ namespace Armonia.DataMining
         #region Public Methods
 
         /// <summary>
-        /// Ends the session: the host is released.
+        /// Ends the session.
         /// </summary>
         public void Dispose()
         {
-            m_host = null;
         }
 
         #endregion Public Methods

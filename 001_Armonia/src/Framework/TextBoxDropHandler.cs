@@ -60,7 +60,6 @@ namespace Armonia.Framework
         public static void Install()
         {
             // Registering a class handler twice would run textControl_OnDrop twice for every drop.
-            // Only macOS windows need the handler.
             if (m_isInstalled || !System.OperatingSystem.IsMacOS())
             {
                 return;

@@ -8,14 +8,8 @@ namespace GarsalinSDK.Events
         public EventDrivenCondition(string eventIdentifier, TimeSpan activationDelay, TimeSpan deactivationDelay)
         {
             EventIdentifier = eventIdentifier;
-            ActivationDelay = activationDelay;
-            DeactivationDelay = deactivationDelay;
         }
 
         public string EventIdentifier { get; }
-
-        public TimeSpan ActivationDelay { get; }
-
-        public TimeSpan DeactivationDelay { get; }
     }
 }

@@ -16,7 +16,5 @@ namespace GarsalinSDK.Interfaces
     /// <summary>How the speaker checks refresh their readings.</summary>
     public enum SpeakerMateRefreshMode
     {
-        Manual,
-        Automatic,
     }
 }

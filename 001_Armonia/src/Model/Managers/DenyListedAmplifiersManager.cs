@@ -6,14 +6,6 @@ namespace Armonia.Model.Managers
     /// </summary>
     public sealed class DenyListedAmplifiersManager
     {
-        #region Fields
-
-        private readonly object m_lock = new object();
-
-        private bool m_isInitialized;
-
-        #endregion Fields
-
         #region Constructors
 
         private DenyListedAmplifiersManager()
@@ -34,18 +26,11 @@ namespace Armonia.Model.Managers
         #region Public Methods
 
         /// <summary>
-        /// Initializes the manager the first time it is called; later calls do nothing. The list
-        /// starts empty: no amplifier is deny-listed.
+        /// Initializes the manager. The list starts empty: no amplifier is deny-listed, so there
+        /// is nothing to load.
         /// </summary>
         public void EnsureIsInitialized()
         {
-            lock (m_lock)
-            {
-                if (m_isInitialized)
-                    return;
-
-                m_isInitialized = true;
-            }
         }
 
         #endregion Public Methods

@@ -8,10 +8,6 @@ namespace Armonia.UI.ContextMenu
         public ContextMenuDeactivatedEventArgs(IHaveContextMenu provider, IContextMenu contextMenu, object context, bool wasClosed)
             : base(provider, contextMenu, context)
         {
-            WasClosed = wasClosed;
         }
-
-        /// <summary>True when the menu was closed, false when only hidden.</summary>
-        public bool WasClosed { get; }
     }
 }

@@ -9,16 +9,6 @@ namespace Armonia.UI.ContextMenu
     {
         public ContextMenuEventArgs(IHaveContextMenu provider, IContextMenu contextMenu, object context)
         {
-            Provider = provider;
-            ContextMenu = contextMenu;
-            Context = context;
         }
-
-        /// <summary>The view model that built the menu.</summary>
-        public IHaveContextMenu Provider { get; }
-
-        public IContextMenu ContextMenu { get; }
-
-        public object Context { get; }
     }
 }

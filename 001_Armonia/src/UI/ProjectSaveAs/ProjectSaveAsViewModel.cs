@@ -14,7 +14,6 @@ namespace Armonia.UI.ProjectSaveAs
     {
         #region Fields
 
-        private bool m_isMoveToCloud;
         private bool m_saveAsync;
 
         #endregion
@@ -24,19 +23,11 @@ namespace Armonia.UI.ProjectSaveAs
             DisplayName = "Save project";
         }
 
-        /// <summary>True when the box moves a local project to the cloud.</summary>
-        public bool IsMoveToCloud
-        {
-            get => m_isMoveToCloud;
-            private set { m_isMoveToCloud = value; NotifyOfPropertyChange(() => IsMoveToCloud); }
-        }
-
         public SavingProjectBoxReturn Result { get; private set; } = new SavingProjectBoxReturn();
 
         /// <summary>Prepares the box before it is shown.</summary>
         public void SetStart(bool isMoveToCloud, bool saveAsync)
         {
-            IsMoveToCloud = isMoveToCloud;
             m_saveAsync = saveAsync;
             Result = new SavingProjectBoxReturn();
         }

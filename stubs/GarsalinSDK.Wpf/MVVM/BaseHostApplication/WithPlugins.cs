@@ -86,7 +86,7 @@ namespace GarsalinSDK.MVVM.BaseHostApplication
         public virtual void OnExit(int exitCode, bool isForceful)
         {
             LogManager.WriteInformation($"Exiting with code {exitCode} ({GetExitCodeDescription(exitCode)}){(isForceful ? ", forceful" : string.Empty)}");
-            Exit?.Invoke(this, new ShutdownEventArgs(exitCode, isForceful));
+            Exit?.Invoke(this, new ShutdownEventArgs());
         }
 
         /// <summary>A readable description of an exit code.</summary>

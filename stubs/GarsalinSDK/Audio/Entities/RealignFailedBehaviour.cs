@@ -5,7 +5,6 @@ namespace GarsalinSDK.Audio.Entities
     /// <summary>What to do after a failed realignment.</summary>
     public enum RealignFailedBehaviour
     {
-        Abort,
-        Retry
+        Retry = 1
     }
 }

@@ -4,8 +4,6 @@ namespace GarsalinSDK.AutoUpdate.Enums
     public enum AutoUpdaterStatus
     {
         Idle,
-        Checking,
         Downloading,
-        Downloaded,
     }
 }

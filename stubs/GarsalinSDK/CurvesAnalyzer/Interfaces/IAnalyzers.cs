@@ -19,7 +19,6 @@ namespace GarsalinSDK.CurvesAnalyzer.Interfaces
 
     public interface IProvideCurvesAnalyzersManager
     {
-        IAnalyzersManager CurvesAnalyzersManager { get; }
     }
 
     /// <summary>A host that keeps the user's curves (exported to the composition; no member is called through it).</summary>

@@ -8,25 +8,16 @@ namespace GarsalinSDK.DataMining.DataModels
     {
         public TrackedInformations(string installId, Version version, string buildType, string processors, long memory, ScreenInfo screen)
         {
-            InstallId = installId;
             Version = version;
             BuildType = buildType;
-            Processors = processors;
-            Memory = memory;
             Screen = screen;
         }
 
         public Guid SessionGuid { get; } = Guid.NewGuid();
 
-        public string InstallId { get; }
-
         public Version Version { get; }
 
         public string BuildType { get; }
-
-        public string Processors { get; }
-
-        public long Memory { get; }
 
         public ScreenInfo Screen { get; }
 

@@ -6,7 +6,5 @@ namespace GarsalinSDK.DataMining.Interfaces
     public interface ISupportDataMining
     {
         TrackedInformations TrackedInfos { get; }
-
-        bool IsDataMinerEnabled { get; set; }
     }
 }

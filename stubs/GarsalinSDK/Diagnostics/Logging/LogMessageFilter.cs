@@ -9,7 +9,6 @@ namespace GarsalinSDK.Diagnostics.Logging
     [Flags]
     public enum LogMessageFilter
     {
-        NONE = 0,
         CRITICAL = 1,
         ERROR = 2,
         WARNING = 4,

@@ -1,6 +1,5 @@
 // Stand-in for the vendor SDK's culture host contract.
 using System;
-using System.Collections.ObjectModel;
 using System.Globalization;
 using GarsalinSDK.ComponentModel;
 
@@ -10,7 +9,6 @@ namespace GarsalinSDK.Globalization.Interfaces
     {
         event EventHandler<ValueChangedEventArgs<CultureInfo>> CultureChanged;
 
-        ReadOnlyCollection<MeasureSystem> AvailableMeasureSystems { get; }
 
         CultureInfo DefaultCulture { get; }
 

@@ -9,14 +9,11 @@ namespace GarsalinSDK.Network.Abstraction
             : base($"{kind}:{localEndPoint}")
         {
             LocalEndPoint = localEndPoint;
-            RemotePort = remotePort;
             NetMask = netMask;
             PhysicalAddress = physicalAddress;
         }
 
         public IPEndPoint LocalEndPoint { get; }
-
-        public int RemotePort { get; }
 
         public IPAddress NetMask { get; }
 

@@ -18,20 +18,16 @@ namespace Armonia.UI.ViewModels.AccessManagerLogin
 
         private readonly ShowMessageBox m_showMessageBox;
         private string m_userName;
-        private string m_password;
 
         #endregion
 
         public AccessManagerLogin(IArmoniaHostApplication host, IAudioSystemManagementService managementService, ShowMessageBox showMessageBoxCallback)
         {
-            ManagementService = managementService;
             m_showMessageBox = showMessageBoxCallback;
             DisplayName = "Login";
         }
 
         #region Properties
-
-        public IAudioSystemManagementService ManagementService { get; }
 
         public string UserName
         {
@@ -39,11 +35,7 @@ namespace Armonia.UI.ViewModels.AccessManagerLogin
             set { m_userName = value; NotifyOfPropertyChange(() => UserName); }
         }
 
-        public string Password
-        {
-            get => m_password;
-            set { m_password = value; NotifyOfPropertyChange(() => Password); }
-        }
+        public string Password { get; set; }
 
         #endregion
 

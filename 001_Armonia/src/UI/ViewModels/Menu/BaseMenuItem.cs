@@ -12,7 +12,6 @@ namespace Armonia.UI.ViewModels.Menu
         #region Fields
 
         private string m_displayName;
-        private object m_icon;
         private Visibility m_visibility = Visibility.Visible;
 
         #endregion
@@ -23,12 +22,8 @@ namespace Armonia.UI.ViewModels.Menu
             set { m_displayName = value; NotifyOfPropertyChange(() => DisplayName); }
         }
 
-        /// <summary>Icon shown beside the text; null shows none.</summary>
-        public object Icon
-        {
-            get => m_icon;
-            set { m_icon = value; NotifyOfPropertyChange(() => Icon); }
-        }
+        /// <summary>Icon of the item; null for none.</summary>
+        public object Icon { get; set; }
 
         public Visibility Visibility
         {

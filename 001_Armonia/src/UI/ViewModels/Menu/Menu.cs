@@ -11,11 +11,7 @@ namespace Armonia.UI.ViewModels.Menu
     {
         public Menu(Guid id)
         {
-            Id = id;
         }
-
-        /// <summary>Identifier of the menu.</summary>
-        public Guid Id { get; }
 
         public BindableCollection<IMenuItem> Items { get; } = new BindableCollection<IMenuItem>();
     }

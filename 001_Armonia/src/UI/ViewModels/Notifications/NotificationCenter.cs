@@ -30,7 +30,7 @@ namespace Armonia.UI.ViewModels.Notifications
         {
             Execute.OnUIThread(() =>
             {
-                Notifications.Insert(0, new Notification(title, content, type));
+                Notifications.Insert(0, new Notification(title, content));
                 if (persistent)
                     IsOpen = true;
             });

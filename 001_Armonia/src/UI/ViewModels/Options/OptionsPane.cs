@@ -12,11 +12,7 @@ namespace Armonia.UI.ViewModels.Options
     {
         public OptionsPane(Guid id)
         {
-            Id = id;
         }
-
-        /// <summary>Identifier of the pane.</summary>
-        public Guid Id { get; }
 
         /// <summary>Every group, whether shown or not.</summary>
         public BindableCollection<IOptionItemGroup> Groups { get; } = new BindableCollection<IOptionItemGroup>();

@@ -9,7 +9,13 @@ namespace Armonia.UI.ViewModels.Shell
     public class ContentShellPane : ShellPane
     {
         public ContentShellPane(object viewModel)
-            : base(Guid.NewGuid())
+            : this(viewModel, Guid.NewGuid())
+        {
+        }
+
+        /// <param name="guid">Identifier of the pane; the shell finds a pane again by it.</param>
+        protected ContentShellPane(object viewModel, Guid guid)
+            : base(guid)
         {
             Content = viewModel;
             DisplayName = (viewModel as IHaveDisplayName)?.DisplayName;

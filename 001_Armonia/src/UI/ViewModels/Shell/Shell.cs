@@ -43,7 +43,6 @@ namespace Armonia.UI.ViewModels.Shell
         /// <summary>Guards <see cref="m_busyOperations"/>, the count of busy operations running.</summary>
         private readonly object m_busyLock = new object();
         private int m_busyOperations;
-        private Uri m_imageUri;
         private bool m_isBusy;
         private bool m_lockUserInteraction;
         private bool m_showBlur;
@@ -92,11 +91,7 @@ namespace Armonia.UI.ViewModels.Shell
         public INotificationCenter NotificationCenter { get; }
 
         /// <summary>Icon of the main window.</summary>
-        public Uri ImageUri
-        {
-            get => m_imageUri;
-            set { m_imageUri = value; NotifyOfPropertyChange(() => ImageUri); }
-        }
+        public Uri ImageUri { get; set; }
 
         /// <summary>True while the application is busy; the view shows a wait indicator.</summary>
         public bool IsBusy

@@ -8,8 +8,6 @@ namespace Armonia.UI.ViewModels.Shell
     /// </summary>
     public class ShellPane : ArmoniaScreen, IShellPane
     {
-        private Uri m_imageUri;
-
         public ShellPane(Guid guid)
         {
             Guid = guid;
@@ -17,10 +15,6 @@ namespace Armonia.UI.ViewModels.Shell
 
         public Guid Guid { get; }
 
-        public Uri ImageUri
-        {
-            get => m_imageUri;
-            set { m_imageUri = value; NotifyOfPropertyChange(() => ImageUri); }
-        }
+        public Uri ImageUri { get; set; }
     }
 }

@@ -10,7 +10,6 @@ namespace Armonia.UI.ViewModels.StatusBar
         #region Fields
 
         private bool m_downloadInProgress;
-        private bool m_downloadSuccessfully;
         private string m_downloadMessage;
         private int m_downloadPercentage;
         private bool m_downloadIsIndeterminate;
@@ -30,11 +29,7 @@ namespace Armonia.UI.ViewModels.StatusBar
         }
 
         /// <summary>True once the download completed.</summary>
-        public bool DownloadSuccessfully
-        {
-            get => m_downloadSuccessfully;
-            set { m_downloadSuccessfully = value; NotifyOfPropertyChange(() => DownloadSuccessfully); }
-        }
+        public bool DownloadSuccessfully { get; set; }
 
         /// <summary>Text of the download state.</summary>
         public string DownloadMessage

@@ -11,11 +11,7 @@ namespace Armonia.UI.ViewModels.StatusBar
     {
         public StatusBar(Guid id)
         {
-            Id = id;
         }
-
-        /// <summary>Identifier of the status bar.</summary>
-        public Guid Id { get; }
 
         public BindableCollection<StatusBarItemGroup> Groups { get; } = new BindableCollection<StatusBarItemGroup>();
     }

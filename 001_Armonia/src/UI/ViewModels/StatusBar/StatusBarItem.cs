@@ -18,11 +18,7 @@ namespace Armonia.UI.ViewModels.StatusBar
 
         public StatusBarItem(Guid id)
         {
-            Id = id;
         }
-
-        /// <summary>Identifier of the item.</summary>
-        public Guid Id { get; }
 
         public int Priority
         {

@@ -60,7 +60,7 @@ namespace Armonia.UI.Views.Misc
         {
             var button = (ButtonBase)sender;
             var target = button.DataContext;
-            target?.GetType().GetMethod(GetAction(button), System.Type.EmptyTypes)?.Invoke(target, null);
+            target.GetType().GetMethod(GetAction(button), System.Type.EmptyTypes).Invoke(target, null);
         }
 
         #endregion

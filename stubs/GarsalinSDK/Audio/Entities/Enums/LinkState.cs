@@ -5,7 +5,6 @@ namespace GarsalinSDK.Audio.Entities.Enums
     /// <summary>State of the link between an entity and its device.</summary>
     public enum LinkState
     {
-        NotLinked,
-        AsDesynch
+        AsDesynch = 1
     }
 }

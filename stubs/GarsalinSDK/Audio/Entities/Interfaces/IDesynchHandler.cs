@@ -9,6 +9,5 @@ namespace GarsalinSDK.Audio.Entities.Interfaces
     {
         DesynchHandlingMode DesynchAction { get; set; }
         event EventHandler<EventArgs> DesynchActionChanged;
-        event EventHandler<CancellableEventArgsWrapper<DesynchHandlingMode>> DesynchActionChanging;
     }
 }

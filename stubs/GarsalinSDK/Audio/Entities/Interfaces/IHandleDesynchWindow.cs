@@ -5,7 +5,5 @@ namespace GarsalinSDK.Audio.Entities.Interfaces
     /// <summary>Gathers desynchronisation windows and shows them together.</summary>
     public interface IHandleDesynchWindow
     {
-        bool AggregateDesynchs { get; set; }
-        void FireAggregatedDesynchs();
     }
 }

@@ -10,6 +10,5 @@ namespace GarsalinSDK.Audio.Entities.Interfaces
     {
         ProjectMode ProjectMode { get; set; }
         event EventHandler<EventArgsWrapper<ProjectMode>> ProjectModeChanged;
-        event EventHandler<CancellableEventArgsWrapper<ProjectMode>> ProjectModeChanging;
     }
 }

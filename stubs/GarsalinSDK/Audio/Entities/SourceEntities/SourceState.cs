@@ -5,7 +5,6 @@ namespace GarsalinSDK.Audio.Entities.SourceEntities
     /// <summary>State of an audio source.</summary>
     public enum SourceState
     {
-        AudioPresent,
-        AudioNotPresent
+        AudioNotPresent = 1
     }
 }

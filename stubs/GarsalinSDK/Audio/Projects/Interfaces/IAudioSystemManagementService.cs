@@ -17,21 +17,14 @@ namespace GarsalinSDK.Audio.Projects.Interfaces
         string ProjectName { get; set; }
 
         event EventHandler AudioSystemLoaded;
-        event EventHandler AudioSystemLoadFailed;
-        event EventHandler AudioSystemLoading;
-        event EventHandler AudioSystemReset;
-        event EventHandler AudioSystemResetFailed;
-        event EventHandler AudioSystemResetting;
         event EventHandler<ValueChangedEventArgs<string>> CurrentPathChanged;
 
-        void DoIgnoreBusyOperation(Action action);
         T DoSystemBusyOperation<T>(bool suppressMessages, Func<T> action, Action<T> onOperationCompleted);
         T DoSystemBusyOperation<T>(bool suppressMessages, Func<T> action);
         bool CheckSystemIsBusy(bool suppressMessages);
         void BulkEditExport();
         void BulkEditImport();
         void EmergencyStatusExport();
-        void EmergencyStatusExportRecovery();
         void ExportEntityStatusTree(string path = null, params IEntity[] entities);
         void ExportStatusTree(string tag, IComponentContainer source);
         void ExportStatusTree(string tag, string path, IComponentContainer source);
@@ -40,14 +33,11 @@ namespace GarsalinSDK.Audio.Projects.Interfaces
         void ImportEntityStatusTree(string path, IEntity target);
         void ImportStatusTree(string tag, IComponentContainer target);
         void ImportStatusTree(string tag, string path, IComponentContainer target);
-        void LoadAudioSystemFromCloud(Guid projectId, Guid? versionId = null, LoadAudioSystemOptions options = null);
         void LoadAudioSystemStatus(string path = null, LoadAudioSystemOptions options = null);
         bool ResetAudioSystem(bool prompt);
         void ResetAudioSystemAsync(bool prompt = false);
-        void ResetAutoSaveTimer();
         void ResetEntityStatusTree(IEntity target, bool setBusy, bool skipMessages);
         bool SaveAudioSystemStatus(string path = null, SaveAudioSystemOptions options = null);
-        bool SaveAudioSystemStatusAsTemplate();
         void SaveAudioSystemStatusAsTemplateAsync();
         void SaveAudioSystemStatusAsync(string path = null, SaveAudioSystemOptions options = null);
         bool SaveAudioSystemStatusOverCurrent();

@@ -1,10 +1,7 @@
-// Stand-in for the vendor SDK's Bluetooth LE link manager. Plain stand-in.
+// Stand-in for the vendor SDK's Bluetooth LE link manager (its namespace is imported by the program; no member is used).
 namespace GarsalinSDK.Network.Abstraction.Ble
 {
-    public class BleLinkManager : LinkManager
+    public static class BleLinkManager
     {
-        public BleLinkManager() : base("Ble")
-        {
-        }
     }
 }

@@ -5,9 +5,6 @@ namespace GarsalinSDK.Network.Abstraction.Serial
     {
         public SerialLinkManager(string portName) : base("Serial:" + portName)
         {
-            PortName = portName;
         }
-
-        public string PortName { get; }
     }
 }

@@ -1,10 +1,7 @@
-// Stand-in for the vendor SDK's wireless router link manager. Plain stand-in.
+// Stand-in for the vendor SDK's wireless router link manager (its namespace is imported by the program; no member is used).
 namespace GarsalinSDK.Network.Abstraction.WirelessRouter
 {
-    public class WirelessRouterLinkManager : LinkManager
+    public static class WirelessRouterLinkManager
     {
-        public WirelessRouterLinkManager() : base("WirelessRouter")
-        {
-        }
     }
 }

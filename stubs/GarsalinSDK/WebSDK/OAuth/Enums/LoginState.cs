@@ -3,7 +3,5 @@ namespace GarsalinSDK.WebSDK.OAuth.Enums
 {
     public enum LoginState
     {
-        LoggedOut,
-        LoggedIn,
     }
 }
