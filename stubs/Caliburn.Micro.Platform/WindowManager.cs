@@ -52,18 +52,33 @@ namespace Caliburn.Micro
             ScreenExtensions.TryActivateAsync(rootModel);
             if (rootModel is IGuardClose guard)
             {
-                // The view model is asked first; the window closes only when it agrees.
+                // The view model is asked once. An answer given at once decides this closing (the dialog result
+                // stays); a later answer cancels it, and the window is closed again when the view model agrees.
                 var approved = false;
                 window.Closing += async (s, e) =>
                 {
-                    if (approved)
+                    if (e.Cancel)
                         return;
-                    e.Cancel = true;
-                    if (await guard.CanCloseAsync(CancellationToken.None))
+                    if (approved)
                     {
-                        approved = true;
-                        window.Close();
+                        approved = false;
+                        return;
                     }
+                    var canClose = guard.CanCloseAsync(CancellationToken.None);
+                    if (canClose.IsCompleted)
+                    {
+                        e.Cancel = !canClose.GetAwaiter().GetResult();
+                        return;
+                    }
+                    var dialogResult = window.DialogResult;
+                    e.Cancel = true;
+                    if (!await canClose)
+                        return;
+                    approved = true;
+                    if (dialogResult == null)
+                        window.Close();
+                    else
+                        window.DialogResult = dialogResult;
                 };
             }
             window.Closed += (s, e) => ScreenExtensions.TryDeactivateAsync(rootModel, true);

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -144,10 +145,14 @@ namespace GarsalinSDK.MVVM.Windows
             AfterConfigure();
         }
 
-        /// <summary>Adds the container and the host (as itself and as <see cref="IHostApplication" />).</summary>
+        /// <summary>
+        /// Adds the container, the application information and the host (as itself and as
+        /// <see cref="IHostApplication" />).
+        /// </summary>
         protected virtual void ConfigureServiceProviderBatch(CompositionBatch batch)
         {
             batch.AddExportedValue(m_container);
+            batch.AddExportedValue(AppInfo);
             batch.AddExportedValue<THost>(Host);
             batch.AddExportedValue<IHostApplication>(Host);
         }
@@ -157,11 +162,13 @@ namespace GarsalinSDK.MVVM.Windows
         {
         }
 
-        /// <inheritdoc />
+        /// <summary>The first export of the contract; a static method export is handed back as the delegate asked for.</summary>
         protected override object GetInstance(Type service, string key)
         {
             var contract = string.IsNullOrEmpty(key) ? AttributedModelServices.GetContractName(service) : key;
             var instance = m_container.GetExportedValues<object>(contract).FirstOrDefault();
+            if (instance is ExportedDelegate exported && typeof(Delegate).IsAssignableFrom(service))
+                instance = exported.CreateDelegate(service);
             return instance ?? throw new InvalidOperationException($"Could not locate any instances of contract {contract}.");
         }
 
