@@ -152,7 +152,7 @@ namespace GarsalinSDK.MVVM.Windows
         protected virtual void ConfigureServiceProviderBatch(CompositionBatch batch)
         {
             batch.AddExportedValue(m_container);
-            batch.AddExportedValue(AppInfo);
+            batch.AddExportedValue<IApplicationInfo>(AppInfo);
             batch.AddExportedValue<THost>(Host);
             batch.AddExportedValue<IHostApplication>(Host);
         }
