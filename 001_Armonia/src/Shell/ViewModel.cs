@@ -690,7 +690,8 @@ namespace Armonia.Shell
 
 		/// <summary>
 		/// Startup gates, in order: the license must be accepted, a public beta needs an authorized
-		/// beta tester, and the access manager login must be valid. False closes the shell.
+		/// beta tester, and the access manager login must be valid; with access control on and
+		/// nobody logged in, the login box is offered first. False closes the shell.
 		/// </summary>
 		private bool doStartupCheck()
 		{
@@ -699,6 +700,10 @@ namespace Armonia.Shell
 
 			if (VersionHandler.Type == VersionType.PublicBeta && !checkLicense())
 				return false;
+
+			var access_manager = AccessManager.Instance;
+			if (access_manager != null && access_manager.IsAccessControlEnabled && !access_manager.IsLoggedIn)
+				IoC.Get<IArmoniaWindowManager>().ShowAccessManagerLoginBox();
 
 			onLoginSucceeded();
 			return !m_invalidAccessManagerLogin;

@@ -20,6 +20,9 @@ namespace Armonia.UI.Shell
         /// <summary>Blurs the shell while a dialog is open over it.</summary>
         bool ShowBlur { get; set; }
 
+        /// <summary>True while the application is locked; editing commands are then disabled.</summary>
+        bool LockUserInteraction { get; set; }
+
         /// <summary>Set while the auto tester runs; the shell then asks nothing.</summary>
         bool IsAutoTestRunning { get; set; }
 

@@ -5,6 +5,7 @@ namespace Armonia.UI.ViewModels.Options
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
+    using Armonia.Model;
     using Caliburn.Micro;
     using GarsalinSDK.Audio.Projects.Interfaces;
     using GarsalinSDK.Globalization.Interfaces;
@@ -13,11 +14,13 @@ namespace Armonia.UI.ViewModels.Options
     #endregion Using Directives
 
     /// <summary>
-    /// General options: the language of the application.
+    /// General options: the language of the application and the automatic saves.
     /// </summary>
     public class GeneralOptionTab : OptionItem
     {
         private CultureInfo m_selectedCulture;
+        private int m_autoSavesDelay;
+        private int m_autoSavesMaxFiles;
 
         /// <summary>
         /// Culture chosen while the audio system was busy; it is applied when the application
@@ -25,8 +28,8 @@ namespace Armonia.UI.ViewModels.Options
         /// </summary>
         public static CultureInfo NewCultureInfoPending { get; private set; }
 
-        /// <summary>The cultures the application is translated into.</summary>
-        public List<CultureInfo> AvailableCultures { get; } = IoC.Get<IApplicationInfo>().GetAvailableLocalizations().Distinct().ToList();
+        /// <summary>The cultures the application is translated into, and the default culture.</summary>
+        public List<CultureInfo> AvailableCultures { get; } = IoC.Get<IApplicationInfo>().GetAvailableLocalizations().Append(IoC.Get<ICultureHost>().DefaultCulture).Distinct().ToList();
 
         public CultureInfo SelectedCulture
         {
@@ -34,13 +37,33 @@ namespace Armonia.UI.ViewModels.Options
             set { m_selectedCulture = value; NotifyOfPropertyChange(() => SelectedCulture); }
         }
 
+        /// <summary>Minutes between two automatic saves; stored in the settings.</summary>
+        public int AutoSavesDelay
+        {
+            get => m_autoSavesDelay;
+            set { m_autoSavesDelay = value; NotifyOfPropertyChange(() => AutoSavesDelay); }
+        }
+
+        /// <summary>Automatic saves kept per project; zero or less keeps them all.</summary>
+        public int AutoSavesMaxFiles
+        {
+            get => m_autoSavesMaxFiles;
+            set { m_autoSavesMaxFiles = value; NotifyOfPropertyChange(() => AutoSavesMaxFiles); }
+        }
+
         public override void ReadOption()
         {
             SelectedCulture = IoC.Get<ICultureHost>().Culture;
+            var host = IoC.Get<Host>();
+            AutoSavesDelay = host.AutoSavesDelay;
+            AutoSavesMaxFiles = host.AutoSavesMaxFiles;
         }
 
         public override void WriteOption()
         {
+            var host = IoC.Get<Host>();
+            host.AutoSavesDelay = AutoSavesDelay;
+            host.AutoSavesMaxFiles = AutoSavesMaxFiles;
             ChangeCulture(SelectedCulture, true);
         }
 
