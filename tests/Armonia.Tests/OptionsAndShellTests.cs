@@ -44,6 +44,7 @@ namespace Armonia.Tests
             item.IsLocked = true;
             Assert.True(shell.LockUserInteraction);
             Assert.False(shell.CanShowDetailsFromWidget(new SynchronizableEntity()));
+            Assert.False(new OptionItemGroup(Guid.NewGuid()) { IsDisabledOnLock = true }.IsEnabled);
             item.IsLocked = false;
             Assert.False(shell.LockUserInteraction);
         }

@@ -2,6 +2,7 @@ namespace Armonia.UI.ViewModels.Options
 {
     using System;
     using Armonia.UI.Options;
+    using Armonia.UI.Shell;
     using Caliburn.Micro;
 
     /// <summary>
@@ -22,6 +23,15 @@ namespace Armonia.UI.ViewModels.Options
         /// <summary>Whether the group is disabled while the application is locked.</summary>
         public bool IsDisabledOnLock { get; set; }
 
+        /// <summary>False while the application is locked, for a group disabled on lock.</summary>
+        public bool IsEnabled => !IsDisabledOnLock || !IoC.Get<IShell>().LockUserInteraction;
+
         public BindableCollection<IOptionItem> Items { get; } = new BindableCollection<IOptionItem>();
+
+        protected override void OnActivate()
+        {
+            base.OnActivate();
+            NotifyOfPropertyChange(() => IsEnabled);
+        }
     }
 }
