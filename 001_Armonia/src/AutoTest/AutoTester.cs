@@ -111,7 +111,10 @@ namespace Armonia.AutoTest
 								AutoTestLogger.GetInstance().AddLog($"Test {test.Type} failed in {test.Duration}!", LogMessageType.Warning);
 
 								// A failed pre-check counts as a failed attempt but skips
-								// execution and validation.
+								// execution and validation; the clean-up still empties the
+								// entity lists it filled.
+								test.AfterExecuteTest(m_host);
+
 								continue;
 							}
 

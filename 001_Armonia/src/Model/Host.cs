@@ -1078,7 +1078,7 @@ namespace Armonia.Model
             }
         }
 
-        private void forceReadEntity(SynchronizableEntity entity)
+        internal static void forceReadEntity(SynchronizableEntity entity)
         {
             // The callers cast with "as", so a non-synchronizable entity arrives as null and is
             // skipped.
@@ -1090,7 +1090,7 @@ namespace Armonia.Model
             entity.ForceSynchronization(false);
         }
 
-        private void forceSendEntity(SynchronizableEntity entity)
+        internal static void forceSendEntity(SynchronizableEntity entity)
         {
             if (entity == null)
                 return;

@@ -1155,6 +1155,10 @@ namespace Armonia.Shell
 					// loads into an empty system.
 					ManagementService.ResetAudioSystem(false);
 
+					// With no file on the command line, the status saved after a crash is offered.
+					if (string.IsNullOrWhiteSpace(m_host.StartupPawPath))
+						ManagementService.EmergencyStatusExportRecovery();
+
 					OpenOnStartupManager.TryOpenFile(m_host.StartupPawPath, false);
 
 					// Runs after the busy lock taken by the file open is released.

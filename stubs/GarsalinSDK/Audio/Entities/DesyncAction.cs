@@ -5,6 +5,9 @@ namespace GarsalinSDK.Audio.Entities
     /// <summary>How a desynchronised entity is brought back in step.</summary>
     public enum DesyncAction
     {
-        ReadFromRemote
+        /// <summary>Reads the device's values.</summary>
+        ReadFromRemote,
+        /// <summary>Sends the local values to the device.</summary>
+        WriteToRemote
     }
 }

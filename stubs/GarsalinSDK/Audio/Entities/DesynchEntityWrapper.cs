@@ -9,8 +9,12 @@ namespace GarsalinSDK.Audio.Entities
         public DesynchEntityWrapper(RemoteableEntity entity, DesyncAction action)
         {
             Entity = entity;
+            Action = action;
         }
 
         public RemoteableEntity Entity { get; }
+
+        /// <summary>The proposed action.</summary>
+        public DesyncAction Action { get; }
     }
 }

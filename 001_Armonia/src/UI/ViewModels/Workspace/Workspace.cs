@@ -23,6 +23,7 @@ namespace Armonia.UI.ViewModels.Workspace
     {
         #region Fields
 
+        private readonly BindableCollection<IEntity> m_entities;
         private IEntity m_selectedEntity;
         private IEntity m_detailsEntity;
 
@@ -32,12 +33,18 @@ namespace Armonia.UI.ViewModels.Workspace
             : base(new Guid("{5C0B4D1E-7A43-4F0E-9C5B-2E8D1A6F3B90}"))
         {
             DisplayName = "Workspace";
+
+            // The list follows the entities added to or removed from the audio system.
+            AudioSystem audioSystem = IoC.Get<IAudioPluginHost>().AudioSystem;
+            m_entities = new BindableCollection<IEntity>(audioSystem.Entities);
+            audioSystem.EntityAdded += (sender, args) => m_entities.Add(args.Entity);
+            audioSystem.EntityRemoved += (sender, args) => m_entities.Remove(args.Entity);
         }
 
         #region Properties
 
         /// <summary>The entities of the audio system.</summary>
-        public IEnumerable<IEntity> Entities => IoC.Get<IAudioPluginHost>().AudioSystem.Entities;
+        public IEnumerable<IEntity> Entities => m_entities;
 
         public IEntity SelectedEntity
         {

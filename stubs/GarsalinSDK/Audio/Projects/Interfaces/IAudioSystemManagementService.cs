@@ -25,6 +25,7 @@ namespace GarsalinSDK.Audio.Projects.Interfaces
         void BulkEditExport();
         void BulkEditImport();
         void EmergencyStatusExport();
+        void EmergencyStatusExportRecovery();
         void ExportEntityStatusTree(string path = null, params IEntity[] entities);
         void ExportStatusTree(string tag, IComponentContainer source);
         void ExportStatusTree(string tag, string path, IComponentContainer source);
