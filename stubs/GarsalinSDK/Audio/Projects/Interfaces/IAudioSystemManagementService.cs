@@ -35,6 +35,7 @@ namespace GarsalinSDK.Audio.Projects.Interfaces
         void ImportStatusTree(string tag, IComponentContainer target);
         void ImportStatusTree(string tag, string path, IComponentContainer target);
         void LoadAudioSystemStatus(string path = null, LoadAudioSystemOptions options = null);
+        void LoadAudioSystemFromCloud(Guid projectId, Guid? versionId = null, LoadAudioSystemOptions options = null);
         bool ResetAudioSystem(bool prompt);
         void ResetAudioSystemAsync(bool prompt = false);
         void ResetEntityStatusTree(IEntity target, bool setBusy, bool skipMessages);

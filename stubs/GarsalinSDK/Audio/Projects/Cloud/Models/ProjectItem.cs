@@ -1,4 +1,5 @@
 // Stand-in for the vendor SDK's cloud project description.
+using System.Collections.Generic;
 
 namespace GarsalinSDK.Audio.Projects.Cloud.Models
 {
@@ -14,5 +15,6 @@ namespace GarsalinSDK.Audio.Projects.Cloud.Models
         public string LatLon { get; set; }
         public string Location { get; set; }
         public string Notes { get; set; }
+        public List<VersionItem> Versions { get; } = new List<VersionItem>();
     }
 }

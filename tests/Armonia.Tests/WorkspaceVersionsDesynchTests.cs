@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using Armonia.Model;
+using Armonia.UI.ViewModels.Desynch;
+using Armonia.UI.ViewModels.Workspace;
+using Armonia.UI.VersionsBox;
+using Caliburn.Micro;
+using GarsalinSDK.Audio.Entities;
+using GarsalinSDK.Audio.Projects.Interfaces;
+using GarsalinSDK.ComponentModel;
+using GarsalinSDK.Entities;
+using Xunit;
+
+namespace Armonia.Tests
+{
+    /// <summary>
+    /// The workspace list, the versions box and the desynch window, run through the program's own
+    /// view models with the services they ask the IoC container for. They set the container, so
+    /// they run one at a time.
+    /// </summary>
+    [Collection("IoC")]
+    public class WorkspaceVersionsDesynchTests
+    {
+        [Fact]
+        public void WorkspaceListFollowsTheEntitiesRemovedFromTheAudioSystem()
+        {
+            var host = new AudioHost();
+            var entity = new RemoteableEntity { Name = "Amp" };
+            host.AudioSystem.Entities.Add(entity);
+            IoC.GetInstance = (type, key) => host;
+            var workspace = new Workspace();
+            var changes = new List<NotifyCollectionChangedAction>();
+            ((INotifyCollectionChanged)workspace.Entities).CollectionChanged += (sender, args) => changes.Add(args.Action);
+
+            host.AudioSystem.RemoveEntity(entity);
+
+            Assert.Empty(workspace.Entities);
+            Assert.Equal(new[] { NotifyCollectionChangedAction.Remove }, changes);
+        }
+
+        [Fact]
+        public void VersionsBoxInBrowseModeListsTheProjectAutoSavesNewestFirst()
+        {
+            using var data = new AppData();
+            var project = new ProjectInfos { ProjectId = Guid.NewGuid() };
+            string folder = Directory.CreateDirectory(Path.Combine(data.Folder, project.ProjectId.ToString("N"))).FullName;
+            AutoSave(folder, "AUTOSAVE_1.paw4", 3);
+            AutoSave(folder, "AUTOSAVE_2.paw4", 1);
+            AutoSave(folder, "AUTOSAVE_3.paw4", 2);
+            AutoSave(data.Folder, "ERROR_1.paw4", 0);
+            IoC.GetInstance = (type, key) => type == typeof(IAutoSaveHost) ? new AutoSaveHost(data.Folder) : project;
+            var box = new ProjectVersionsBoxViewModel();
+
+            box.SetStart(true);
+
+            Assert.Equal(new[] { "AUTOSAVE_2.paw4", "AUTOSAVE_3.paw4", "AUTOSAVE_1.paw4" }, box.Versions.Select(x => x.Name));
+        }
+
+        [Fact]
+        public void DesynchWindowProposesReadingTheDeviceAndAppliesIt()
+        {
+            var modifications = new ModificationManager();
+            IoC.GetInstance = (type, key) => modifications;
+            var window = new DesynchWindowViewModel(new DesynchEntityWrapper(new RemoteableEntity(), DesyncAction.ReadFromRemote), "Realign?");
+
+            Assert.Equal(DesyncAction.ReadFromRemote, window.SelectedAction);
+            window.Apply();
+
+            Assert.True(modifications.IsModified);
+        }
+
+        private static void AutoSave(string folder, string name, int daysAgo)
+        {
+            string path = Path.Combine(folder, name);
+            File.WriteAllText(path, "");
+            File.SetLastWriteTime(path, DateTime.Now.AddDays(-daysAgo));
+        }
+
+        private sealed class AudioHost : IAudioPluginHost
+        {
+            public AudioSystem AudioSystem { get; } = new AudioSystem(TimeSpan.Zero, TimeSpan.Zero, 0, 0);
+        }
+
+        private sealed class AutoSaveHost(string folder) : IAutoSaveHost
+        {
+            public string AutoSavesDirectory => folder;
+            public int AutoSavesMaxFiles => 10;
+            public int AutoSavesDelay => 10;
+        }
+
+        private sealed class ProjectInfos : IProvideProjectInfos
+        {
+            public string ContactCompany { get; set; }
+            public string ContactEmail { get; set; }
+            public string ContactName { get; set; }
+            public string ContactPhone { get; set; }
+            public bool IsCloudProject { get; set; }
+            public bool IsShownViewsHostTab { get; set; }
+            public DateTime LastModifiedDateTime { get; set; }
+            public Guid ProjectId { get; set; }
+            public string ProjectName { get; set; }
+            public Guid ProjectVersionId { get; set; }
+            public event EventHandler<ValueChangedEventArgs<bool>> IsCloudProjectChanged { add { } remove { } }
+            public event EventHandler<ValueChangedEventArgs<string>> ProjectNameChanged { add { } remove { } }
+        }
+    }
+}
