@@ -7,6 +7,6 @@ namespace GarsalinSDK.Entities
         public string Id { get; set; }
 
         /// <summary>The named values of the node, other nodes among them.</summary>
-        public StatusRegistry Registry { get; } = new StatusRegistry();
+        public StatusRegistry Registry { get; set; } = new StatusRegistry();
     }
 }

@@ -14,7 +14,6 @@ namespace GarsalinSDK.Entities
         public bool IsBusy { get; set; }
         public bool IgnoreNextDesynchronization { get; set; }
         public EntityValue<string> RemoteableName { get; } = new EntityValue<string>();
-        public IEntityModel Model { get; set; }
         public LinkState LinkState { get; set; }
 
         public event EventHandler<InitializationStartedEventArgs> InitializationStarted;

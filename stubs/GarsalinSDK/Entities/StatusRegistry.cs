@@ -1,6 +1,7 @@
 // Stand-in for the vendor SDK's named values of a saved status node.
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 
 namespace GarsalinSDK.Entities
 {
@@ -8,7 +9,7 @@ namespace GarsalinSDK.Entities
     {
         /// <summary>
         /// Sets <paramref name="value"/> to the value named <paramref name="key"/> when there is one of type
-        /// <typeparamref name="T"/> (numbers are converted); else leaves it as it is and gives false.
+        /// <typeparamref name="T"/> (numbers are converted, values read back from JSON are read as that type); else leaves it as it is and gives false.
         /// </summary>
         public bool TryGetValue<T>(string key, ref T value)
         {
@@ -18,6 +19,18 @@ namespace GarsalinSDK.Entities
             {
                 value = typed;
                 return true;
+            }
+            if (held is JsonElement json)
+            {
+                try
+                {
+                    value = json.Deserialize<T>();
+                    return true;
+                }
+                catch (JsonException)
+                {
+                    return false;
+                }
             }
             if (held is IConvertible && typeof(IConvertible).IsAssignableFrom(typeof(T)))
             {

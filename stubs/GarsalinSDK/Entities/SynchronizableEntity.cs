@@ -12,18 +12,24 @@ namespace GarsalinSDK.Entities
         public IEntityModel Model { get; set; }
         public string ContainerName => Name;
 
+        /// <summary>The entity's values, as saved in its status.</summary>
+        public BaseStatus Status { get; set; }
+
         public string GetLogInfos() => $"{Name} ({Model?.Name}, {Id})";
 
-        /// <summary>The saved state of the entity: its name, id and model.</summary>
+        /// <summary>The saved state of the entity: its name, id, model and values.</summary>
         public AudioSystemStatusEntity GetStatusTree(bool includeStatusProperties, StatusOperation statusOperation, string containerName = null)
         {
-            return new AudioSystemStatusEntity { Id = Id.ToString(), Name = containerName ?? Name, ModelId = Model?.UniqueId };
+            return new AudioSystemStatusEntity { Id = Id.ToString(), Name = containerName ?? Name, ModelId = Model?.UniqueId, Status = Status };
         }
 
-        /// <summary>Applies a saved state; the stand-in has no values to apply.</summary>
+        /// <summary>Applies the values of a saved state of the same model; false for another model.</summary>
         public bool SetStatusTree(AudioSystemStatusEntity status, bool includeStatusProperties, bool setOnLocalHost = false, StatusOperation statusOperation = StatusOperation.Data)
         {
-            return IsValidTarget(status);
+            if (!IsValidTarget(status))
+                return false;
+            Status = status.Status;
+            return true;
         }
 
         /// <summary>True when the state was saved from an entity of the same model.</summary>

@@ -51,11 +51,14 @@ namespace GarsalinSDK.Extensions
         /// </summary>
         public static List<T> AsList<T>(this T item) => item == null ? new List<T>() : new List<T> { item };
 
-        public static List<T> ToSortedList<T>(this IEnumerable<T> items, IComparer<T> comparer, bool descending)
+        /// <summary>
+        /// The items sorted by <paramref name="comparer"/>, smallest first when <paramref name="ascending"/> is set.
+        /// </summary>
+        public static List<T> ToSortedList<T>(this IEnumerable<T> items, IComparer<T> comparer, bool ascending)
         {
             List<T> list = items.ToList();
             list.Sort(comparer);
-            if (descending)
+            if (!ascending)
                 list.Reverse();
             return list;
         }

@@ -1,4 +1,4 @@
-// Stand-in for the vendor SDK's audio system: the workspace of entities, devices and features. Plain stand-in with empty collections.
+// Stand-in for the vendor SDK's audio system: the workspace of entities, devices and features. Plain stand-in that holds the entities added to it.
 using System;
 using System.Collections.Generic;
 using GarsalinSDK.Audio.Entities.Features;
@@ -58,10 +58,22 @@ namespace GarsalinSDK.Audio.Entities
                 RemoveEntity(entity);
         }
 
-        /// <summary>No entity model is installed in this stand-in, so no entity can be created.</summary>
+        /// <summary>
+        /// Creates the entity saved in <paramref name="status"/> with its id, name, model and values,
+        /// holds it and raises <see cref="EntityAdded"/>. A model that is not installed is kept by its id.
+        /// </summary>
         public bool AddEntity(AudioSystemStatusEntity status, StatusOperation operation)
         {
-            return false;
+            var entity = new RemoteableEntity
+            {
+                Id = Guid.Parse(status.Id),
+                Name = status.Name,
+                Model = ModelManager.GetModel(status.ModelId) ?? new SavedModel(status.ModelId),
+                Status = status.Status,
+            };
+            Entities.Add(entity);
+            EntityAdded?.Invoke(this, new EntityAddedEventArgs(entity));
+            return true;
         }
 
         /// <summary>Applies a loaded project status. Nothing to apply in this stand-in.</summary>
@@ -94,6 +106,8 @@ namespace GarsalinSDK.Audio.Entities
 
         public static AudioSystemStatusEntity GetEntityRepresentation(IEntity entity, StatusOperation operation)
         {
+            if (entity is SynchronizableEntity synchronizable)
+                return synchronizable.GetStatusTree(true, operation);
             return new AudioSystemStatusEntity { Id = entity.Id.ToString(), Name = entity.Name };
         }
 
@@ -112,5 +126,19 @@ namespace GarsalinSDK.Audio.Entities
 
         public void Dispose()
         { }
+
+        /// <summary>The model of an entity whose model is not installed, known by its id alone.</summary>
+        private sealed class SavedModel : IEntityModel
+        {
+            public SavedModel(string uniqueId)
+            {
+                UniqueId = uniqueId;
+            }
+
+            public string Name => UniqueId;
+            public string UniqueId { get; }
+
+            public IEntity CreateEntity(Guid id) => new RemoteableEntity { Id = id, Model = this };
+        }
     }
 }

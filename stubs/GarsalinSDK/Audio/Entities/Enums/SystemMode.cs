@@ -7,7 +7,8 @@ namespace GarsalinSDK.Audio.Entities.Enums
     {
         Offline,
         Emulation,
-        Setup,
+        /// <summary>Online with the devices, not deployed: the same mode as Emulation.</summary>
+        Setup = Emulation,
         Deployed
     }
 }

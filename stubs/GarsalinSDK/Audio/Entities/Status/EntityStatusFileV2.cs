@@ -20,6 +20,8 @@ namespace GarsalinSDK.Audio.Entities.Status
 
         public static void Export(string path, AudioSystemStatusEntity status, SoftwareInfoStatus info)
         {
+            if (File.Exists(path))
+                File.Delete(path);
             using var archive = ZipFile.Open(path, ZipArchiveMode.Create);
             using (var writer = new StreamWriter(archive.CreateEntry(ENTITY_ENTRY).Open()))
                 writer.Write(JsonSerializer.Serialize(status));
