@@ -35,10 +35,10 @@ namespace GarsalinSDK.Audio.Entities
         public event EventHandler<AudioSystemResettedEventArgs> Resetted;
         public event EventHandler<EntityUnhandledExceptionEventArgs> OperationExecuteUnhandledException;
 
-        /// <summary>Removes every entity and feature.</summary>
+        /// <summary>Removes every entity (raising <see cref="EntityRemoved"/>) and feature.</summary>
         public void Reset()
         {
-            Entities.Clear();
+            RemoveEntities(Entities);
             Features.Clear();
             Resetted?.Invoke(this, new AudioSystemResettedEventArgs());
         }
