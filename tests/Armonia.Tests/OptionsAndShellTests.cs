@@ -86,8 +86,6 @@ namespace Armonia.Tests
             public CultureInfo DefaultCulture => CultureInfo.GetCultureInfo("en-GB");
 
             public CultureInfo Culture { get; set; }
-
-            public MeasureSystem MeasureSystem { get; set; }
         }
 
         /// <summary>Shell whose compatibility check gives the answers in turn.</summary>

@@ -93,13 +93,8 @@ namespace Armonia.Tests
 
         private sealed class ProjectInfos : IProvideProjectInfos
         {
-            public string ContactCompany { get; set; }
-            public string ContactEmail { get; set; }
-            public string ContactName { get; set; }
-            public string ContactPhone { get; set; }
             public bool IsCloudProject { get; set; }
             public bool IsShownViewsHostTab { get; set; }
-            public DateTime LastModifiedDateTime { get; set; }
             public Guid ProjectId { get; set; }
             public string ProjectName { get; set; }
             public Guid ProjectVersionId { get; set; }

@@ -50,14 +50,6 @@ namespace Armonia.UI.ViewModels.MessageBox
     }
 }
 
-namespace Armonia.UI.ViewModels.Misc
-{
-    /// <summary>Miscellaneous view models.</summary>
-    internal static class NamespaceDoc
-    {
-    }
-}
-
 namespace Armonia.UI.ViewModels.Misc.Settings
 {
     /// <summary>View models of the miscellaneous settings.</summary>

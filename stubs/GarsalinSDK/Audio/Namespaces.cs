@@ -17,12 +17,6 @@ namespace GarsalinSDK.Audio.Common.Enumerations
     internal static class NamespaceAnchor { }
 }
 
-namespace GarsalinSDK.Audio.Common.Equalizers.Advanced.Catalog
-{
-    /// <summary>Keeps the imported namespace present.</summary>
-    internal static class NamespaceAnchor { }
-}
-
 namespace GarsalinSDK.Audio.Common.Equalizers.Advanced.Catalog.Convertors
 {
     /// <summary>Keeps the imported namespace present.</summary>
@@ -30,18 +24,6 @@ namespace GarsalinSDK.Audio.Common.Equalizers.Advanced.Catalog.Convertors
 }
 
 namespace GarsalinSDK.Audio.Common.Helper
-{
-    /// <summary>Keeps the imported namespace present.</summary>
-    internal static class NamespaceAnchor { }
-}
-
-namespace GarsalinSDK.Audio.Common.InstallSys
-{
-    /// <summary>Keeps the imported namespace present.</summary>
-    internal static class NamespaceAnchor { }
-}
-
-namespace GarsalinSDK.Audio.Common.Windows
 {
     /// <summary>Keeps the imported namespace present.</summary>
     internal static class NamespaceAnchor { }
@@ -71,12 +53,6 @@ namespace GarsalinSDK.Audio.Model
     internal static class NamespaceAnchor { }
 }
 
-namespace GarsalinSDK.Audio.Projects
-{
-    /// <summary>Keeps the imported namespace present.</summary>
-    internal static class NamespaceAnchor { }
-}
-
 namespace GarsalinSDK.Audio.Projects.Cloud.Common
 {
     /// <summary>Keeps the imported namespace present.</summary>
@@ -90,12 +66,6 @@ namespace GarsalinSDK.Audio.Projects.Entities
 }
 
 namespace GarsalinSDK.Audio.Projects.Extensions
-{
-    /// <summary>Keeps the imported namespace present.</summary>
-    internal static class NamespaceAnchor { }
-}
-
-namespace GarsalinSDK.Audio.WiDSP
 {
     /// <summary>Keeps the imported namespace present.</summary>
     internal static class NamespaceAnchor { }

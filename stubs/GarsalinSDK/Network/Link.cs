@@ -5,11 +5,6 @@ namespace GarsalinSDK.Network
 {
     public class Link
     {
-        public Link(LinkManager manager)
-        {
-            Manager = manager;
-        }
-
         public LinkManager Manager { get; }
     }
 }

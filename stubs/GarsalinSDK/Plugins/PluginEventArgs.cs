@@ -15,11 +15,6 @@ namespace GarsalinSDK.Plugins
 
     public class PluginActivatedEventArgs : EventArgs
     {
-        public PluginActivatedEventArgs(PluginToken token)
-        {
-            Token = token;
-        }
-
         public PluginToken Token { get; }
     }
 }

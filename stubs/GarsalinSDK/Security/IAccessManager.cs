@@ -3,8 +3,5 @@ namespace GarsalinSDK.Security
 {
     public interface IAccessManager
     {
-        bool IsAccessControlEnabled { get; }
-
-        bool IsLoggedIn { get; }
     }
 }

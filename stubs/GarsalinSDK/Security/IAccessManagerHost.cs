@@ -3,6 +3,5 @@ namespace GarsalinSDK.Security
 {
     public interface IAccessManagerHost
     {
-        IAccessManager AccessManager { get; }
     }
 }

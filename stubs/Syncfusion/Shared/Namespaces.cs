@@ -5,12 +5,6 @@ namespace Syncfusion.UI.Xaml.ScrollAxis
     internal static class NamespaceAnchor { }
 }
 
-namespace Syncfusion.Windows.Shared
-{
-    /// <summary>Keeps the imported namespace present.</summary>
-    internal static class NamespaceAnchor { }
-}
-
 namespace Syncfusion.Windows.Shared.Resources
 {
     /// <summary>Keeps the imported namespace present.</summary>

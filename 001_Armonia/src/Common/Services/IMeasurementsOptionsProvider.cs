@@ -6,24 +6,5 @@ namespace Armonia.Common.Services
     /// </summary>
     public interface IMeasurementsOptionsProvider
     {
-        /// <summary>
-        /// Gets or sets a value indicating whether the measurements are logged.
-        /// </summary>
-        bool IsMeasurementLoggingActive { get; set; }
-
-        /// <summary>
-        /// Gets the folder the measures of the current day are written to.
-        /// </summary>
-        string MeasurementDirectory { get; }
-
-        /// <summary>
-        /// Gets or sets the sampling time of the logged measurements.
-        /// </summary>
-        int MeasurementLoggingSamplingTime { get; set; }
-
-        /// <summary>
-        /// Gets the size above which a measures file is compressed.
-        /// </summary>
-        int MeasuresCompressionThreshold { get; }
     }
 }

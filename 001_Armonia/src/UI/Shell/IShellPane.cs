@@ -10,8 +10,5 @@ namespace Armonia.UI.Shell
     {
         /// <summary>Identifier of the pane; for details, the entity's identifier.</summary>
         Guid Guid { get; }
-
-        /// <summary>Icon of the pane's tab.</summary>
-        Uri ImageUri { get; set; }
     }
 }

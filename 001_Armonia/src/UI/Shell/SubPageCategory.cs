@@ -5,7 +5,5 @@ namespace Armonia.UI.Shell
     /// </summary>
     public enum SubPageCategory
     {
-        /// <summary>The main page.</summary>
-        Main,
     }
 }

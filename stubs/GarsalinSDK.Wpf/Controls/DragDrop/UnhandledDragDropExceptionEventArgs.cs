@@ -6,12 +6,6 @@ namespace GarsalinSDK.Controls.DragDrop
     /// <summary>An exception thrown during a drag-and-drop operation.</summary>
     public class UnhandledDragDropExceptionEventArgs : EventArgs
     {
-        /// <summary>Creates the arguments.</summary>
-        public UnhandledDragDropExceptionEventArgs(Exception exception)
-        {
-            Exception = exception;
-        }
-
         /// <summary>The exception.</summary>
         public Exception Exception { get; }
 

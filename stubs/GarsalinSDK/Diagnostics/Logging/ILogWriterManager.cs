@@ -4,7 +4,5 @@ namespace GarsalinSDK.Diagnostics.Logging
     /// <summary>Hands log messages to the registered writers.</summary>
     public interface ILogWriterManager
     {
-        /// <summary>Writes out what the writers hold.</summary>
-        void Flush();
     }
 }

@@ -3,8 +3,5 @@ namespace GarsalinSDK.Events.Interfaces
 {
     public interface IEventNotificationManager
     {
-        void StartMonitoring(IEventManager eventManager);
-
-        void SignalShutdown();
     }
 }

@@ -13,7 +13,5 @@ namespace GarsalinSDK.Globalization.Interfaces
         CultureInfo DefaultCulture { get; }
 
         CultureInfo Culture { get; set; }
-
-        MeasureSystem MeasureSystem { get; set; }
     }
 }

@@ -6,12 +6,6 @@ namespace GarsalinSDK.Graphics.Attributes
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class WidthHeightAttribute : Attribute
     {
-        public WidthHeightAttribute(double width, double height)
-        {
-            Width = width;
-            Height = height;
-        }
-
         public double Width { get; }
 
         public double Height { get; }

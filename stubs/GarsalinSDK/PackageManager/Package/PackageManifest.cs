@@ -12,8 +12,6 @@ namespace GarsalinSDK.PackageManager.Package
 
         public string Name { get; set; }
 
-        public Version Version { get; set; }
-
         public bool RestartRequired { get; set; }
 
         /// <summary>

@@ -1,5 +1,4 @@
 // Stand-in for the vendor SDK's handler of the desynchronisations with the devices.
-using System;
 using GarsalinSDK.Events;
 
 namespace GarsalinSDK.Audio.Entities.Interfaces
@@ -8,6 +7,5 @@ namespace GarsalinSDK.Audio.Entities.Interfaces
     public interface IDesynchHandler
     {
         DesynchHandlingMode DesynchAction { get; set; }
-        event EventHandler<EventArgs> DesynchActionChanged;
     }
 }

@@ -12,28 +12,20 @@ namespace GarsalinSDK.Audio.Projects.Interfaces
     public interface IAudioSystemManagementService
     {
         AudioSystem AudioSystem { get; }
-        string AutoSavesDirectory { get; }
         string CurrentPath { get; }
         string ProjectName { get; set; }
 
         event EventHandler AudioSystemLoaded;
         event EventHandler<ValueChangedEventArgs<string>> CurrentPathChanged;
 
-        T DoSystemBusyOperation<T>(bool suppressMessages, Func<T> action, Action<T> onOperationCompleted);
         T DoSystemBusyOperation<T>(bool suppressMessages, Func<T> action);
         bool CheckSystemIsBusy(bool suppressMessages);
         void BulkEditExport();
         void BulkEditImport();
         void EmergencyStatusExport();
         void EmergencyStatusExportRecovery();
-        void ExportEntityStatusTree(string path = null, params IEntity[] entities);
-        void ExportStatusTree(string tag, IComponentContainer source);
-        void ExportStatusTree(string tag, string path, IComponentContainer source);
         void ImportEntityListStatusTree(params string[] paths);
-        void ImportEntityStatusTree(IEntity target);
-        void ImportEntityStatusTree(string path, IEntity target);
         void ImportStatusTree(string tag, IComponentContainer target);
-        void ImportStatusTree(string tag, string path, IComponentContainer target);
         void LoadAudioSystemStatus(string path = null, LoadAudioSystemOptions options = null);
         void LoadAudioSystemFromCloud(Guid projectId, Guid? versionId = null, LoadAudioSystemOptions options = null);
         bool ResetAudioSystem(bool prompt);

@@ -9,13 +9,8 @@ namespace GarsalinSDK.Audio.Projects.Interfaces
     /// </summary>
     public interface IProvideProjectInfos
     {
-        string ContactCompany { get; set; }
-        string ContactEmail { get; set; }
-        string ContactName { get; set; }
-        string ContactPhone { get; set; }
         bool IsCloudProject { get; set; }
         bool IsShownViewsHostTab { get; set; }
-        DateTime LastModifiedDateTime { get; set; }
         Guid ProjectId { get; }
         string ProjectName { get; set; }
         Guid ProjectVersionId { get; }

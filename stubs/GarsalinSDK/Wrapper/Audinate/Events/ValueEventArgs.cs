@@ -5,11 +5,6 @@ namespace GarsalinSDK.Wrapper.Audinate.Events
 {
     public class ValueEventArgs<T> : EventArgs
     {
-        public ValueEventArgs(T value)
-        {
-            Value = value;
-        }
-
         public T Value { get; }
     }
 }
