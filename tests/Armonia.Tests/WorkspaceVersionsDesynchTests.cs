@@ -18,10 +18,10 @@ namespace Armonia.Tests
 {
     /// <summary>
     /// The workspace list, the versions box and the desynch window, run through the program's own
-    /// view models with the services they ask the IoC container for. They set the container, so
-    /// they run one at a time.
+    /// view models with the services they ask the IoC container for. The container and the folders
+    /// are process-wide, so they run with the start-up tests, one at a time.
     /// </summary>
-    [Collection("IoC")]
+    [Collection("start-up")]
     public class WorkspaceVersionsDesynchTests
     {
         [Fact]
