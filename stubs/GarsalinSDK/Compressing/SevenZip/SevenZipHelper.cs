@@ -9,33 +9,23 @@ namespace GarsalinSDK.Compressing.SevenZip
     {
         /// <summary>
         /// Packs the content of <paramref name="folder"/> (with the folder itself when
-        /// <paramref name="includeBaseDirectory"/> is set) into <paramref name="archivePath"/>,
-        /// empty folders included. The archive may lie inside the folder; it is not packed into itself.
+        /// <paramref name="includeBaseDirectory"/> is set) into <paramref name="archivePath"/>. The archive is
+        /// written in the temporary folder first, so one that lies inside the folder is not packed into itself.
         /// </summary>
         public static bool CompressFolder(string folder, string archivePath, bool includeBaseDirectory = false)
         {
+            string written = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             try
             {
                 if (System.IO.File.Exists(archivePath))
                     System.IO.File.Delete(archivePath);
-                string fullFolder = Path.TrimEndingDirectorySeparator(Path.GetFullPath(folder));
-                string root = includeBaseDirectory ? Path.GetDirectoryName(fullFolder) : fullFolder;
-                string archiveFullPath = Path.GetFullPath(archivePath);
-                using var archive = ZipFile.Open(archivePath, ZipArchiveMode.Create);
-                if (includeBaseDirectory)
-                    archive.CreateEntry(Path.GetFileName(fullFolder) + "/");
-                foreach (string entry in Directory.EnumerateFileSystemEntries(fullFolder, "*", SearchOption.AllDirectories))
-                {
-                    string name = Path.GetRelativePath(root, entry).Replace('\\', '/');
-                    if (Directory.Exists(entry))
-                        archive.CreateEntry(name + "/");
-                    else if (entry != archiveFullPath)
-                        archive.CreateEntryFromFile(entry, name, CompressionLevel.Optimal);
-                }
+                ZipFile.CreateFromDirectory(folder, written, CompressionLevel.Optimal, includeBaseDirectory);
+                System.IO.File.Move(written, archivePath);
                 return true;
             }
             catch (Exception)
             {
+                System.IO.File.Delete(written);
                 return false;
             }
         }
