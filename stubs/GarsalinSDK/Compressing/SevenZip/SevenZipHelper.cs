@@ -1,6 +1,5 @@
 // Stand-in for the vendor SDK's archive helper, on System.IO.Compression: archives are written and read as zip.
 using System;
-using System.IO;
 using System.IO.Compression;
 
 namespace GarsalinSDK.Compressing.SevenZip
@@ -14,7 +13,7 @@ namespace GarsalinSDK.Compressing.SevenZip
         /// </summary>
         public static bool CompressFolder(string folder, string archivePath, bool includeBaseDirectory = false)
         {
-            string written = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string written = GarsalinSDK.IO.TempManager.GetUniqueTempFileName(".tmp");
             try
             {
                 if (System.IO.File.Exists(archivePath))

@@ -61,7 +61,7 @@ namespace GarsalinSDK.Audio.Projects.Status.AudioSystem
                 info = JsonSerializer.Deserialize<AudioSystemInfoStatus>(readText(archive, INFO_ENTRY));
                 if (archive.GetEntry(SOFTWARE_ENTRY) != null)
                     software = readText(archive, SOFTWARE_ENTRY);
-                innerArchivePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".tmp");
+                innerArchivePath = GarsalinSDK.IO.TempManager.GetUniqueTempFileName(".tmp");
                 archiveEntry.ExtractToFile(innerArchivePath, true);
                 return true;
             }
