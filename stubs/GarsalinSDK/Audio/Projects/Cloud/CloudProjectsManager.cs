@@ -33,8 +33,6 @@ namespace GarsalinSDK.Audio.Projects.Cloud
             public Guid ParentFolderId { get; set; }
         }
 
-        private static string s_localCloudPath;
-
         public static CloudProjectsManager Istance { get; } = new CloudProjectsManager();
 
         public FolderItem RootFolder { get; } = new FolderItem();
@@ -42,11 +40,10 @@ namespace GarsalinSDK.Audio.Projects.Cloud
         public event EventHandler<RefreshCloudDesyncEventArgs> Desynchronized;
         public event EventHandler<ProjectVersionSaveResult> ProjectSaved;
 
-        /// <summary>Sets the folder that holds the local copies of cloud projects and returns it.</summary>
+        /// <summary>The folder that holds the local copies of cloud projects (none are made in this stand-in).</summary>
         public static string SetLocalCloudPath(object host)
         {
-            s_localCloudPath = Path.Combine(Path.GetTempPath(), "CloudProjects");
-            return s_localCloudPath;
+            return Path.Combine(Path.GetTempPath(), "CloudProjects");
         }
 
         public Task<GetProjectFileData> GetProjectFile(Guid projectId, Guid? versionId)
