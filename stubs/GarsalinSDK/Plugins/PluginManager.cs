@@ -1,4 +1,4 @@
-// Stand-in for the vendor SDK's plugin manager: finds plugin types in the assemblies of a folder and keeps the active plugins.
+// Stand-in for the vendor SDK's plugin manager: finds plugin types in the assemblies of a folder; activates none.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,8 +9,6 @@ namespace GarsalinSDK.Plugins
 {
     public static class PluginManager
     {
-        private static readonly List<Plugin> s_activePlugins = new List<Plugin>();
-
         public static event EventHandler<PluginFoundEventArgs> PluginFound;
 
 #pragma warning disable CS0067
@@ -18,16 +16,9 @@ namespace GarsalinSDK.Plugins
 #pragma warning restore CS0067
 
         /// <summary>
-        /// The plugins running in the application.
+        /// The plugins running in the application; none is activated in this stand-in.
         /// </summary>
-        public static IReadOnlyList<Plugin> ActivePlugins
-        {
-            get
-            {
-                lock (s_activePlugins)
-                    return s_activePlugins.ToList();
-            }
-        }
+        public static IReadOnlyList<Plugin> ActivePlugins { get; } = Array.Empty<Plugin>();
 
         /// <summary>
         /// The concrete types deriving from <typeparamref name="T"/> in the assemblies of <paramref name="directory"/>;
