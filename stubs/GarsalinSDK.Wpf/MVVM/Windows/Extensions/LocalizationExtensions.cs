@@ -7,6 +7,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Caliburn.Micro;
 using GarsalinSDK.Globalization;
 
 namespace GarsalinSDK.MVVM.Windows.Extensions
@@ -44,14 +45,14 @@ namespace GarsalinSDK.MVVM.Windows.Extensions
         /// <summary>True when the property is kept localized.</summary>
         public static bool IsLocalized<TModel, TProperty>(this TModel model, Expression<Func<TModel, TProperty>> property) where TModel : class
         {
-            return s_registrations.TryGetValue(model, out var map) && map.ContainsKey(getProperty(property).Name);
+            return s_registrations.TryGetValue(model, out var map) && map.ContainsKey(property.GetMemberInfo().Name);
         }
 
         /// <summary>Stops keeping the property localized; its value stays.</summary>
         public static void UnsetLocalized<TModel, TProperty>(this TModel model, Expression<Func<TModel, TProperty>> property) where TModel : class
         {
             if (s_registrations.TryGetValue(model, out var map))
-                map.Remove(getProperty(property).Name);
+                map.Remove(property.GetMemberInfo().Name);
         }
 
         /// <summary>The culture the view model's texts are shown in.</summary>
@@ -69,16 +70,10 @@ namespace GarsalinSDK.MVVM.Windows.Extensions
 
         private static void register<TModel, TProperty>(TModel model, Expression<Func<TModel, TProperty>> property, Func<TProperty> value) where TModel : class
         {
-            var info = getProperty(property);
+            var info = (PropertyInfo)property.GetMemberInfo();
             void apply() => info.SetValue(model, value());
             s_registrations.GetOrCreateValue(model)[info.Name] = apply;
             apply();
-        }
-
-        private static PropertyInfo getProperty<TModel, TProperty>(Expression<Func<TModel, TProperty>> property)
-        {
-            var body = property.Body is UnaryExpression unary ? unary.Operand : property.Body;
-            return (PropertyInfo)((MemberExpression)body).Member;
         }
     }
 }
