@@ -1,7 +1,6 @@
 // Stand-in for the vendor SDK's host application base with plugin support.
 using System;
 using System.IO;
-using System.Windows;
 using GarsalinSDK.Diagnostics.Logging;
 using GarsalinSDK.Interfaces;
 using GarsalinSDK.MVVM.Interfaces;
@@ -74,13 +73,7 @@ namespace GarsalinSDK.MVVM.BaseHostApplication
         }
 
         /// <summary>Ends the application with the exit code.</summary>
-        public virtual void Shutdown(int exitCode, bool isForceful)
-        {
-            if (Application.Current != null)
-                Application.Current.Shutdown(exitCode);
-            else
-                Environment.Exit(exitCode);
-        }
+        public abstract void Shutdown(int exitCode, bool isForceful);
 
         /// <summary>Logs the exit with its description and raises <see cref="Exit" />.</summary>
         public virtual void OnExit(int exitCode, bool isForceful)
