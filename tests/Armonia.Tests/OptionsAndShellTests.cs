@@ -7,7 +7,6 @@ using Armonia.UI.Shell;
 using Armonia.UI.ViewModels.Options;
 using Caliburn.Micro;
 using GarsalinSDK.Audio.Entities.Status;
-using GarsalinSDK.ComponentModel;
 using GarsalinSDK.Entities;
 using GarsalinSDK.Globalization;
 using GarsalinSDK.Globalization.Interfaces;
@@ -30,7 +29,7 @@ namespace Armonia.Tests
         public void GeneralOptionsOfferTheDefaultCultureWithoutTranslations()
         {
             using AppData data = new AppData();
-            Register(new ArmoniaAppInfo(), new PlainCultureHost());
+            Register(new ArmoniaAppInfo(), PlainCultureHost());
 
             Assert.Equal(new[] { CultureInfo.GetCultureInfo("en-GB") }, new GeneralOptionTab().AvailableCultures);
         }
@@ -52,7 +51,7 @@ namespace Armonia.Tests
         [Fact]
         public void PasteAsksEachTargetAndStopsOnCancel()
         {
-            Register(new PlainCultureHost());
+            Register(PlainCultureHost());
             var shell = new AnsweringShell(AdvancedMessageBoxResult.Yes, AdvancedMessageBoxResult.No, AdvancedMessageBoxResult.Cancel, AdvancedMessageBoxResult.Yes);
             var targets = Enumerable.Range(0, 4).Select(_ => new PastedEntity()).ToList();
             var status = new AudioSystemStatusEntity { Name = "Amp" };
@@ -65,9 +64,9 @@ namespace Armonia.Tests
 
         private static ShellBase NewShell()
         {
-            Register(new PlainCultureHost());
+            Register(PlainCultureHost());
             var shell = new ShellBase(null, null, null, null, null, null, null, null, null);
-            Register(shell, new PlainCultureHost());
+            Register(shell, PlainCultureHost());
             return shell;
         }
 
@@ -77,15 +76,9 @@ namespace Armonia.Tests
         }
 
         /// <summary>Culture host with the program's default culture.</summary>
-        private sealed class PlainCultureHost : ICultureHost
+        private static ICultureHost PlainCultureHost()
         {
-#pragma warning disable CS0067
-            public event EventHandler<ValueChangedEventArgs<CultureInfo>> CultureChanged;
-#pragma warning restore CS0067
-
-            public CultureInfo DefaultCulture => CultureInfo.GetCultureInfo("en-GB");
-
-            public CultureInfo Culture { get; set; }
+            return Answers.For<ICultureHost>(("DefaultCulture", CultureInfo.GetCultureInfo("en-GB")));
         }
 
         /// <summary>Shell whose compatibility check gives the answers in turn.</summary>

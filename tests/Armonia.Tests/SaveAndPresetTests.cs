@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Armonia.Framework;
 using Armonia.Model;
 using Armonia.UI;
@@ -108,30 +107,6 @@ namespace Armonia.Tests
             status.Registry["Gain"] = gain;
             m_system.AddEntity(new AudioSystemStatusEntity { Id = Guid.NewGuid().ToString(), Name = name, ModelId = "Amp", Status = status }, StatusOperation.Add);
             return m_system.Entities.Last();
-        }
-
-        /// <summary>
-        /// Answers an interface from named values: a property or method gives the value under its
-        /// name, anything else its type's default.
-        /// </summary>
-        public class Answers : DispatchProxy
-        {
-            private Dictionary<string, object> m_values;
-
-            public static T For<T>(params (string name, object value)[] values)
-            {
-                T proxy = Create<T, Answers>();
-                ((Answers)(object)proxy).m_values = values.ToDictionary(x => x.name, x => x.value);
-                return proxy;
-            }
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                string name = method.Name.StartsWith("get_") ? method.Name.Substring(4) : method.Name;
-                if (m_values.TryGetValue(name, out object value))
-                    return value;
-                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-            }
         }
     }
 }

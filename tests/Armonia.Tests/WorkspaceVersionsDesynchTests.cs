@@ -10,7 +10,6 @@ using Armonia.UI.VersionsBox;
 using Caliburn.Micro;
 using GarsalinSDK.Audio.Entities;
 using GarsalinSDK.Audio.Projects.Interfaces;
-using GarsalinSDK.ComponentModel;
 using GarsalinSDK.Entities;
 using Xunit;
 
@@ -27,7 +26,7 @@ namespace Armonia.Tests
         [Fact]
         public void WorkspaceListFollowsTheEntitiesRemovedFromTheAudioSystem()
         {
-            var host = new AudioHost();
+            var host = Answers.For<IAudioPluginHost>(("AudioSystem", new AudioSystem(TimeSpan.Zero, TimeSpan.Zero, 0, 0)));
             var entity = new RemoteableEntity { Name = "Amp" };
             host.AudioSystem.Entities.Add(entity);
             IoC.GetInstance = (type, key) => host;
@@ -45,13 +44,14 @@ namespace Armonia.Tests
         public void VersionsBoxInBrowseModeListsTheProjectAutoSavesNewestFirst()
         {
             using var data = new AppData();
-            var project = new ProjectInfos { ProjectId = Guid.NewGuid() };
+            var project = Answers.For<IProvideProjectInfos>(("ProjectId", Guid.NewGuid()));
             string folder = Directory.CreateDirectory(Path.Combine(data.Folder, project.ProjectId.ToString("N"))).FullName;
             AutoSave(folder, "AUTOSAVE_1.paw4", 3);
             AutoSave(folder, "AUTOSAVE_2.paw4", 1);
             AutoSave(folder, "AUTOSAVE_3.paw4", 2);
             AutoSave(data.Folder, "ERROR_1.paw4", 0);
-            IoC.GetInstance = (type, key) => type == typeof(IAutoSaveHost) ? new AutoSaveHost(data.Folder) : project;
+            var autoSaves = Answers.For<IAutoSaveHost>(("AutoSavesDirectory", data.Folder));
+            IoC.GetInstance = (type, key) => type == typeof(IAutoSaveHost) ? autoSaves : project;
             var box = new ProjectVersionsBoxViewModel();
 
             box.SetStart(true);
@@ -77,29 +77,6 @@ namespace Armonia.Tests
             string path = Path.Combine(folder, name);
             File.WriteAllText(path, "");
             File.SetLastWriteTime(path, DateTime.Now.AddDays(-daysAgo));
-        }
-
-        private sealed class AudioHost : IAudioPluginHost
-        {
-            public AudioSystem AudioSystem { get; } = new AudioSystem(TimeSpan.Zero, TimeSpan.Zero, 0, 0);
-        }
-
-        private sealed class AutoSaveHost(string folder) : IAutoSaveHost
-        {
-            public string AutoSavesDirectory => folder;
-            public int AutoSavesMaxFiles => 10;
-            public int AutoSavesDelay => 10;
-        }
-
-        private sealed class ProjectInfos : IProvideProjectInfos
-        {
-            public bool IsCloudProject { get; set; }
-            public bool IsShownViewsHostTab { get; set; }
-            public Guid ProjectId { get; set; }
-            public string ProjectName { get; set; }
-            public Guid ProjectVersionId { get; set; }
-            public event EventHandler<ValueChangedEventArgs<bool>> IsCloudProjectChanged { add { } remove { } }
-            public event EventHandler<ValueChangedEventArgs<string>> ProjectNameChanged { add { } remove { } }
         }
     }
 }
