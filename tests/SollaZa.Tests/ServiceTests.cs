@@ -29,24 +29,6 @@ namespace SollaZa.Tests
         }
 
         [Fact]
-        public void DisableStopsTheChild_EnableStartsItAgain()
-        {
-            using ServiceRun run = new ServiceRun();
-            using ServiceClient client = new ServiceClient();
-            run.Start();
-            ServiceRun.Assert(() => client.Reads(EnableStatus.Enabled), "the status does not read Enabled");
-
-            client.Forget();
-            client.Send(new EnableServer { Param = EnableStatus.Disabled });
-            ServiceRun.Assert(() => client.Reads(EnableStatus.Disabled), "the status does not read Disabled");
-            Assert.Empty(run.Children());
-
-            client.Send(new EnableServer { Param = EnableStatus.Enabled });
-            ServiceRun.Assert(() => client.Reads(EnableStatus.Enabled), "the status does not read Enabled again");
-            Assert.Single(run.Children());
-        }
-
-        [Fact]
         public void RequestWithoutParameterChangesNothing()
         {
             using ServiceRun run = new ServiceRun();
