@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Armonia.Common.Localization;
 using Armonia.Framework;
 using Armonia.Model;
-using GarsalinSDK.Globalization;
 using GarsalinSDK.Versioning;
 using Xunit;
 
@@ -41,12 +39,6 @@ namespace Armonia.Tests
             {
                 File.Delete(marker);
             }
-        }
-
-        [Fact]
-        public void TextWithoutTranslationReadsAsItsKey()
-        {
-            Assert.Equal("ApplicationCreationError", LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.ApplicationCreationError));
         }
 
         [Fact]

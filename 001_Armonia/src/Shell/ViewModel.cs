@@ -383,6 +383,7 @@ namespace Armonia.Shell
 			m_viewsHostsActionMenuItem?.ReEvaluateCanExecute();
 			m_convertToInstallSystemActionMenuItem?.ReEvaluateCanExecute();
 			m_bulkEditImport?.ReEvaluateCanExecute();
+			m_moveToCloudActionMenuItem?.ReEvaluateCanExecute();
 		}
 
 		private void Host_DesynchActionChanged(object sender, EventArgs e)
@@ -730,6 +731,9 @@ namespace Armonia.Shell
 
 			foreach (var item in new[] { m_newProjectActionMenuItem, m_saveActionMenuItem, m_saveAsActionMenuItem, m_templateActionMenuItem, m_moveToCloudActionMenuItem, m_shareProjectActionMenuItem, m_versionsActionMenuItem, m_browseAutosavesActionMenuItem, m_viewsHostsActionMenuItem, m_convertToInstallSystemActionMenuItem, m_bulkEditImport, bulkEditExport })
 				Menu.Items.Add(item);
+
+			// The start mode raises no change, so the items are laid out for it here.
+			onProjectModeChanged(this, new EventArgsWrapper<ProjectMode>(IoC.Get<IProvideProjectMode>().ProjectMode));
 		}
 
 		private bool isLoggedUserAuthorizedToBeta()

@@ -30,7 +30,10 @@ namespace Armonia.UI
         /// <summary>Shows the access-manager login box.</summary>
         void ShowAccessManagerLoginBox();
 
-        /// <summary>Shows the versions of the current cloud project.</summary>
+        /// <summary>
+        /// Shows the versions of the current cloud project; with <paramref name="newVersion"/> true,
+        /// browses the project's auto-saves instead.
+        /// </summary>
         ProjectVersionsBoxReturn ShowProjectVersionsBox(bool newVersion = false);
 
         /// <summary>Shows the box that saves the current project.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the vendor SDK's update feed reader: no feed is read, every check finds no new version.
+// Stand-in for the vendor SDK's update feed reader: no update feed can be reached here, so every check reports that it could not be made.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -16,11 +16,11 @@ namespace GarsalinSDK.AutoUpdate
         protected virtual bool SupportsPublicBeta => false;
 
         /// <summary>
-        /// Reports a completed check that found no version newer than the running one.
+        /// Reports that the check could not be made: no update feed can be reached.
         /// </summary>
         public Task CheckUpdateAsync(bool forced = false)
         {
-            CheckCompleted?.Invoke(this, new CheckCompletedEventArgs { Success = true, WasForced = forced, IsLastVersionNew = false });
+            CheckCompleted?.Invoke(this, new CheckCompletedEventArgs { Success = false, WasForced = forced });
             return Task.CompletedTask;
         }
 

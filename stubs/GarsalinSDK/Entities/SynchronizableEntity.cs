@@ -1,11 +1,12 @@
 // Stand-in for the vendor SDK's synchronizable entity: an entity whose values are kept in step with a device. Plain stand-in.
 using System;
 using GarsalinSDK.Audio.Entities.Status;
+using GarsalinSDK.Events;
 
 namespace GarsalinSDK.Entities
 {
-    /// <summary>An entity whose values are kept in step with a device.</summary>
-    public class SynchronizableEntity : IEntity
+    /// <summary>An entity whose values are kept in step with a device; a source of events, as the vendor's entities are.</summary>
+    public class SynchronizableEntity : IEntity, ISupportEventDrivenCondition
     {
         public Guid Id { get; set; }
         public string Name { get; set; }
@@ -14,6 +15,14 @@ namespace GarsalinSDK.Entities
 
         /// <summary>The entity's values, as saved in its status.</summary>
         public BaseStatus Status { get; set; }
+
+        public event GarsalinEventHandler RaiseEvent;
+
+        /// <summary>Raises <see cref="RaiseEvent"/> with the event <paramref name="eventIdentifier"/> and its values.</summary>
+        public void FireEvent(bool active, string eventIdentifier, params object[] values)
+        {
+            RaiseEvent?.Invoke(this, new GarsalinEvent(active, eventIdentifier, values));
+        }
 
         public string GetLogInfos() => $"{Name} ({Model?.Name}, {Id})";
 

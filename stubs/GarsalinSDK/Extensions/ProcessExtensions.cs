@@ -20,12 +20,12 @@ namespace GarsalinSDK.Extensions
         }
 
         /// <summary>
-        /// The bytes of memory the process holds privately.
+        /// The memory the process holds privately, in megabytes (whole MB), as its callers log and compare it.
         /// </summary>
         public static long GetUsedMemory(this Process process)
         {
             process.Refresh();
-            return process.PrivateMemorySize64;
+            return process.PrivateMemorySize64 / (1024 * 1024);
         }
     }
 }

@@ -46,21 +46,28 @@ namespace GarsalinSDK.Audio.Entities
         /// <summary>Removes an entity; false when it was not in the system.</summary>
         public bool RemoveEntity(IEntity entity)
         {
-            if (!Entities.Remove(entity))
-                return false;
+            lock (Entities)
+            {
+                if (!Entities.Remove(entity))
+                    return false;
+            }
             EntityRemoved?.Invoke(this, new EntityRemovedEventArgs(entity));
             return true;
         }
 
         public void RemoveEntities(IEnumerable<IEntity> entities)
         {
-            foreach (var entity in new List<IEntity>(entities))
+            List<IEntity> removed;
+            lock (Entities)
+                removed = new List<IEntity>(entities);
+            foreach (var entity in removed)
                 RemoveEntity(entity);
         }
 
         /// <summary>
         /// Creates the entity saved in <paramref name="status"/> with its id, name, model and values,
         /// holds it and raises <see cref="EntityAdded"/>. A model that is not installed is kept by its id.
+        /// The loaders add entities from several threads at once, so the list is changed under its lock.
         /// </summary>
         public bool AddEntity(AudioSystemStatusEntity status, StatusOperation operation)
         {
@@ -71,7 +78,8 @@ namespace GarsalinSDK.Audio.Entities
                 Model = ModelManager.GetModel(status.ModelId) ?? new SavedModel(status.ModelId),
                 Status = status.Status,
             };
-            Entities.Add(entity);
+            lock (Entities)
+                Entities.Add(entity);
             EntityAdded?.Invoke(this, new EntityAddedEventArgs(entity));
             return true;
         }

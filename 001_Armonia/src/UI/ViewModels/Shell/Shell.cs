@@ -293,31 +293,6 @@ namespace Armonia.UI.ViewModels.Shell
             return name;
         }
 
-        /// <summary>
-        /// Pastes <paramref name="statusTree"/>, the status of an entity: on each of
-        /// <paramref name="targets"/> for which <see cref="CheckEntityStatusCompatibility"/> answers
-        /// Yes (Cancel skips the rest), or, with no target, as a new entity named as a copy.
-        /// </summary>
-        public void PasteStatus(AudioSystemStatusEntity statusTree, IEnumerable<IEntity> targets)
-        {
-            var targetList = targets.ToList();
-            if (targetList.Count == 0)
-            {
-                var copy = new AudioSystemStatusEntity { Id = Guid.NewGuid().ToString(), Name = CreateEntityCopyName(statusTree.Name, true), ModelId = statusTree.ModelId, Status = statusTree.Status };
-                AudioHost.AudioSystem.AddEntity(copy, StatusOperation.SetProperties);
-                return;
-            }
-
-            foreach (var target in targetList)
-            {
-                var answer = CheckEntityStatusCompatibility(statusTree, target, false, targetList.Count > 1);
-                if (answer == AdvancedMessageBoxResult.Cancel)
-                    break;
-                if (answer == AdvancedMessageBoxResult.Yes)
-                    target.SetStatusTree(statusTree, false, statusOperation: StatusOperation.SetProperties);
-            }
-        }
-
         /// <summary>Pastes on <paramref name="target"/> a status of the file type <paramref name="tag"/>.</summary>
         public virtual void PasteStatus(string tag, IComponentContainer target)
         {
