@@ -7,7 +7,7 @@ namespace Armonia.Tests
 {
     /// <summary>
     /// Answers an interface from named values: a property or method gives the value under its
-    /// name, anything else its type's default.
+    /// name (a Func&lt;object&gt; value is called for each answer), anything else its type's default.
     /// </summary>
     public class Answers : DispatchProxy
     {
@@ -24,7 +24,7 @@ namespace Armonia.Tests
         {
             string name = method.Name.StartsWith("get_") ? method.Name.Substring(4) : method.Name;
             if (m_values.TryGetValue(name, out object value))
-                return value;
+                return value is Func<object> answer ? answer() : value;
             return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
         }
     }

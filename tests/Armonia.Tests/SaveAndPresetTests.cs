@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Armonia.Framework;
 using Armonia.Model;
 using Armonia.UI;
+using Armonia.UI.ProjectSaveAs;
 using Armonia.UI.Shell;
 using Caliburn.Micro;
 using GarsalinSDK.Audio.Entities;
@@ -99,6 +102,38 @@ namespace Armonia.Tests
             Assert.Equal(("Amp 1", "Amp"), (imported.Name, imported.Model.UniqueId));
             Assert.True(imported.Status.Registry.TryGetValue("Gain", out double gain));
             Assert.Equal(-6.0, gain);
+        }
+
+        [Fact]
+        public async Task SaveBoxClickedAgainDuringItsSaveStaysOpenUntilTheSaveEnds()
+        {
+            var release = new ManualResetEventSlim();
+            int saves = 0;
+            // As the service does: a save asked for while another runs is refused as busy.
+            var service = Answers.For<IAudioSystemManagementService>(("SaveAudioSystemStatus", (Func<object>)(() =>
+            {
+                if (Interlocked.Increment(ref saves) > 1)
+                    return false;
+                release.Wait(TimeSpan.FromSeconds(10));
+                return true;
+            })));
+            var projectInfos = IoC.Get<IProvideProjectInfos>();
+            IoC.GetInstance = (type, key) => type == typeof(IAudioSystemManagementService) ? service : projectInfos;
+            var box = new ProjectSaveAsViewModel();
+            var window = new Conductor<IScreen>.Collection.AllActive();
+            await ((IActivate)window).ActivateAsync();
+            await window.ActivateItemAsync(box);
+            box.SetStart(false, false);
+
+            Task first = box.SaveLocally();
+            await box.SaveLocally();
+
+            Assert.True(box.IsActive);
+            release.Set();
+            await first;
+            Assert.Equal(1, saves);
+            Assert.True(box.Result.SaveSucceeded);
+            Assert.False(box.IsActive);
         }
 
         private IEntity AddEntity(string name, double gain)

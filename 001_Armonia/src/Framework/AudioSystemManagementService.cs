@@ -2361,7 +2361,7 @@ namespace Armonia.Framework
             // cancelled or failed result counts as not saved.
             if (string.IsNullOrEmpty(CurrentPath))
             {
-                var saveProjectBoxResult = IoC.Get<IArmoniaWindowManager>().ShowSavingProjectBox(showNoSaveButton: false, async: false);
+                var saveProjectBoxResult = IoC.Get<IArmoniaWindowManager>().ShowSavingProjectBox(isMoveToCloud: false, async: false);
 
                 if (saveProjectBoxResult == null || saveProjectBoxResult.Canceled || saveProjectBoxResult.SaveSucceeded == false)
                 {
@@ -2380,7 +2380,7 @@ namespace Armonia.Framework
         {
             if (string.IsNullOrEmpty(CurrentPath))
             {
-                IoC.Get<IArmoniaWindowManager>().ShowSavingProjectBox(showNoSaveButton: false, async: true);
+                IoC.Get<IArmoniaWindowManager>().ShowSavingProjectBox(isMoveToCloud: false, async: true);
             }
             else
             {

@@ -37,7 +37,7 @@ namespace Armonia.UI
         ProjectVersionsBoxReturn ShowProjectVersionsBox(bool newVersion = false);
 
         /// <summary>Shows the box that saves the current project.</summary>
-        SavingProjectBoxReturn ShowSavingProjectBox(bool showNoSaveButton, bool async = true);
+        SavingProjectBoxReturn ShowSavingProjectBox(bool isMoveToCloud, bool async = true);
 
         /// <summary>Shows the box that shares the current cloud project.</summary>
         void ShowShareProjectBox();

@@ -16,9 +16,8 @@ namespace Armonia.Common.Localization
         #region Properties
 
         /// <summary>
-        /// Gets the source the <see cref="TextKeysArmoniaCommon"/> keys are read from: Helper.resx and
-        /// its satellite culture assemblies. The neutral Helper.resx holds no text, so a key without a
-        /// translation reads as its own name.
+        /// Gets the source the <see cref="TextKeysArmoniaCommon"/> keys are read from: Helper.resx, which
+        /// holds the English texts, and its satellite culture assemblies.
         /// </summary>
         public static LocalizationSource LocalizationSource { get; } =
             new LocalizationSource(new ResourceManager(typeof(Helper)));

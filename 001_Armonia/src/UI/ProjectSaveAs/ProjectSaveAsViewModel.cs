@@ -74,6 +74,12 @@ namespace Armonia.UI.ProjectSaveAs
 
         private async Task save(SaveAudioSystemOptions.Location location)
         {
+            // A click while a save runs starts nothing.
+            if (m_saving)
+            {
+                return;
+            }
+
             var service = IoC.Get<IAudioSystemManagementService>();
             var options = new SaveAudioSystemOptions { ForceLocation = location, NewProjectName = ProjectName };
 
