@@ -55,12 +55,12 @@ namespace SollaZa
             string folder = Path.Combine(currentDirectory, LOG_FOLDER);
             LogMessageFilter filter = LogMessageFilter.DEFAULT;
 
-            // These marker files are checked relative to the process working directory, not the
-            // base directory, and each one adds its flag to the filter.
-            if (File.Exists("enableNetworkTraceLogs.bin"))
+            // These marker files are checked next to the executable, as the working directory of a
+            // service is the system folder, and each one adds its flag to the filter.
+            if (File.Exists(Path.Combine(currentDirectory, "enableNetworkTraceLogs.bin")))
                 filter |= LogMessageFilter.NETWORK_TRACE;
 
-            if (File.Exists("enableDeepLogs.bin"))
+            if (File.Exists(Path.Combine(currentDirectory, "enableDeepLogs.bin")))
                 filter |= LogMessageFilter.DEEP_LOG;
 
             // If logging is already configured, only the text file writer is added, so the

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Hosting;
@@ -22,17 +23,23 @@ namespace SollaZa
         private bool m_running = false;
 
         /// <summary>
-        /// Exit handler for the child server. It unsubscribes and clears the reference first, so
-        /// that StopServer does not try to close a process that has already exited. It then
-        /// restarts the server.
+        /// Exit handler for the child server. It unsubscribes, disposes and clears the reference
+        /// first, so that StopServer does not try to close a process that has already exited. It
+        /// then restarts the server. The exit of a process that StopServer has already let go
+        /// restarts nothing. It runs under the same lock as RunServer and StopServer.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void currentProcess_Exited(object? sender, EventArgs e)
         {
             LogManager.WriteTrace($"currentProcess_Exited called");
 
+            if (sender != m_currentProcess)
+                return;
+
             if (m_currentProcess != null)
             {
                 m_currentProcess.Exited -= currentProcess_Exited;
+                m_currentProcess.Dispose();
             }
 
             this.m_currentProcess = null;
@@ -78,6 +85,7 @@ namespace SollaZa
 
         public bool IsServiceRunning() => m_running;
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void RunServer()
         {
             LogManager.WriteTrace($"RunServer");
@@ -113,6 +121,10 @@ namespace SollaZa
             try
             {
                 m_currentProcess.Start();
+                // The redirected output and error are read and dropped, so that the child never
+                // blocks on a full pipe.
+                m_currentProcess.BeginOutputReadLine();
+                m_currentProcess.BeginErrorReadLine();
                 this.m_running = true;
             }
             catch (Exception ex)
@@ -137,6 +149,7 @@ namespace SollaZa
             return base.StopAsync(cancellationToken);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void StopServer()
         {
             LogManager.WriteTrace($"Stop Server called");

@@ -73,12 +73,12 @@ namespace SollaZa.Tests
         }
 
         [Fact]
-        public void MarkerFilesInTheWorkingDirectoryAddLogFlags()
+        public void MarkerFilesNextToTheExecutableAddLogFlags()
         {
             using ServiceRun run = new ServiceRun();
             string cwd = Directory.CreateDirectory(Path.Combine(run.Folder, "cwd")).FullName;
-            File.WriteAllText(Path.Combine(cwd, "enableNetworkTraceLogs.bin"), "");
-            File.WriteAllText(Path.Combine(cwd, "enableDeepLogs.bin"), "");
+            File.WriteAllText(Path.Combine(run.Folder, "enableNetworkTraceLogs.bin"), "");
+            File.WriteAllText(Path.Combine(run.Folder, "enableDeepLogs.bin"), "");
             run.Start(workingDirectory: cwd);
 
             Assert.Contains("Enabled logs: DEFAULT, NETWORK_TRACE, DEEP_LOG", run.LogText);
