@@ -77,6 +77,9 @@ namespace Armonia.AutoTest
 
 			var minRepeat = 0;
 
+			// Repeats left after the run ends early on MinimumSuccess never run, so they are not failed.
+			var ranRepeat = m_currentConfiguration.Repeat;
+
 			try
 			{
 				for (var i = 0; i < m_currentConfiguration.Repeat; i++)
@@ -174,6 +177,8 @@ namespace Armonia.AutoTest
 
 						if (minRepeat >= m_currentConfiguration.MinimumSuccess)
 						{
+							ranRepeat = i + 1;
+
 							break;
 						}
 					}
@@ -193,7 +198,7 @@ namespace Armonia.AutoTest
 					AutoTestLogger.GetInstance().AddLog("Boot time test failed!", LogMessageType.Warning);
 				}
 
-				AutoTestLogger.GetInstance().AddLog($"Total repeat: {m_currentConfiguration.Repeat} - Succeded: {minRepeat} - Failed: {m_currentConfiguration.Repeat - minRepeat}", LogMessageType.Information);
+				AutoTestLogger.GetInstance().AddLog($"Total repeat: {m_currentConfiguration.Repeat} - Succeded: {minRepeat} - Failed: {ranRepeat - minRepeat}", LogMessageType.Information);
 			}
 			catch (Exception ex)
 			{

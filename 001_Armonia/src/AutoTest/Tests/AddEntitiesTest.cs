@@ -85,6 +85,9 @@ namespace Armonia.AutoTest.Tests
 
         public override void ExecuteTest(Model.Host host)
         {
+            // Reset each run because the same instance may be repeated.
+            m_entitiesAddedd = 0;
+            m_autoReset.Reset();
             m_entitiesToAdd = m_remoteEntities.Count;
 
             AutoTestLogger.GetInstance().AddLog($"{m_entitiesToAdd} Remote entity found! I'll try to add all.", LogMessageType.Verbose);

@@ -106,6 +106,13 @@ namespace Armonia.AutoTest.Tests
                 var entity = host.AudioSystem.Entities.OfType<RemoteableEntity>().FirstOrDefault(x => x.LinkId != null && x.LinkId.Equals(remoteEntity.UniqueId));
                 if (entity != null)
                 {
+                    // An entity already in the workspace must also have finished initializing.
+                    if (IsInitialized(entity) == false)
+                    {
+                        m_entities.Clear();
+                        m_remoteEntities.Clear();
+                        return false;
+                    }
                     m_entities.Add(entity);
                 }
                 else

@@ -85,6 +85,7 @@ namespace Armonia.AutoTest.Tests
         {
             // Reset each run because the same instance may be repeated.
             m_connectedEntities = 0;
+            m_autoReset.Reset();
 
             host.AudioSystem.CommunicationManager.RemoteEntityFound += CommunicationManager_RemoteEntityFound;
             host.AudioSystem.CommunicationManager.Discovery();

@@ -138,8 +138,7 @@ namespace Armonia.AutoTest.Tests
         }
 
         /// <summary>
-        /// m_failure is overwritten per entry, so only the outcome of the last address decides the
-        /// result.
+        /// m_failure is set by any failed entry, so one failed address fails the test.
         /// </summary>
         public override void ExecuteTest(Host host)
         {
@@ -156,18 +155,18 @@ namespace Armonia.AutoTest.Tests
                 {
                     case Actions.Start:
                         AutoTestLogger.GetInstance().AddLog(String.Format("Starting managers for ip address {0}", address), LogMessageType.INFO);
-                        m_failure = !addLinkManagers(comManager, address, mask);
+                        m_failure |= !addLinkManagers(comManager, address, mask);
                         break;
                     case Actions.Stop:
                         AutoTestLogger.GetInstance().AddLog(String.Format("Stopping managers for ip address {0}", address), LogMessageType.INFO);
-                        m_failure = !removeLinkManagers(comManager, address);
+                        m_failure |= !removeLinkManagers(comManager, address);
                         break;
                     case Actions.Restart:
                         AutoTestLogger.GetInstance().AddLog(String.Format("Restarting managers for ip address {0}", address), LogMessageType.INFO);
                         // The removal result is ignored here; only the re-add counts for a
                         // restart.
                         removeLinkManagers(comManager, address);
-                        m_failure = !addLinkManagers(comManager, address, mask);
+                        m_failure |= !addLinkManagers(comManager, address, mask);
                         break;
                     case Actions.Invert:
                         AutoTestLogger.GetInstance().AddLog(String.Format("Invert managers state for ip address {0}", address), LogMessageType.INFO);
@@ -175,11 +174,11 @@ namespace Armonia.AutoTest.Tests
                         // means start.
                         if (comManager.LinkManagers.Values.OfType<IEthernetLinkManager>().Any(x => Equals(x.LocalEndPoint.Address, address)))
                         {
-                            m_failure = !removeLinkManagers(comManager, address);
+                            m_failure |= !removeLinkManagers(comManager, address);
                         }
                         else
                         {
-                            m_failure = !addLinkManagers(comManager, address, mask);
+                            m_failure |= !addLinkManagers(comManager, address, mask);
                         }
 
                         break;

@@ -36,6 +36,8 @@ namespace Armonia.AutoTest.Tests
         {
             // Entries accumulate across runs because the list is never cleared.
             m_resettedEntities.AddRange(m_entities);
+            // Reset each run because the same instance may be repeated.
+            m_failInitialize = false;
 
             IAudioSystemManagementService management = IoC.Get<IAudioSystemManagementService>();
 
@@ -51,9 +53,8 @@ namespace Armonia.AutoTest.Tests
                 return true;
             });
             
-            // Fixed five second wait for the entities to come back before checking them;
-            // MaxResetTime is not consulted here.
-            Thread.Sleep(TimeSpan.FromSeconds(5));
+            // Waits MaxResetTime seconds for the entities to come back before checking them.
+            Thread.Sleep(TimeSpan.FromSeconds(MaxResetTime));
 
             foreach (RemoteableEntity entity in m_entities)
             {

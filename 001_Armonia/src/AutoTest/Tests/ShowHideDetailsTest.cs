@@ -32,6 +32,8 @@ namespace Armonia.AutoTest.Tests
 
         public override void ExecuteTest(Host host)
         {
+            // Reset each run because the same instance may be repeated.
+            m_internalTestsFailed = false;
             // Collected twice so memory released by finalizers is reclaimed before the baseline is
             // taken.
             PGC.Collect();
@@ -45,8 +47,8 @@ namespace Armonia.AutoTest.Tests
               
                 // Gives the detail view time to build its visual tree before it is searched.
                 System.Threading.Thread.Sleep(TimeSpan.FromSeconds(6));
-                List<Tuple<IMainAutoTesets, FrameworkElement>> children = null;
-                // The visual tree may only be walked on the UI thread; children stays null if
+                List<Tuple<IMainAutoTesets, FrameworkElement>> children = new List<Tuple<IMainAutoTesets, FrameworkElement>>();
+                // The visual tree may only be walked on the UI thread; children stays empty if
                 // there is no application or shell window.
                 Execute.OnUIThread((() =>
                 {
