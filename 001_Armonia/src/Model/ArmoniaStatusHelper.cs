@@ -440,9 +440,8 @@ namespace Armonia.Model
                                         double offsetX = 0;
 
                                         // When the saved plugin status shows more than one room
-                                        // for an amplifier or speaker box, the measuring loop
-                                        // stops here. That box and every later one keep the widths
-                                        // recorded so far.
+                                        // for an amplifier or speaker box, that box is not
+                                        // measured and keeps width 0; the later boxes still are.
                                         if (status != null &&
                                             ((
                                                 tag.Equals("amplifier") &&
@@ -459,7 +458,7 @@ namespace Armonia.Model
                                                 speakerRooms.Registry.TryGetValue("roomsCount", out int speakerRoomsCount) &&
                                                 speakerRoomsCount > 1
                                             )))
-                                            break;
+                                            continue;
 
                                         foreach (var item in designerBox.Items)
                                         {

@@ -217,14 +217,14 @@ public static class AudioSystemImportExportCommon
                                         {
                                             // Don't add "fake" rooms in designer in case of amplific multi rooms
                                             // Dynamic input section will create all needed rooms later
-                                            break;
+                                            continue;
                                         }
 
                                         if (roomType.Equals("speaker") && roomsStatus.Registry.TryGetValue("SpeakerRooms", ref speakerStatus) && speakerStatus.Registry.TryGetValue("roomsCount", ref speakerRoomsCount) && speakerRoomsCount > 1)
                                         {
                                             // Don't add "fake" rooms in designer in case of speaker multi rooms
                                             // Dynamic input section will create all needed rooms later
-                                            break;
+                                            continue;
                                         }
                                     }
 

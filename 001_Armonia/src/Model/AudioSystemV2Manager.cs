@@ -119,8 +119,10 @@ namespace Armonia.Model
                 finally
                 {
                     tcs.SetResult(status);
-                    m_addEntityProgressPercentual += singleStepIncrement;
-                    IoC.Get<ShowLocalizedSaveStatusMessage>().Invoke(true, false, (int)m_addEntityProgressPercentual, TextKeysArmoniaCommon.LoadingElement.LocalizationSource, TextKeysArmoniaCommon.LoadingElement.Key, "Entities");
+                    double progress;
+                    lock (m_addEntityProgressLock)
+                        progress = m_addEntityProgressPercentual += singleStepIncrement;
+                    IoC.Get<ShowLocalizedSaveStatusMessage>().Invoke(true, false, (int)progress, TextKeysArmoniaCommon.LoadingElement.LocalizationSource, TextKeysArmoniaCommon.LoadingElement.Key, "Entities");
                 }
             });
 
@@ -486,7 +488,7 @@ namespace Armonia.Model
                 }
 
                 AudioSystemStatusRemoteEntity status = Serializer<AudioSystemStatusRemoteEntity>.LoadBinary(stream);
-                if (string.IsNullOrEmpty(status.LinkId))
+                if (string.IsNullOrEmpty(status?.LinkId))
                 {
                     return;
                 }
@@ -870,6 +872,7 @@ namespace Armonia.Model
 
         private static readonly AutoResetEvent m_autoResetEvent = new AutoResetEvent(false);
         private static double m_addEntityProgressPercentual;
+        private static readonly object m_addEntityProgressLock = new object();
 
         public static void TakeApplicationScreenshot(string outputPath)
         {

@@ -128,6 +128,7 @@ namespace Armonia.Model
 				return false;
 
 			string? archiveFolderPath = null;
+			string? tempPath = null;
 			try
 			{
 				AudioSystemImportExportCommon.SaveStatusSaving("Armonia status", -1);
@@ -167,6 +168,12 @@ namespace Armonia.Model
 				if (Directory.Exists(plugins))
 					Directory.Delete(plugins, true);
 				Directory.CreateDirectory(plugins);
+
+				//layout
+				// Import reads it back from this file. A layout that cannot be serialized is logged
+				// by TryGetArmoniaLayoutData and the project is saved without it.
+				if (AudioSystemImportExportCommon.TryGetArmoniaLayoutData(out var layoutData))
+					File.WriteAllText(Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.LAYOUT_FILE), layoutData);
 
 				//dante
 				if (!string.IsNullOrEmpty(status.DanteManagerData))
@@ -236,9 +243,9 @@ namespace Armonia.Model
 				}
 
 				AudioSystemImportExportCommon.SaveStatus(Armonia.Common.Localization.TextKeysArmoniaCommon.ZipData, -1);
-				// The temp archive is created inside the folder it compresses. It is removed
-				// together with that folder in the finally block.
-				var tempPath = GarsalinSDK.IO.Path.GetUniqueFileName(archiveFolderPath, ".tmp");
+				// The temp archive is created in the temp folder, outside the folder it compresses,
+				// so the compressor never reads its own output. It is removed in the finally block.
+				tempPath = GarsalinSDK.IO.TempManager.GetUniqueTempFileName(".tmp");
 				if (!SevenZipHelper.CompressFolder(archiveFolderPath, tempPath, false))
 					return false;
 				// The application name, version and version type are stored so import can warn
@@ -259,6 +266,8 @@ namespace Armonia.Model
 				AudioSystemImportExportCommon.SaveStatusEmpty();
 				if (!string.IsNullOrWhiteSpace(archiveFolderPath))
 					System.IO.Directory.Delete(archiveFolderPath, true);
+				if (!string.IsNullOrWhiteSpace(tempPath))
+					File.Delete(tempPath);
 			}
 		}
 

@@ -32,12 +32,11 @@ public class EventNotificationManager:BaseEventNotificationManager
 
 	#region Properties and Attributes
 
-	private static EventNotificationManager? m_instance; 
+	private static readonly Lazy<EventNotificationManager> m_instance = new(() => new EventNotificationManager());
 	/// <summary>
-	/// The lazy initialisation is not synchronised. Concurrent first access can create more than
-	/// one instance.
+	/// The lazy initialisation is synchronised, so concurrent first access creates one instance.
 	/// </summary>
-	public static EventNotificationManager Instance => m_instance ??= new EventNotificationManager();
+	public static EventNotificationManager Instance => m_instance.Value;
 
 	#endregion
 

@@ -57,7 +57,7 @@ namespace Armonia.Model
 
             // Recent files are only recorded after a successful write, and never for template
             // exports, so a failed save never lands in the recent list.
-            if (result)
+            if (result && !isTemplate)
             {
                 var recentFile = IoC.Get<IRecentFileManager>();
 
@@ -99,7 +99,7 @@ namespace Armonia.Model
         {
             var result = AudioSystemV4Manager.ExportAudioSystem(path, data as AudioSystemV2Manager.ExportAudioSystemParams, isTemplate);
 
-            if (result)
+            if (result && !isTemplate)
             {
                 var recentFile = IoC.Get<IRecentFileManager>();
 

@@ -108,6 +108,8 @@ namespace Armonia.Model
             //If required, we ask the user if he wants to open the file
             if (askUser && IoC.Get<ShowMessageBox>().Invoke(resourceMessage, resourceMessageTitle, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) != MessageBoxResult.Yes)
             {
+                // Nothing is loaded, so the sync-on-startup handler attached above is detached.
+                IoC.Get<GarsalinSDK.Audio.Projects.Interfaces.IAudioSystemManagementService>().AudioSystemLoaded -= onAudioSystemLoaded;
                 return;
             }
             // The template/recent box is closed only after the user has agreed, so a cancelled
