@@ -955,6 +955,10 @@ namespace Armonia.Framework
             {
                 loaded = false;
                 LogManager.WriteError(e.GetLogMessage($"Could not load audio system file ({path})"));
+
+                AudioSystemLoadFailed?.Invoke(this, EventArgs.Empty);
+
+                showLoadFailedMsgBox(path);
             }
 
             IoC.Get<IModificationManager>().IsLocked = false;
@@ -1141,7 +1145,7 @@ namespace Armonia.Framework
                             SetProjectId(oldProjectId);
                             SetProjectVersionId(oldProjectVersionId);
                         }
-                        else if (options.ChangeVersionId)
+                        else
                         {
                             SetProjectVersionId(oldProjectVersionId);
                         }

@@ -102,10 +102,10 @@ internal static class AvaloniaPathPicker
 	{
 		if (string.IsNullOrEmpty(path))
 			return path;
-		// Trailing separators are removed so "C:\Data\" reads as "C:\Data"; a root made only of
-		// separators, such as "/", is returned unchanged rather than as empty.
+		// Trailing separators are removed so "C:\Data\" reads as "C:\Data"; a root, such as "/" or
+		// "C:\", is returned unchanged rather than as empty or as the drive-relative "C:".
 		string trimmed = path!.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
-		return trimmed.Length > 0 ? trimmed : path;
+		return trimmed.Length > 0 && trimmed.Length >= (Path.GetPathRoot(path)?.Length ?? 0) ? trimmed : path;
 	}
 
 	/// <summary>
@@ -296,7 +296,12 @@ internal static class AvaloniaPathPicker
 			resultIndex = resolveFilterIndex(path!, entries, filterIndex);
 		// The returned path may be rewritten, so a name typed as "mix.txt" under an entry
 		// declaring .xml comes back as "mix.xml".
-		return new SelectedPathDialogResult(options.Filter ?? string.Empty, resultIndex, new[] { reconcileSavedExtension(path!, entries, resultIndex) });
+		string savedPath = reconcileSavedExtension(path!, entries, resultIndex);
+		// The picker's overwrite prompt covered only the name as typed, so a rewritten name of an
+		// existing file is suggested in the picker again, where its own prompt covers it.
+		if (savedPath != path && File.Exists(savedPath))
+			return showSaveFilePicker(provider, new SelectPathDialogOptions(options.Mode) { Title = options.Title, Filter = options.Filter, FilterIndex = resultIndex, FileName = savedPath }, entries);
+		return new SelectedPathDialogResult(options.Filter ?? string.Empty, resultIndex, new[] { savedPath });
 	}
 
 	private static IReadOnlyList<FilePickerFileType> toFileTypes(IReadOnlyList<FilterEntry> entries)

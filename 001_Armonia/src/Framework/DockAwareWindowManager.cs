@@ -210,7 +210,7 @@ namespace Armonia.Framework
         public TemplateRecentBoxReturn ShowTemplateRecentBox(TemplateRecentBoxTab tab = TemplateRecentBoxTab.RecentTemplatesTab)
         {
             var recentBox = IoC.Get<CreateTemplateRecentBox>()();
-            recentBox.SetStart();
+            recentBox.SetStart(tab);
             ShowWindowFromViewModel(recentBox, null, null, true);
             return recentBox.Result;
         }

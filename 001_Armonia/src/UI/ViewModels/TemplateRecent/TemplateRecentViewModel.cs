@@ -25,6 +25,7 @@ namespace Armonia.UI.ViewModels.TemplateRecent
         private List<string> m_recents;
         private List<string> m_templates;
         private string m_selectedPath;
+        private int m_selectedTabIndex;
 
         #endregion
 
@@ -54,12 +55,20 @@ namespace Armonia.UI.ViewModels.TemplateRecent
             set { m_selectedPath = value; NotifyOfPropertyChange(() => SelectedPath); }
         }
 
+        /// <summary>The tab shown, in the order of <see cref="TemplateRecentBoxTab"/>.</summary>
+        public int SelectedTabIndex
+        {
+            get => m_selectedTabIndex;
+            set { m_selectedTabIndex = value; NotifyOfPropertyChange(() => SelectedTabIndex); }
+        }
+
         public TemplateRecentBoxReturn Result { get; private set; }
 
-        /// <summary>Fills the lists before the box is shown.</summary>
-        public void SetStart()
+        /// <summary>Fills the lists and selects the tab before the box is shown.</summary>
+        public void SetStart(TemplateRecentBoxTab tab)
         {
             Result = TemplateRecentBoxReturn.Closed;
+            SelectedTabIndex = (int)tab;
             Recents = IoC.Get<IRecentFileManager>().Paths.OrderByDescending(x => x.LastOpenedDateTime).Select(x => x.Path).ToList();
             var templatesDirectory = IoC.Get<IArmoniaHostApplication>().TemplatesDirectory;
             Templates = Directory.Exists(templatesDirectory) ? Directory.GetFiles(templatesDirectory, "*.pawtpl2").ToList() : new List<string>();
