@@ -217,7 +217,7 @@ namespace Armonia
                 fontFamily = fonts
                     .Where
                         (x => x!.ToString().StartsWithAny(StringComparison.OrdinalIgnoreCase, [
-                            "webdings", "windings", "symbol",
+                            "webdings", "wingdings", "symbol",
                             "segoe ui historic", "segoe ui symbol", "segoe ui emoji", "segoe MDL2 Assets", "segoe fluent icons",
                             "mv boli", "mt extra", "ms reference specialty", "ms outlook",
                             "marlett", "bookshelf symbol"

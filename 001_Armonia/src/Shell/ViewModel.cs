@@ -1015,8 +1015,8 @@ namespace Armonia.Shell
 						AdvancedMessageBoxButton.YesNo,
 						MessageBoxImage.Question);
 				case CanPasteResult.PresetIsLocked:
-					return ShowAdvancedMessageBox(AudioCommonTextKeys.Error.GetString(),
-						TextKeysArmoniaCommon.PresetLockedAndCantBeStored.GetString(),
+					return ShowAdvancedMessageBox(TextKeysArmoniaCommon.PresetLockedAndCantBeStored.GetString(),
+						AudioCommonTextKeys.Error.GetString(),
 						AdvancedMessageBoxButton.YesNo,
 						MessageBoxImage.Question);
 			}
@@ -1415,15 +1415,16 @@ namespace Armonia.Shell
 						continue;
 					}
 
-					summary.AppendFormat("- {0} ({1}){2}", entity.Name, entity.Model.Name, Environment.NewLine);
-					x++;
-
-					// Checked after appending, so six names are listed before the ellipsis.
+					// Checked before appending, so six names are listed and the ellipsis stands
+					// only for a further entry.
 					if (x > MAX_REMOVE_ENTRIES)
 					{
 						summary.AppendLine("...");
 						break;
 					}
+
+					summary.AppendFormat("- {0} ({1}){2}", entity.Name, entity.Model.Name, Environment.NewLine);
+					x++;
 				}
 
 				// The count excludes the skipped wrappers.

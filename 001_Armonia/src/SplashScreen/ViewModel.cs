@@ -60,9 +60,15 @@ namespace Armonia.SplashScreen
             // responsive while they work.
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                // Login runs before the try block, so an exception from it escapes the handler and
-                // plugin loading never starts.
-                PIoC.Get<ILoginManager>().Login(false, CancellationToken.None);
+                // A failed login is logged and plugin loading still starts.
+                try
+                {
+                    PIoC.Get<ILoginManager>().Login(false, CancellationToken.None);
+                }
+                catch (Exception ex)
+                {
+                    LogManager.WriteError("Error while logging in " + Environment.NewLine + ex);
+                }
 
                 // Load the valid plugins
                 try
@@ -78,8 +84,8 @@ namespace Armonia.SplashScreen
                     this.SetLocalized(x => x.PrimaryMessage, TextKeysArmoniaCommon.WindowSplashPluginsLoaded, culture, pluginFound);
                     this.SetLocalized(x => x.SecondaryMessage, () => String.Empty); // SETTEXT
 
-                    // These handlers are removed only on success; after an error they stay
-                    // subscribed.
+                    // These handlers are removed here on success, and in the handler below after an
+                    // error.
                     PluginManager.PluginFound -= OnPluginFound;
                     PluginManager.PluginActivated -= OnPluginActivated;
 
@@ -90,13 +96,16 @@ namespace Armonia.SplashScreen
                         Execute.OnUIThread(() => SkinManager.Activate(currentSkin));
 
                     LogManager.WriteTrace($"Plugins found {pluginFound}");
-                    // The splash closes only when loading succeeds; after an error it stays open
-                    // and the error is just logged.
+                    // The splash closes when loading succeeds; after an error the error is logged
+                    // and the splash closes too, so the start goes on.
                     TryClose();
                 }
                 catch (Exception ex)
                 {
                     LogManager.WriteError("Error while retrieving plugins " + Environment.NewLine + ex);
+                    PluginManager.PluginFound -= OnPluginFound;
+                    PluginManager.PluginActivated -= OnPluginActivated;
+                    TryClose();
                 }
             });
         }
