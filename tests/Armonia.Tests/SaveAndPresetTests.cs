@@ -26,7 +26,7 @@ using Xunit;
 namespace Armonia.Tests
 {
     /// <summary>
-    /// Saving a project and exporting and importing an entity preset, through the program's own
+    /// Saving a project (with its layout) and exporting and importing an entity preset, through the program's own
     /// managers and file-type callbacks, with the services they take from IoC standing in for the
     /// shell and the project (WPF-bound). IoC is process-wide, so these run with the other start-up
     /// tests.
@@ -72,6 +72,7 @@ namespace Armonia.Tests
             Assert.True(AudioSystemV4Helper.ExtractAudioSystemStatus(path, out string archive, out _, out AudioSystemInfoStatus info, out _));
             Assert.Equal("Hall", info.SystemName);
             Assert.True(SevenZipHelper.Extract(archive, folder));
+            Assert.True(File.Exists(Path.Combine(folder, AudioSystemImportExportCommon.LAYOUT_FILE)));
             Assert.All(new[] { "RemoteEntities", "Features", "Plugins" }, x => Assert.Empty(Directory.GetFiles(Path.Combine(folder, x))));
             using FileStream record = File.OpenRead(Path.Combine(folder, "Entities", entity.Id.ToString()));
             AudioSystemStatusEntity status = Serializer.Deserialize<pbAudioEntityStatus>(record).ToArmonia();
