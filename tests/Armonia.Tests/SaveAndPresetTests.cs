@@ -26,10 +26,10 @@ using Xunit;
 namespace Armonia.Tests
 {
     /// <summary>
-    /// Saving a project (with its layout) and exporting and importing an entity preset, through the program's own
-    /// managers and file-type callbacks, with the services they take from IoC standing in for the
-    /// shell and the project (WPF-bound). IoC is process-wide, so these run with the other start-up
-    /// tests.
+    /// Saving a project (with its layout) and exporting and importing an entity preset, through the
+    /// program's own managers and file-type callbacks, with the services they take from IoC standing
+    /// in for the shell and the project (WPF-bound). IoC is process-wide, so these run with the
+    /// other start-up tests.
     /// </summary>
     [Collection("start-up")]
     public class SaveAndPresetTests : IDisposable
