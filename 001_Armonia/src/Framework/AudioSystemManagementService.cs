@@ -1213,13 +1213,21 @@ namespace Armonia.Framework
         /// </summary>
         public T DoSystemBusyOperation<T>(bool suppressMessages, Func<T> action, Action<T> onOperationCompleted)
         {
-            if (CheckSystemIsBusy(suppressMessages))
+            // The flag is tested and set under a lock, so the auto-save timer and a user save or
+            // load cannot both pass the test.
+            bool wasBusy;
+            lock (m_systemBusyLock)
             {
+                wasBusy = m_systemIsBusy;
+                setSystemBusyStatus(true);
+            }
+
+            if (wasBusy)
+            {
+                CheckSystemIsBusy(suppressMessages);
                 onOperationCompleted?.Invoke(default(T));
                 return default(T);
             }
-
-            setSystemBusyStatus(true);
 
             try
             {
@@ -2877,6 +2885,7 @@ namespace Armonia.Framework
         private string m_projectNotes;
         private string m_projectType;
         private bool m_systemIsBusy;
+        private readonly object m_systemBusyLock = new object();
         private bool m_viewsHostsIsSortAsc;
         private int m_viewsHostsSort;
 

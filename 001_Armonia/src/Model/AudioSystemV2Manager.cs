@@ -110,10 +110,20 @@ namespace Armonia.Model
                 catch (InvalidCastException ex)
                 {
                     LogManager.WriteWarning(ex.GetLogMessage($"Failed to add entity from file {shortFileName}"));
+                    if (status != null)
+                    {
+                        failedEntities.Add(status);
+                        status = null;
+                    }
                 }
                 catch (Exception e)
                 {
                     LogManager.WriteWarning(e.GetLogMessage($"Exception on add entity from file {shortFileName}"));
+                    if (status != null)
+                    {
+                        failedEntities.Add(status);
+                        status = null;
+                    }
                     throw;
                 }
                 finally
@@ -174,11 +184,12 @@ namespace Armonia.Model
                 return false;
             }
 
+            string workingFolder = null;
             try
             {
                 AudioSystemImportExportCommon.SaveStatusSaving("Layout data");
 
-                string workingFolder = TempManager.GetUniqueTempFolder();
+                workingFolder = TempManager.GetUniqueTempFolder();
                 string entitiesFolder = System.IO.Path.Combine(workingFolder, "Entities");
 
                 if (System.IO.Directory.Exists(entitiesFolder))
@@ -406,6 +417,8 @@ namespace Armonia.Model
             }
             finally
             {
+                if (System.IO.Directory.Exists(workingFolder))
+                    GarsalinSDK.IO.Directory.TryDelete(workingFolder, true);
                 AudioSystemImportExportCommon.SaveStatusEmpty();
             }
         }
@@ -468,11 +481,13 @@ namespace Armonia.Model
                     AudioSystemImportExportCommon.SetPluginStatus(status, isTemplate, newGuidsMap, resetActualSystem);
                 }
             }
-            catch (InvalidCastException)
+            catch (InvalidCastException e)
             {
+                e.LogAsError($"Error on load plugin status from file {Path.GetFileName(file)}");
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                e.LogAsError($"Error on load plugin status from file {Path.GetFileName(file)}");
             }
 
         }
