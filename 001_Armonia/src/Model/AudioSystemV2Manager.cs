@@ -481,10 +481,6 @@ namespace Armonia.Model
                     AudioSystemImportExportCommon.SetPluginStatus(status, isTemplate, newGuidsMap, resetActualSystem);
                 }
             }
-            catch (InvalidCastException e)
-            {
-                e.LogAsError($"Error on load plugin status from file {Path.GetFileName(file)}");
-            }
             catch (Exception e)
             {
                 e.LogAsError($"Error on load plugin status from file {Path.GetFileName(file)}");

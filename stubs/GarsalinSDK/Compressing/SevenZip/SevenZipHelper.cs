@@ -8,23 +8,21 @@ namespace GarsalinSDK.Compressing.SevenZip
     {
         /// <summary>
         /// Packs the content of <paramref name="folder"/> (with the folder itself when
-        /// <paramref name="includeBaseDirectory"/> is set) into <paramref name="archivePath"/>. The archive is
-        /// written in the temporary folder first, so one that lies inside the folder is not packed into itself.
+        /// <paramref name="includeBaseDirectory"/> is set) into <paramref name="archivePath"/>, which lies
+        /// outside the folder; no part of a failed archive is left.
         /// </summary>
         public static bool CompressFolder(string folder, string archivePath, bool includeBaseDirectory = false)
         {
-            string written = GarsalinSDK.IO.TempManager.GetUniqueTempFileName(".tmp");
             try
             {
                 if (System.IO.File.Exists(archivePath))
                     System.IO.File.Delete(archivePath);
-                ZipFile.CreateFromDirectory(folder, written, CompressionLevel.Optimal, includeBaseDirectory);
-                System.IO.File.Move(written, archivePath);
+                ZipFile.CreateFromDirectory(folder, archivePath, CompressionLevel.Optimal, includeBaseDirectory);
                 return true;
             }
             catch (Exception)
             {
-                System.IO.File.Delete(written);
+                System.IO.File.Delete(archivePath);
                 return false;
             }
         }
