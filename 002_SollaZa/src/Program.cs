@@ -26,8 +26,8 @@ namespace SollaZa
         public GarsalinArmoniaPlusManager()
             : base(ServiceHelper.GetReplierEndpoint(), ServiceHelper.GetPublisherEndpoint(), 1000, 1000)
         {
-            // Incoming commands with the "ES" key are routed to the enable/disable handler.
-            this.RegisterCommandHandler<EnableServer>("ES", this.HandleEnableServerMessage);
+            // Incoming EnableServer commands are routed to the enable/disable handler.
+            this.RegisterCommandHandler<EnableServer>(MessageTags.EnableServer, this.HandleEnableServerMessage);
         }
 
         private void m_sollaZa_OnServiceStopped(object? sender, EventArgs e)
