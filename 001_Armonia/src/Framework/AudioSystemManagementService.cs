@@ -1718,23 +1718,23 @@ namespace Armonia.Framework
 
                 foreach (var path in paths)
                 {
-                    bool? exportResult = false;
+                    bool? importResult = false;
                     IEnumerable<AudioSystemStatusEntity> entitiesStatus = null;
 
                     try
                     {
                         m_showStatusMessage(LogMessageType.Information, TextKeysArmoniaCommon.LoadingFileFormat.LocalizationSource, TextKeysArmoniaCommon.LoadingFileFormat.Key, path);
-                        exportResult = m_fileTypeManager.TryImport("Entity List", path, out entitiesStatus);
+                        importResult = m_fileTypeManager.TryImport("Entity List", path, out entitiesStatus);
 
                     }
                     catch (Exception e)
                     {
-                        exportResult = false;
+                        importResult = false;
                         LogManager.Write(LogMessageType.Error, "Unexpected exception while importing entity preset file ({0}){1}", path, Environment.NewLine + e);
                     }
                     finally
                     {
-                        if (exportResult == true)
+                        if (importResult == true)
                         {
                             LogManager.Write(LogMessageType.Information, "Successfully imported entity preset list file ({0})", path);
                             foreach (var entityStatus in entitiesStatus)
@@ -1818,23 +1818,23 @@ namespace Armonia.Framework
 
                 if (!File.Exists(path)) { return false; }
 
-                var exportResult = (bool?)false;
+                var importResult = (bool?)false;
                 AudioSystemStatusEntity status = null;
 
                 try
                 {
                     m_showStatusMessage(LogMessageType.Information, TextKeysArmoniaCommon.LoadingFileFormat.LocalizationSource, TextKeysArmoniaCommon.LoadingFileFormat.Key, path);
-                    exportResult = m_fileTypeManager.TryImport(tag, path, out status);
+                    importResult = m_fileTypeManager.TryImport(tag, path, out status);
 
                 }
                 catch (Exception e)
                 {
-                    exportResult = false;
+                    importResult = false;
                     LogManager.Write(LogMessageType.Error, "Unexpected exception while importing entity preset file ({0}){1}", path, Environment.NewLine + e);
                 }
                 finally
                 {
-                    if (exportResult == true)
+                    if (importResult == true)
                     {
                         LogManager.Write(LogMessageType.Information, "Successfully imported entity preset file ({0})", path);
                         if (target != null)
@@ -1960,7 +1960,7 @@ namespace Armonia.Framework
                     return false;
                 }
 
-                var exportResult = (bool?)false;
+                var importResult = (bool?)false;
                 AudioSystemStatusEntity status = null;
 
                 var customImportHandled = false;
@@ -1978,7 +1978,7 @@ namespace Armonia.Framework
                         // conversion error.
                         customImportHandled = customImport.CustomImport(path, out customConversionFailed, out customConversionMessage);
 
-                        exportResult = customImportHandled;
+                        importResult = customImportHandled;
 
                         if (!customImportHandled && customConversionFailed)
                         {
@@ -1992,7 +1992,7 @@ namespace Armonia.Framework
 
                     if (!customImportHandled)
                     {
-                        exportResult = m_fileTypeManager.TryImport(tag, path, out status);
+                        importResult = m_fileTypeManager.TryImport(tag, path, out status);
                     }
                 }
                 catch (Exception e)
@@ -2001,7 +2001,7 @@ namespace Armonia.Framework
                 }
                 finally
                 {
-                    if (exportResult == true)
+                    if (importResult == true)
                     {
                         LogManager.Write(LogMessageType.Information, "Successfully imported status file ({0}) [{1}]", path, tag);
                         try
