@@ -902,15 +902,14 @@ namespace Armonia.Framework
             bool loaded = false;
             try
             {
-                bool result;
-                loaded = result = m_fileTypeManager.TryImport(System.IO.Path.GetExtension(path) == ".pawtpl" ||
+                loaded = m_fileTypeManager.TryImport(System.IO.Path.GetExtension(path) == ".pawtpl" ||
                                                             System.IO.Path.GetExtension(path) == ".pawtpl2"
                     ? "SystemTemplate"
                     : "System",
                     path,
                     out oldLoadStatus);
 
-                if (result)
+                if (loaded)
                 {
                     AudioSystem.SetStatus(oldLoadStatus, loadingTemplate ? StatusOperation.TemplateImport : StatusOperation.Import);
 
