@@ -898,7 +898,7 @@ namespace Armonia.Framework
                 m_showStatusMessage(LogMessageType.Information, TextKeysArmoniaCommon.LoadingFileFormat.LocalizationSource, TextKeysArmoniaCommon.LoadingFileFormat.Key, path);
             });
 
-            AudioSystemStatus oldLoadStatus = null;
+            AudioSystemStatus loadedStatus = null;
             bool loaded = false;
             try
             {
@@ -907,11 +907,11 @@ namespace Armonia.Framework
                     ? "SystemTemplate"
                     : "System",
                     path,
-                    out oldLoadStatus);
+                    out loadedStatus);
 
                 if (loaded)
                 {
-                    AudioSystem.SetStatus(oldLoadStatus, loadingTemplate ? StatusOperation.TemplateImport : StatusOperation.Import);
+                    AudioSystem.SetStatus(loadedStatus, loadingTemplate ? StatusOperation.TemplateImport : StatusOperation.Import);
 
                     if (options.ResetActualSystem && !options.KeepActualSystemPath)
                     {
@@ -928,7 +928,7 @@ namespace Armonia.Framework
 
                         // The status is captured by the closure and read 100 ms later on the UI
                         // cycle.
-                        if (!oldLoadStatus.WasFileLastVersion)
+                        if (!loadedStatus.WasFileLastVersion)
                         {
                             m_showMessageBox(LocalizationManager.GetResource(TextKeysArmoniaCommon.WarningOldFile), LocalizationManager.GetResource(AudioCommonTextKeys.WarningExclamation),
                                 MessageBoxButton.OK, MessageBoxImage.Warning);
