@@ -177,8 +177,8 @@ namespace Armonia.Framework
                 contextMenu.Parent = provider;
                 EventHandler<ActivationEventArgs> activated = (s, e) =>
                 {
-                    IContextMenu uCtx = (IContextMenu)s;
-                    OnContextMenuActivated(new ContextMenuEventArgs((IHaveContextMenu)uCtx.Parent!, uCtx, context));
+                    IContextMenu menu = (IContextMenu)s;
+                    OnContextMenuActivated(new ContextMenuEventArgs((IHaveContextMenu)menu.Parent!, menu, context));
                 };
 
                 contextMenu.Activated += activated;
@@ -188,16 +188,16 @@ namespace Armonia.Framework
                 EventHandler<DeactivationEventArgs> deactivated = null!;
                 deactivated = (s, e) =>
                 {
-                    IContextMenu uCtx = (IContextMenu)s;
-                    OnContextMenuDeactivated(new ContextMenuDeactivatedEventArgs((IHaveContextMenu)uCtx.Parent!, uCtx, context, e.WasClosed));
+                    IContextMenu menu = (IContextMenu)s;
+                    OnContextMenuDeactivated(new ContextMenuDeactivatedEventArgs((IHaveContextMenu)menu.Parent!, menu, context, e.WasClosed));
 
                     // Both handlers stay attached across deactivations that only hide the menu;
                     // they are removed only once the menu reports it was closed, so a reopened
                     // menu still raises events.
                     if (e.WasClosed)
                     {
-                        uCtx.Activated -= activated;
-                        uCtx.Deactivated -= deactivated;
+                        menu.Activated -= activated;
+                        menu.Deactivated -= deactivated;
                     }
                 };
 
