@@ -64,12 +64,12 @@ namespace Armonia.Framework
 
         public override Page CreatePage(object viewModel, object context)
         {
-            Page window = base.CreatePage(viewModel, context);
+            Page page = base.CreatePage(viewModel, context);
 
-            window.SetResourceReference(TextElement.FontFamilyProperty, FontKeys.FontFamily);
-            window.SetResourceReference(Control.FontFamilyProperty, FontKeys.FontFamily);
+            page.SetResourceReference(TextElement.FontFamilyProperty, FontKeys.FontFamily);
+            page.SetResourceReference(Control.FontFamilyProperty, FontKeys.FontFamily);
 
-            return window;
+            return page;
         }
 
         [ImportingConstructor]
