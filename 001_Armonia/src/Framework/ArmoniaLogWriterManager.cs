@@ -54,7 +54,7 @@ public class ArmoniaLogWriterManager : LogWriterManager, ILog, IMeasurementsOpti
             Directory.Ensure(MeasurementDirectory);
         }
 
-        var fileLogger = Path.Combine(LogDirectory, "general.log");
+        var logFilePath = Path.Combine(LogDirectory, "general.log");
 
         // The threshold values are 5000000 for logs and 1000000 for measures.
         LogCompressionThreshold = 5000000;
@@ -63,7 +63,7 @@ public class ArmoniaLogWriterManager : LogWriterManager, ILog, IMeasurementsOpti
         // The saved filter is applied at startup. OnGlobalFilterChanged writes later changes back
         // to settings.
         GlobalFilter = (LogMessageFilter)Settings.Data.GlobalLogFilter;
-        Add(new TextFileLogWriter(fileLogger) { CompressionThreshold = LogCompressionThreshold });
+        Add(new TextFileLogWriter(logFilePath) { CompressionThreshold = LogCompressionThreshold });
     }
 
     protected override void OnGlobalFilterChanged(LogMessageFilter newValue)
