@@ -141,17 +141,17 @@ namespace Armonia.Framework
 					EmergencyStatusExport();
 				}
 			}
-			catch (Exception exception2)
+			catch (Exception diagnosticsException)
 			{
-				exception2.LogAsError("Error while collecting the diagnostics of a reported exception");
+				diagnosticsException.LogAsError("Error while collecting the diagnostics of a reported exception");
 			}
 			try
 			{
 				ShowExceptionBox(exception, title, logMessage);
 			}
-			catch (Exception exception3)
+			catch (Exception boxException)
 			{
-				exception3.LogAsError("Error while showing the exception box of a reported exception");
+				boxException.LogAsError("Error while showing the exception box of a reported exception");
 			}
 			LogManager.WriterManager.Flush();
 		}
@@ -242,15 +242,15 @@ namespace Armonia.Framework
 			Window window = Application.Current?.MainWindow;
 			// If no message is given, the text is built from the exception, the same way
 			// ReportException builds its log message.
-			string text = message ?? ex.GetLogMessage(title);
+			string messageBoxText = message ?? ex.GetLogMessage(title);
 			string caption = title ?? string.Empty;
 			if (window != null)
 			{
-				MessageBox.Show(window, text, caption, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, GetMessageBoxOptions(CultureInfo.CurrentCulture));
+				MessageBox.Show(window, messageBoxText, caption, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, GetMessageBoxOptions(CultureInfo.CurrentCulture));
 			}
 			else
 			{
-				MessageBox.Show(text, caption, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, GetMessageBoxOptions(CultureInfo.CurrentCulture));
+				MessageBox.Show(messageBoxText, caption, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, GetMessageBoxOptions(CultureInfo.CurrentCulture));
 			}
 		}
 
@@ -453,98 +453,98 @@ namespace Armonia.Framework
 			{
 				try
 				{
-					List<(Version version, FileInfo userConfig)> source = GarsalinSDK.IO.Directory.EnumerateDirectories(Path.Combine(EnvironmentInfo.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garsalin"), "Armonia_Url_*").SelectMany((string x) => GarsalinSDK.IO.Directory.EnumerateDirectories(x))
+					List<(Version version, FileInfo userConfig)> oldUserConfigs = GarsalinSDK.IO.Directory.EnumerateDirectories(Path.Combine(EnvironmentInfo.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garsalin"), "Armonia_Url_*").SelectMany((string x) => GarsalinSDK.IO.Directory.EnumerateDirectories(x))
 						.SelectWhere<string, (Version version, FileInfo userConfig)>(delegate(string dir, out (Version version, FileInfo userConfig) res)
 						{
-							FileInfo firstOrDefault = GarsalinSDK.IO.Directory.GetFileInfos(dir, "user.config").FirstOrDefault();
-							if (firstOrDefault == null || !Version.TryParse(firstOrDefault.Directory?.Name, out var result))
+							FileInfo userConfigFile = GarsalinSDK.IO.Directory.GetFileInfos(dir, "user.config").FirstOrDefault();
+							if (userConfigFile == null || !Version.TryParse(userConfigFile.Directory?.Name, out var folderVersion))
 							{
 								res = (version: null, userConfig: null);
 								return false;
 							}
-							res = (version: result, userConfig: firstOrDefault);
+							res = (version: folderVersion, userConfig: userConfigFile);
 							return true;
 						}).ToList();
-					if (source.Count > 0)
+					if (oldUserConfigs.Count > 0)
 					{
-						(Version, FileInfo) tuple = source.MaxBy(((Version version, FileInfo userConfig) x) => x.version);
-						LogManager.WriteTrace($"Restoring old settings from version {tuple.Item1} with file '{tuple.Item2.FullName}'");
+						(Version, FileInfo) newestUserConfig = oldUserConfigs.MaxBy(((Version version, FileInfo userConfig) x) => x.version);
+						LogManager.WriteTrace($"Restoring old settings from version {newestUserConfig.Item1} with file '{newestUserConfig.Item2.FullName}'");
 						// A missing element at any level gives null, and then nothing is imported.
 						// Duplicate setting names make ToDictionary throw, which is caught by the
 						// outer handler.
-						Dictionary<string, string> dictionary = XDocument.Load(tuple.Item2.FullName).Root?.Element("userSettings")?.Element("Armonia.Properties.Settings")?.Elements("setting").ToDictionary((XElement s) => (string)s.Attribute("name"), (XElement s) => (string)s.Element("value"));
-						if (dictionary != null)
+						Dictionary<string, string> oldSettings = XDocument.Load(newestUserConfig.Item2.FullName).Root?.Element("userSettings")?.Element("Armonia.Properties.Settings")?.Elements("setting").ToDictionary((XElement s) => (string)s.Attribute("name"), (XElement s) => (string)s.Element("value"));
+						if (oldSettings != null)
 						{
 							// Each key is copied only if present. Numeric values are copied only
 							// if they parse. Values that fail to parse keep their defaults.
-							if (dictionary.TryGetValue("ActiveNetworkInterfaces", out var value))
+							if (oldSettings.TryGetValue("ActiveNetworkInterfaces", out var value))
 							{
 								m_settings.Data.ActiveNetworkInterfaces = value;
 							}
-							if (dictionary.TryGetValue("KnownAddresses", out value))
+							if (oldSettings.TryGetValue("KnownAddresses", out value))
 							{
 								m_settings.Data.KnownAddresses = value;
 							}
-							if (dictionary.TryGetValue("DanteNetworksIds", out value))
+							if (oldSettings.TryGetValue("DanteNetworksIds", out value))
 							{
 								m_settings.Data.DanteNetworksIds = value;
 							}
-							if (dictionary.TryGetValue("AutoSaveDelay", out value) && int.TryParse(value, out var result))
+							if (oldSettings.TryGetValue("AutoSaveDelay", out value) && int.TryParse(value, out var intValue))
 							{
-								m_settings.Data.AutoSaveDelay = result;
+								m_settings.Data.AutoSaveDelay = intValue;
 							}
-							if (dictionary.TryGetValue("AutoSaveMaxFiles", out value) && int.TryParse(value, out result))
+							if (oldSettings.TryGetValue("AutoSaveMaxFiles", out value) && int.TryParse(value, out intValue))
 							{
-								m_settings.Data.AutoSaveMaxFiles = result;
+								m_settings.Data.AutoSaveMaxFiles = intValue;
 							}
-							if (dictionary.TryGetValue("Culture", out value))
+							if (oldSettings.TryGetValue("Culture", out value))
 							{
 								m_settings.Data.Culture = value;
 							}
-							if (dictionary.TryGetValue("CurrentMeasureSystem", out value))
+							if (oldSettings.TryGetValue("CurrentMeasureSystem", out value))
 							{
 								m_settings.Data.CurrentMeasureSystem = value;
 							}
-							if (dictionary.TryGetValue("FFMpegBinaryPath", out value))
+							if (oldSettings.TryGetValue("FFMpegBinaryPath", out value))
 							{
 								m_settings.Data.FFMpegBinaryPath = value;
 							}
-							if (dictionary.TryGetValue("GlobalLogFilter", out value) && int.TryParse(value, out result))
+							if (oldSettings.TryGetValue("GlobalLogFilter", out value) && int.TryParse(value, out intValue))
 							{
-								m_settings.Data.GlobalLogFilter = result;
+								m_settings.Data.GlobalLogFilter = intValue;
 							}
-							if (dictionary.TryGetValue("LoggingMeasurementActivation", out value) && bool.TryParse(value, out var result2))
+							if (oldSettings.TryGetValue("LoggingMeasurementActivation", out value) && bool.TryParse(value, out var boolValue))
 							{
-								m_settings.Data.LoggingMeasurementActivation = result2;
+								m_settings.Data.LoggingMeasurementActivation = boolValue;
 							}
-							if (dictionary.TryGetValue("MeasuresSamplingTime", out value) && int.TryParse(value, out result))
+							if (oldSettings.TryGetValue("MeasuresSamplingTime", out value) && int.TryParse(value, out intValue))
 							{
-								m_settings.Data.MeasuresSamplingTime = result;
+								m_settings.Data.MeasuresSamplingTime = intValue;
 							}
 							// Doubles are parsed with the invariant culture, so "0.5" reads the
 							// same under a comma-decimal locale.
-							if (dictionary.TryGetValue("SpeakerMateCarrierVoltage", out value) && double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out var result3))
+							if (oldSettings.TryGetValue("SpeakerMateCarrierVoltage", out value) && double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out var doubleValue))
 							{
-								m_settings.Data.SpeakerMateCarrierVoltage = result3;
+								m_settings.Data.SpeakerMateCarrierVoltage = doubleValue;
 							}
-							if (dictionary.TryGetValue("SpeakerMateMinMeasuredVoltage", out value) && double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out result3))
+							if (oldSettings.TryGetValue("SpeakerMateMinMeasuredVoltage", out value) && double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue))
 							{
-								m_settings.Data.SpeakerMateMinMeasuredVoltage = result3;
+								m_settings.Data.SpeakerMateMinMeasuredVoltage = doubleValue;
 							}
-							if (dictionary.TryGetValue("SpeakerMateRefreshInterval", out value) && int.TryParse(value, out result))
+							if (oldSettings.TryGetValue("SpeakerMateRefreshInterval", out value) && int.TryParse(value, out intValue))
 							{
-								m_settings.Data.SpeakerMateRefreshInterval = result;
+								m_settings.Data.SpeakerMateRefreshInterval = intValue;
 							}
-							if (dictionary.TryGetValue("SpeakerMateRefreshMode", out value) && int.TryParse(value, out result))
+							if (oldSettings.TryGetValue("SpeakerMateRefreshMode", out value) && int.TryParse(value, out intValue))
 							{
-								m_settings.Data.SpeakerMateRefreshMode = result;
+								m_settings.Data.SpeakerMateRefreshMode = intValue;
 							}
 						}
 					}
 				}
-				catch (Exception exception2)
+				catch (Exception exception)
 				{
-					exception2.LogAsError("Exception while migrating old settings");
+					exception.LogAsError("Exception while migrating old settings");
 				}
 			}
 			// Settings must exist before the base runtime starts, because the log writer manager
@@ -560,19 +560,19 @@ namespace Armonia.Framework
 			void OnViewAttached(object s, ViewAttachedEventArgs e)
 			{
 				((IViewAware)s).ViewAttached -= OnViewAttached;
-				if (e.View is Window window2)
+				if (e.View is Window viewWindow)
 				{
-					Application.Current.MainWindow = window2;
+					Application.Current.MainWindow = viewWindow;
 				}
-				FrameworkElement frameworkElement = e.View as FrameworkElement;
-				Window window = frameworkElement.FindUp<Window>(null).First();
+				FrameworkElement viewElement = e.View as FrameworkElement;
+				Window window = viewElement.FindUp<Window>(null).First();
 				// If the saved position lies within 20 px of the right edge or 40 px of the bottom
 				// edge of the virtual screen, or beyond, it is reset to the origin. This keeps the
 				// window reachable after a monitor is removed.
-				double num = SystemParameters.VirtualScreenHeight - 40.0;
-				double num2 = SystemParameters.VirtualScreenWidth - 20.0;
+				double maxTop = SystemParameters.VirtualScreenHeight - 40.0;
+				double maxLeft = SystemParameters.VirtualScreenWidth - 20.0;
 				Point windowLocation = m_settings.Data.WindowMainLocation;
-				if (windowLocation.X > num2 || windowLocation.Y > num)
+				if (windowLocation.X > maxLeft || windowLocation.Y > maxTop)
 				{
 					windowLocation = new Point(0.0, 0.0);
 				}
@@ -658,18 +658,18 @@ namespace Armonia.Framework
 				EventHandler closed = null;
 				closed = delegate(object sender, EventArgs args)
 				{
-					Window window3 = (Window)sender;
-					window3.Closed -= closed;
-					window3.Loaded -= loaded;
+					Window closedWindow = (Window)sender;
+					closedWindow.Closed -= closed;
+					closedWindow.Loaded -= loaded;
 					if (stateChanged != null)
 					{
-						window3.StateChanged -= stateChanged;
+						closedWindow.StateChanged -= stateChanged;
 					}
 					if (avaloniaWindowRef != null && avaloniaPropertyChanged != null)
 					{
 						avaloniaWindowRef.PropertyChanged -= avaloniaPropertyChanged;
 					}
-					WindowScreenSettings screenSettings = window3.GetScreenSettings();
+					WindowScreenSettings screenSettings = closedWindow.GetScreenSettings();
 					m_settings.Data.WindowMainState = screenSettings.State;
 					m_settings.Data.WindowMainLocation = screenSettings.Location;
 					m_settings.Data.WindowMainSize = screenSettings.Size;
@@ -682,16 +682,16 @@ namespace Armonia.Framework
 					// zero.
 					control.Margin = ((avalWindow.WindowState == Avalonia.Controls.WindowState.Maximized) ? new Thickness(avalWindow.OffScreenMargin.Left, avalWindow.OffScreenMargin.Top, avalWindow.OffScreenMargin.Right, avalWindow.OffScreenMargin.Bottom) : new Thickness(0.0));
 				}
-				static void SetControlVisibilityAndPlacement(Avalonia.Controls.Window avalWindow, Window window2, FrameworkElement element, Rect menuPlacement)
+				static void SetControlVisibilityAndPlacement(Avalonia.Controls.Window avalWindow, Window wpfWindow, FrameworkElement element, Rect menuPlacement)
 				{
 					// In full screen the macOS control background is hidden and the menu offset is
 					// 0. Otherwise the menu is shifted left by the background's width.
-					bool flag = avalWindow.WindowState != Avalonia.Controls.WindowState.FullScreen;
-					element.Visibility = ((!flag) ? Visibility.Collapsed : Visibility.Visible);
-					if (!menuPlacement.IsEmpty && ((window2.FindName("MenuBtn") as FrameworkElement)?.ContextMenu is { } contextMenu))
+					bool notFullScreen = avalWindow.WindowState != Avalonia.Controls.WindowState.FullScreen;
+					element.Visibility = ((!notFullScreen) ? Visibility.Collapsed : Visibility.Visible);
+					if (!menuPlacement.IsEmpty && ((wpfWindow.FindName("MenuBtn") as FrameworkElement)?.ContextMenu is { } contextMenu))
 					{
-						double num3 = (flag ? element.Width : 0.0);
-						contextMenu.PlacementRectangle = new Rect(menuPlacement.X - num3, menuPlacement.Y, menuPlacement.Width, menuPlacement.Height);
+						double menuOffset = (notFullScreen ? element.Width : 0.0);
+						contextMenu.PlacementRectangle = new Rect(menuPlacement.X - menuOffset, menuPlacement.Y, menuPlacement.Width, menuPlacement.Height);
 					}
 				}
 			}
@@ -709,10 +709,10 @@ namespace Armonia.Framework
 			Host host = base.Host;
 			if (host != null && host.Started)
 			{
-				string text = e.Args?.FirstOrDefault();
-				if (!string.IsNullOrEmpty(text))
+				string filePath = e.Args?.FirstOrDefault();
+				if (!string.IsNullOrEmpty(filePath))
 				{
-					OpenOnStartupManager.TryOpenFile(text, true);
+					OpenOnStartupManager.TryOpenFile(filePath, true);
 				}
 			}
 		}
@@ -757,13 +757,13 @@ namespace Armonia.Framework
 		protected override void AfterHostInit()
 		{
 			string[] commandLineArgs = Environment.GetCommandLineArgs();
-			int num = commandLineArgs.IndexOf(delegate(string elem)
+			int autoTestArgIndex = commandLineArgs.IndexOf(delegate(string elem)
 			{
 				return elem.Equals("--autotest");
 			});
-			if (num >= 0 && num + 1 < commandLineArgs.Length && File.Exists(commandLineArgs[num + 1]))
+			if (autoTestArgIndex >= 0 && autoTestArgIndex + 1 < commandLineArgs.Length && File.Exists(commandLineArgs[autoTestArgIndex + 1]))
 			{
-				m_autoTester = new AutoTester(commandLineArgs[num + 1]);
+				m_autoTester = new AutoTester(commandLineArgs[autoTestArgIndex + 1]);
 				m_autoTester.SetHost(base.Host);
 			}
 			base.AfterHostInit();
@@ -811,10 +811,10 @@ namespace Armonia.Framework
 			AttributedModelServices.AddExportedValue<IEventManager>(batch, GarsalinSDK.Events.Manager.EventManager.Istance);
 			AttributedModelServices.AddExportedValue<IEventNotificationManager>(batch, EventNotificationManager.Instance);
 			AttributedModelServices.AddExportedValue<IRecentFileManager>(batch, RecentFileManager.Istance);
-			SollaZaManager istance = SollaZaManager.Istance;
+			SollaZaManager sollaZaManager = SollaZaManager.Istance;
 			// The host application is set on the singleton before it is exported.
-			istance.SetHostApplication(base.Host);
-			AttributedModelServices.AddExportedValue<ISollaZaManager>(batch, istance);
+			sollaZaManager.SetHostApplication(base.Host);
+			AttributedModelServices.AddExportedValue<ISollaZaManager>(batch, sollaZaManager);
 			AttributedModelServices.AddExportedValue<IHandleDesynchWindow>(batch, base.Host);
 			AttributedModelServices.AddExportedValue<IDesynchHandler>(batch, base.Host);
 			AttributedModelServices.AddExportedValue<IProvideSpeakerMateSettings>(batch, base.Host);
