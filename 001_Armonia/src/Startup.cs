@@ -45,7 +45,7 @@ namespace Armonia
                 // Each failure stage returns its own exit code: 8 for builder setup, 4 for App
                 // construction, 1 for an unhandled error while running.
                 Bootstrapper.ReportException(ex, LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.ApplicationCreationError));
-                return 8;
+                return (int)ApplicationExitCodes.PlatformSetupError;
             }
 
             // Install the macOS window hierarchy handling if we're running on macOS
@@ -71,7 +71,7 @@ namespace Armonia
             catch (Exception ex)
             {
                 Bootstrapper.ReportException(ex, LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.ApplicationCreationError));
-                return 4;
+                return (int)ApplicationExitCodes.ApplicationCreationError;
             }
 
             try
@@ -82,7 +82,7 @@ namespace Armonia
             catch (Exception ex)
             {
                 Bootstrapper.ReportException(ex, LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.UnhandledApplicationException));
-                return 1;
+                return (int)ApplicationExitCodes.UnhandledApplicationException;
             }
         }
 

@@ -13,6 +13,7 @@ using System.Reflection;
 using System.Windows;
 using System.Xml.Linq;
 using Armonia.AutoTest;
+using Armonia.Common;
 using Armonia.Common.Localization;
 using Armonia.Common.Services;
 using Armonia.Common.Settings;
@@ -310,7 +311,7 @@ namespace Armonia.Framework
 			{
 				m_unhandledDispatcherExceptionSignaled = true;
 				ReportException(e.Exception, string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.UnhandledDispatcherExceptionFormat), sender));
-				Shutdown(2, canRestartApp: true);
+				Shutdown((int)ApplicationExitCodes.UnhandledDispatcherException, canRestartApp: true);
 			}
 		}
 
@@ -325,7 +326,7 @@ namespace Armonia.Framework
 			{
 				m_unhandledDispatcherExceptionSignaled = true;
 				ReportException(e.Exception, string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.UnhandledDispatcherExceptionFormat), sender));
-				Shutdown(2, canRestartApp: true);
+				Shutdown((int)ApplicationExitCodes.UnhandledDispatcherException, canRestartApp: true);
 			}
 		}
 
@@ -336,7 +337,7 @@ namespace Armonia.Framework
 		private static void OnCurrentDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
 		{
 			ReportException(e.ExceptionObject as Exception ?? new InvalidOperationException($"Unable to identify the {(e.IsTerminating ? "terminating" : string.Empty)}exception"), string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.UnhandledAppDomainExceptionFormat), sender));
-			Shutdown(6, canRestartApp: true);
+			Shutdown((int)ApplicationExitCodes.UnhandledAppDomainException, canRestartApp: true);
 		}
 
 		/// <summary>
@@ -349,7 +350,7 @@ namespace Armonia.Framework
 			{
 				e.Handled = true;
 				ReportException(e.Exception, string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.UnhandledDragDropExceptionFormat), sender));
-				Shutdown(7, canRestartApp: true);
+				Shutdown((int)ApplicationExitCodes.UnhandledDragDropException, canRestartApp: true);
 			}
 		}
 
@@ -363,7 +364,7 @@ namespace Armonia.Framework
 			{
 				args.Handled = true;
 				ReportException(args.Exception, string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.UnhandledOperationExceptionFormat), sender));
-				Shutdown(5, canRestartApp: true);
+				Shutdown((int)ApplicationExitCodes.UnhandledOperationException, canRestartApp: true);
 			});
 		}
 
