@@ -43,21 +43,20 @@ namespace Armonia.AutoTest.Tests
 
             }
 
-            var needDiscover = true;
+            var allFound = true;
             foreach (var entitiesId in EntitiesIds)
             {
                 var entity = host.AudioSystem.RemoteEntities.FirstOrDefault(x => x.UniqueId.Equals(entitiesId));
                 if (entity != null) { m_remoteEntities.Add(entity); }
                 else
                 {
-                    // Despite its name, false here means a discovery is needed: some id was not
-                    // found.
-                    needDiscover = false;
+                    // False here means a discovery is needed: some id was not found.
+                    allFound = false;
                     m_remoteEntities.Clear();
                     break;
                 }
             }
-            if (needDiscover == false)
+            if (allFound == false)
             {
                 AutoTestLogger.GetInstance().AddLog("Some remote entities not found. Try to discover.", LogMessageType.Verbose);
                 // After a new discovery, every id must resolve, or the list is cleared and the
