@@ -38,17 +38,17 @@ namespace Armonia.AutoTest
 		private void m_host_StartupCompleted(object sender, EventArgs e)
 		{
 			// Boot time is measured from construction of the AutoTester, not from process start.
-			var timeSpan = (DateTime.Now - m_startTime).TotalSeconds;
+			var bootSeconds = (DateTime.Now - m_startTime).TotalSeconds;
 
-			if (timeSpan > m_currentConfiguration.MaxBootTime)
+			if (bootSeconds > m_currentConfiguration.MaxBootTime)
 			{
 				m_bootTimeout = true;
 
-				AutoTestLogger.GetInstance().AddLog($"Startup completed in {timeSpan}! Max boot time: {m_currentConfiguration.MaxBootTime}", LogMessageType.Warning);
+				AutoTestLogger.GetInstance().AddLog($"Startup completed in {bootSeconds}! Max boot time: {m_currentConfiguration.MaxBootTime}", LogMessageType.Warning);
 			}
 			else
 			{
-				AutoTestLogger.GetInstance().AddLog($"Startup completed in {timeSpan}", LogMessageType.Information);
+				AutoTestLogger.GetInstance().AddLog($"Startup completed in {bootSeconds}", LogMessageType.Information);
 			}
 
 			// Tests run off the UI thread because they block with Thread.Sleep for long stretches.
@@ -75,7 +75,7 @@ namespace Armonia.AutoTest
 
 			Thread.Sleep(TimeSpan.FromSeconds(m_currentConfiguration.IdleTime));
 
-			var minRepeat = 0;
+			var passedRepeats = 0;
 
 			// Repeats left after the run ends early on MinimumSuccess never run, so they are not failed.
 			var ranRepeat = m_currentConfiguration.Repeat;
@@ -99,7 +99,7 @@ namespace Armonia.AutoTest
 							continue;
 						}
 
-						var minSuccess = 0;
+						var passedRuns = 0;
 
 						// A test passes once MinimumSuccess runs succeed; e.g. Repeat 5 and
 						// MinimumSuccess 2 stops after the second success.
@@ -131,11 +131,11 @@ namespace Armonia.AutoTest
 
 							if (test.ValidateTest(m_host))
 							{
-								++minSuccess;
+								++passedRuns;
 
 								AutoTestLogger.GetInstance().AddLog($"Test {test.Type} succeded in {test.Duration}!", LogMessageType.Information);
 
-								if (minSuccess >= test.MinimumSuccess)
+								if (passedRuns >= test.MinimumSuccess)
 								{
 									break;
 								}
@@ -146,7 +146,7 @@ namespace Armonia.AutoTest
 							}
 						}
 
-						if (minSuccess >= test.MinimumSuccess)
+						if (passedRuns >= test.MinimumSuccess)
 						{
 							++success;
 						}
@@ -173,9 +173,9 @@ namespace Armonia.AutoTest
 					// early once it is reached.
 					if (fail <= 0)
 					{
-						++minRepeat;
+						++passedRepeats;
 
-						if (minRepeat >= m_currentConfiguration.MinimumSuccess)
+						if (passedRepeats >= m_currentConfiguration.MinimumSuccess)
 						{
 							ranRepeat = i + 1;
 
@@ -198,14 +198,14 @@ namespace Armonia.AutoTest
 					AutoTestLogger.GetInstance().AddLog("Boot time test failed!", LogMessageType.Warning);
 				}
 
-				AutoTestLogger.GetInstance().AddLog($"Total repeat: {m_currentConfiguration.Repeat} - Succeded: {minRepeat} - Failed: {ranRepeat - minRepeat}", LogMessageType.Information);
+				AutoTestLogger.GetInstance().AddLog($"Total repeat: {m_currentConfiguration.Repeat} - Succeded: {passedRepeats} - Failed: {ranRepeat - passedRepeats}", LogMessageType.Information);
 			}
 			catch (Exception ex)
 			{
 				AutoTestLogger.GetInstance().AddLog(ex.GetLogMessage(), LogMessageType.Warning);
 
 				// -1 is always below MinimumSuccess, so an exception always yields exit code 1.
-				minRepeat = -1;
+				passedRepeats = -1;
 			}
 
 			Thread.Sleep(TimeSpan.FromSeconds(3));
@@ -213,7 +213,7 @@ namespace Armonia.AutoTest
 			var exitCode = 0;
 
 			// A slow boot fails the run even when every test passed.
-			if (minRepeat < m_currentConfiguration.MinimumSuccess || m_bootTimeout)
+			if (passedRepeats < m_currentConfiguration.MinimumSuccess || m_bootTimeout)
 			{
 				File.Copy(path, errorPath);
 
