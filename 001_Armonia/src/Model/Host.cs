@@ -656,9 +656,7 @@ namespace Armonia.Model
                 return;
 
             m_pluginsAutomationsExecuted = true;
-            var tmp = OnPluginsAutomationsReady;
-
-            tmp?.Invoke(this, new PluginHostPluginsAutomationsReadyEventArgs());
+            OnPluginsAutomationsReady?.Invoke(this, new PluginHostPluginsAutomationsReadyEventArgs());
         }
 
         public override void SignalStartupCompleted()
@@ -818,8 +816,7 @@ namespace Armonia.Model
                 // most one NIC is marked, and nothing is marked if one already is.
                 foreach (var id in m_danteNetworksIds ?? new List<string>())
                 {
-                    var currentId = id;
-                    var nic = NetworkInterfaceManager.NicDetails.FirstOrDefault(nic => nic.ID == currentId);
+                    var nic = NetworkInterfaceManager.NicDetails.FirstOrDefault(nic => nic.ID == id);
 
                     if (nic is not null)
                     {
