@@ -1372,7 +1372,7 @@ namespace Armonia.Model
             logExitStep("Exit: teardown completed");
             // Auto update, temporary folder cleanup and ArmoniaKiller are run only on a clean exit
             // with code 0.
-            if (exitCode != 0)
+            if (exitCode != (int)ApplicationExitCodes.Success)
                 return;
 
             IAutoUpdater autoUpdater = IoC.Get<IAutoUpdater>();
