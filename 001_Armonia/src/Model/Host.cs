@@ -327,8 +327,8 @@ namespace Armonia.Model
             set
             {
                 m_danteNetworksIds = value;
-                var serializedNetworkInterfaces = JsonConvert.SerializeObject(m_danteNetworksIds);
-                Settings.Data.DanteNetworksIds = serializedNetworkInterfaces;
+                var serializedDanteNetworksIds = JsonConvert.SerializeObject(m_danteNetworksIds);
+                Settings.Data.DanteNetworksIds = serializedDanteNetworksIds;
             }
         }
 
@@ -404,15 +404,14 @@ namespace Armonia.Model
                 m_lastSelectedEqId = string.Empty;
                 StartupPawPath = string.Empty;
                 var presetsDirectories = Enumerable.Empty<string>();
-                // Despite the variable name this is the Presets folder under the plugins
-                // directory; it is added only if it exists. The app-data folder is always created
-                // and added.
-                var pluginsDirectory = Path.Combine(PluginsDirectory, "Presets");
-                if (System.IO.Directory.Exists(pluginsDirectory))
-                    presetsDirectories = presetsDirectories.Append(pluginsDirectory);
-                var pluginsAppDataDirectory = Path.Combine(Info.AppDataDirectory, "Presets");
-                GarsalinSDK.IO.Directory.Ensure(pluginsAppDataDirectory);
-                presetsDirectories = presetsDirectories.Append(pluginsAppDataDirectory);
+                // This is the Presets folder under the plugins directory; it is added only if it
+                // exists. The app-data folder is always created and added.
+                var pluginsPresetsDirectory = Path.Combine(PluginsDirectory, "Presets");
+                if (System.IO.Directory.Exists(pluginsPresetsDirectory))
+                    presetsDirectories = presetsDirectories.Append(pluginsPresetsDirectory);
+                var presetsAppDataDirectory = Path.Combine(Info.AppDataDirectory, "Presets");
+                GarsalinSDK.IO.Directory.Ensure(presetsAppDataDirectory);
+                presetsDirectories = presetsDirectories.Append(presetsAppDataDirectory);
 
                 var appOems = Enumerable.Empty<string>();
                 var appOemDir = Path.Combine(Info.BasePath, "Oem");
@@ -430,9 +429,9 @@ namespace Armonia.Model
                     if (bundle.IsBundled())
                     {
                         bundle = Info.MacOSBundleInfo;
-                        var pluginsBundlePath = Path.Combine(bundle.ResourcesDirectory, "Presets");
-                        if (System.IO.Directory.Exists(pluginsBundlePath))
-                            presetsDirectories = presetsDirectories.Append(pluginsBundlePath);
+                        var presetsBundlePath = Path.Combine(bundle.ResourcesDirectory, "Presets");
+                        if (System.IO.Directory.Exists(presetsBundlePath))
+                            presetsDirectories = presetsDirectories.Append(presetsBundlePath);
                         bundle = Info.MacOSBundleInfo;
                         var oemBundlePath = Path.Combine(bundle.ResourcesDirectory, "Oem");
                         if (System.IO.Directory.Exists(oemBundlePath))
@@ -983,12 +982,12 @@ namespace Armonia.Model
         {
             LogManager.Write(LogMessageType.Error, "Entity {0}: realign failed ({1})", args.Entity, args.Command);
 
-            var func = IoC.Get<ShowMessageBox>();
+            var showMessageBox = IoC.Get<ShowMessageBox>();
             var msg = string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.RealignFailedRetryQuestion), $" {args.Entity.RemoteableName.EditableState} ({args.Entity.Model.Name})");
             var title = LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.RealignFailedExclamation);
             // Only an explicit Yes retries; any other answer leaves Behaviour as the args supplied
             // it.
-            if (func(msg, title, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.Yes) == MessageBoxResult.Yes)
+            if (showMessageBox(msg, title, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.Yes) == MessageBoxResult.Yes)
                 args.Behaviour = RealignFailedBehaviour.Retry;
 
             LogManager.Write(LogMessageType.Error, "Entity {0}: realign {1}", args.Entity, args.Behaviour.ToString().ToLower());
@@ -1475,8 +1474,8 @@ namespace Armonia.Model
                             // The base model is looked up among regular models first and then
                             // among custom model bases; if neither has it, the model counts as its
                             // own base.
-                            if (model is IProvideBaseModelId baseModelId1 
-                                && (AudioSystem.ModelManager.TryGetModel(baseModelId1.BaseModelId, out baseModel) || AudioSystem.ModelManager.TryGetCustomModelBase(baseModelId1.BaseModelId, ref baseModel)))
+                            if (model is IProvideBaseModelId baseModelIdProvider 
+                                && (AudioSystem.ModelManager.TryGetModel(baseModelIdProvider.BaseModelId, out baseModel) || AudioSystem.ModelManager.TryGetCustomModelBase(baseModelIdProvider.BaseModelId, ref baseModel)))
                             {
                                 baseModelId = baseModel.UniqueId;
                                 baseModelName = baseModel.Name;
@@ -1515,7 +1514,7 @@ namespace Armonia.Model
                 {
                     var maxFlowNameLength = 0;
                     var totalFlowNameLength = 0;
-                    var flowsNameUpTo31 = 0;
+                    var flowsNameOver31 = 0;
                     foreach (var aesFlow in m_discoveredAesFlows.Values)
                     {
                         var flowNameBytes = Encoding.UTF8.GetBytes(aesFlow.Name);
@@ -1526,7 +1525,7 @@ namespace Armonia.Model
                         // Lengths are UTF-8 byte counts, not character counts, so a name of 16
                         // two-byte characters counts as 32 and is included here.
                         if (flowNameLength > 31)
-                            flowsNameUpTo31++;
+                            flowsNameOver31++;
                         m_TrackedInfos.AddGenericComposedData("aes67-source", new Dictionary<string, string>
                         {
                             ["id"] = MD5.HashData(flowNameBytes).ToHexString(),
@@ -1544,7 +1543,7 @@ namespace Armonia.Model
                     // 10, 20 and 31 bytes the value is 61 / 3 formatted with "0.#" as "20.3".
                     m_TrackedInfos.AddGenericClientData("aes67-avg-length", ((double)totalFlowNameLength / m_discoveredAesFlows.Count).ToString("0.#", CultureInfo.InvariantCulture));
                     m_TrackedInfos.AddGenericClientData("aes67-sources-count", m_discoveredAesFlows.Count.ToString());
-                    m_TrackedInfos.AddGenericClientData("aes67-sources-over31", flowsNameUpTo31.ToString());
+                    m_TrackedInfos.AddGenericClientData("aes67-sources-over31", flowsNameOver31.ToString());
                 }
             }
         }
@@ -1746,9 +1745,9 @@ namespace Armonia.Model
             // aggregation write lock, does not wait for user input.
             Task.Factory.StartNew(() =>
             {
-                var func = IoC.Get<ShowDesynchWindow>();
+                var showDesynchWindow = IoC.Get<ShowDesynchWindow>();
                 var question = LocalizationManager.GetResource<String>(TextKeysArmoniaCommon.RealignCurrentStateUsingExpectedQuestion);
-                func(wrapper, question);
+                showDesynchWindow(wrapper, question);
             });
         }
 
