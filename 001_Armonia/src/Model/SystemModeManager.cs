@@ -246,11 +246,11 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                         foreach (var param in action.StaticParams)
                         {
                             // Ids are matched as text against the action's static parameters.
-                            var ss = original.SubZones.FirstOrDefault(x => x.SubZoneId.ToString() == param);
+                            var subZone = original.SubZones.FirstOrDefault(x => x.SubZoneId.ToString() == param);
 
-                            if (ss is not null)
+                            if (subZone is not null)
                             {
-                                ss.Gain = 0.0;
+                                subZone.Gain = 0.0;
                             }
                         }
 
@@ -301,9 +301,9 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                         // The last static parameter is the priority slot and the ones before it
                         // are zone ids. For example, ["3","7","2"] clears slot 2 in zones 3 and 7.
                         // int.Parse throws if that last value is not an integer.
-                        var sourcePriority = action.StaticParams.Count - 1;
-                        var priorityNumb = int.Parse(action.StaticParams[sourcePriority]);
-                        var sourceZparams = action.StaticParams.Take(sourcePriority);
+                        var priorityParamIndex = action.StaticParams.Count - 1;
+                        var priorityNumb = int.Parse(action.StaticParams[priorityParamIndex]);
+                        var sourceZparams = action.StaticParams.Take(priorityParamIndex);
 
                         foreach (var param in sourceZparams)
                         {
@@ -322,18 +322,18 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                     case EventHandlerStatus.EventActionStatus.ActionType.DeactivateSubSource:
                         foreach (var param in action.StaticParams)
                         {
-                            var ss = original.Sources.FirstOrDefault(x => x.SourceId.ToString() == param);
+                            var source = original.Sources.FirstOrDefault(x => x.SourceId.ToString() == param);
 
-                            if (ss is not null)
+                            if (source is not null)
                             {
                                 switch (action.Type)
                                 {
                                     case EventHandlerStatus.EventActionStatus.ActionType.ActivateSubSource:
-                                        ss.Gain = 0.0;
+                                        source.Gain = 0.0;
                                         break;
 
                                     case EventHandlerStatus.EventActionStatus.ActionType.DeactivateSubSource:
-                                        ss.Mute = false;
+                                        source.Mute = false;
                                         break;
                                 }
                             }
@@ -549,10 +549,10 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
     /// </summary>
     public bool CanGoDeployed(bool showMessageBox)
     {
-        var icm = IoC.Get<IAudioPluginHost>().AudioSystem;
-        var entities = icm.Entities.ToList();
+        var audioSystem = IoC.Get<IAudioPluginHost>().AudioSystem;
+        var entities = audioSystem.Entities.ToList();
 
-        var found = false;
+        var hasEntitiesToDeploy = false;
         var hasZones = false;
 
         var ethernetManagers = new Dictionary<Type, IEthernetLinkManager>();
@@ -565,12 +565,12 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                 {
                     if (entity is IInstSysDeployableDevice deployable && deployable.ShouldBeDeployed())
                     {
-                        found = true;
+                        hasEntitiesToDeploy = true;
                     }
 
                     // A linked entity must be connected and valid for this system, or the check
                     // fails as offline.
-                    var remoteOnline = icm.RemoteEntities.FirstOrDefault(x => x.IsConnected && x.IsValidForTheCurrentSystem && x.LinkId == remoteable.LinkId);
+                    var remoteOnline = audioSystem.RemoteEntities.FirstOrDefault(x => x.IsConnected && x.IsValidForTheCurrentSystem && x.LinkId == remoteable.LinkId);
 
                     if (remoteOnline is null)
                     {
@@ -589,7 +589,7 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                     RemoteEntity remote = default;
                     Link link = default;
 
-                    if (icm.CommunicationManager.GetRemoteEntity(remoteOnline.UniqueId, ref remote) && icm.CommunicationManager.TryGetEntityLink(remote, ref link))
+                    if (audioSystem.CommunicationManager.GetRemoteEntity(remoteOnline.UniqueId, ref remote) && audioSystem.CommunicationManager.TryGetEntityLink(remote, ref link))
                     {
                         var manager = link.Manager;
                         if (manager is IEthernetLinkManager ethManager)
@@ -603,7 +603,7 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                                 storedMan = ethManager;
                             }
 
-                            if (!icm.CommunicationManager.KnownAddresses.Contains(remote.CommunicationAddress.Address))
+                            if (!audioSystem.CommunicationManager.KnownAddresses.Contains(remote.CommunicationAddress.Address))
                             {
                                 // If this interface doesn't know the address and we don't know the reason, I signal it
                                 if (storedMan != ethManager || !storedMan.IsIPReachable((IPAddress)remote.CommunicationAddress.Address) || !ethernetManagers.Values.All(x => Equals(x.LocalEndPoint.Address, ethManager.LocalEndPoint.Address)))
@@ -785,7 +785,7 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
             return false;
         }
 
-        if (!found)
+        if (!hasEntitiesToDeploy)
         {
             if (showMessageBox)
             {
