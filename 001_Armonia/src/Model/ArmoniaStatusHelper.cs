@@ -418,7 +418,7 @@ namespace Armonia.Model
                                     // is asked to prepare its saved status. With no such plugin,
                                     // the empty-string key finds no status and preparation and
                                     // room checks are skipped.
-                                    ICanLoadTemplate canWritePlugin = PluginManager.ActivePlugins.OfType<AudioSuitePlugin>().FirstOrDefault(x => x is ICanLoadTemplate canWritePluginTmp && canWritePluginTmp is IManageRooms) as ICanLoadTemplate;
+                                    ICanLoadTemplate canWritePlugin = PluginManager.ActivePlugins.OfType<AudioSuitePlugin>().FirstOrDefault(x => x is ICanLoadTemplate && x is IManageRooms) as ICanLoadTemplate;
                                     var status = armoniaStatus.Plugins.GetValueOrDefault(canWritePlugin?.Plugin.Token.Guid.ToString() ?? string.Empty);
                                     if (status != null)
                                     {
@@ -428,7 +428,7 @@ namespace Armonia.Model
                                     // The workspace is shown so its view and designer boxes exist
                                     // in the visual tree before they are measured.
                                     workspace.Show();
-                                    var designerBoxes = VisualTreeHelper.FindChildren<DesignerBox>(((IViewAware)workspace).GetView() as DependencyObject);
+                                    var designerBoxes = VisualTreeHelper.FindChildren<DesignerBox>(workspace.GetView() as DependencyObject);
                                     Dictionary<string, double> controlsWidths = new Dictionary<string, double>();
                                     foreach (DesignerBox designerBox in designerBoxes)
                                     {
@@ -469,7 +469,7 @@ namespace Armonia.Model
                                                 {
                                                     // If a control's position cannot be read, it is
                                                     // measured as if it sat at x = 0.
-                                                    x = designerBox.GetElementPosition(ic as UIElement, new Point(0, 0)).X;
+                                                    x = designerBox.GetElementPosition(ic, new Point(0, 0)).X;
                                                 }
                                                 catch (Exception ex)
                                                 {
