@@ -462,14 +462,14 @@ namespace Armonia.Model
 
                                         foreach (var item in designerBox.Items)
                                         {
-                                            if (item is Control ic)
+                                            if (item is Control control)
                                             {
                                                 double x;
                                                 try
                                                 {
                                                     // If a control's position cannot be read, it is
                                                     // measured as if it sat at x = 0.
-                                                    x = designerBox.GetElementPosition(ic, new Point(0, 0)).X;
+                                                    x = designerBox.GetElementPosition(control, new Point(0, 0)).X;
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -480,7 +480,7 @@ namespace Armonia.Model
                                                 // Width is the right edge of the furthest control
                                                 // plus a 10 margin. A control at x = 40 that is 100
                                                 // wide gives 150.
-                                                controlsWidths[tag] = Math.Max(controlsWidths[tag], ic.ActualWidth + x + 10);
+                                                controlsWidths[tag] = Math.Max(controlsWidths[tag], control.ActualWidth + x + 10);
                                             }
                                         }
                                     }
