@@ -804,8 +804,7 @@ namespace Armonia.Shell
 				m_invalidAccessManagerLogin = false;
 				m_softwareStarted = true;
 
-				var handler = LoginSucceded;
-				handler?.Invoke(this, EventArgs.Empty);
+				LoginSucceded?.Invoke(this, EventArgs.Empty);
 
 				checkUserPermission();
 
@@ -820,8 +819,7 @@ namespace Armonia.Shell
 
 		private void onLogoutSucceeded()
 		{
-			var handler = LogoutSucceded;
-			handler?.Invoke(this, EventArgs.Empty);
+			LogoutSucceded?.Invoke(this, EventArgs.Empty);
 		}
 
 		private void showAbout()
