@@ -440,7 +440,7 @@ namespace Armonia.Shell
 			onLoginSucceeded();
 		}
 
-		private void m_autoUpdater_CheckCompleted(IAutoUpdaterFeedManager obj, GarsalinSDK.AutoUpdate.Event.CheckCompletedEventArgs e)
+		private void m_autoUpdater_CheckCompleted(IAutoUpdaterFeedManager feedManager, GarsalinSDK.AutoUpdate.Event.CheckCompletedEventArgs e)
 		{
 			// A failed check is reported only when the user forced it; background checks fail
 			// silently.
@@ -474,7 +474,7 @@ namespace Armonia.Shell
 			}
 			else
 			{
-				var skippedVersion = obj.GetSkippedVersion();
+				var skippedVersion = feedManager.GetSkippedVersion();
 				// A version the user chose to skip is not offered again.
 				if (skippedVersion != null && skippedVersion == version.Version)
 				{
@@ -484,7 +484,7 @@ namespace Armonia.Shell
 				var result = IoC.Get<ShowAutoUpdateMessageBox>().Invoke(e.VersionsValid);
 				if (result == UI.AutoUpdateBox.AutoUpdateMessageBoxResult.Skip)
 				{
-					obj.SkipVersion(version.Version);
+					feedManager.SkipVersion(version.Version);
 				}
 
 				// Skip and any answer other than Yes both end here without downloading.
@@ -500,7 +500,7 @@ namespace Armonia.Shell
 			m_autoUpdater.DownloadManager.DoDownloadAsync(version);
 		}
 
-		private void m_autoUpdater_DownloadCompleted(IAutoUpdaterDownloadManager obj, GarsalinSDK.AutoUpdate.Event.DownloadCompletedEventArgs e)
+		private void m_autoUpdater_DownloadCompleted(IAutoUpdaterDownloadManager downloadManager, GarsalinSDK.AutoUpdate.Event.DownloadCompletedEventArgs e)
 		{
 			var downloadStatus = IoC.Get<StatusBar.DownloadStatus.ViewModel>();
 
@@ -521,7 +521,7 @@ namespace Armonia.Shell
 			}
 		}
 
-		private void m_autoUpdater_DownloadProgress(IAutoUpdaterDownloadManager obj, GarsalinSDK.AutoUpdate.Event.DownloadProgressEventArgs e)
+		private void m_autoUpdater_DownloadProgress(IAutoUpdaterDownloadManager downloadManager, GarsalinSDK.AutoUpdate.Event.DownloadProgressEventArgs e)
 		{
 			var downloadStatus = IoC.Get<StatusBar.DownloadStatus.ViewModel>();
 			downloadStatus.DownloadPercentage = e.Percentage;
@@ -976,8 +976,8 @@ namespace Armonia.Shell
 				canOverride = CanPasteResult.CannotPasteInvalidTarget;
 			}
 
-			var m1 = statusModel != null ? statusModel.Name : null;
-			var m2 = targetModel != null ? targetModel.Name : null;
+			var statusModelName = statusModel != null ? statusModel.Name : null;
+			var targetModelName = targetModel != null ? targetModel.Name : null;
 
 			switch (canOverride)
 			{
@@ -1021,7 +1021,7 @@ namespace Armonia.Shell
 
 			// Reached for every other result, naming both model names, which may be null when a
 			// model is not found.
-			ShowMessageBox(string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CannotOverrideSettingsFormat), m1, m2),
+			ShowMessageBox(string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CannotOverrideSettingsFormat), statusModelName, targetModelName),
 				LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CannotOverrideSettingsExclamation),
 				MessageBoxButton.OK,
 				MessageBoxImage.Warning);
@@ -1037,11 +1037,11 @@ namespace Armonia.Shell
 		/// </summary>
 		protected override string CreateEntityCopyName(string name, bool beforeAdd = false, bool startFromOne = false)
 		{
-			int num = 0;
+			int matchCount = 0;
 
 			if (startFromOne)
 			{
-				num++;
+				matchCount++;
 			}
 
 			foreach (var entity in m_host.AudioSystem.Entities)
@@ -1053,16 +1053,16 @@ namespace Armonia.Shell
 					// Remoteable entities are matched on their editable name state rather than
 					// Name.
 					if (remEntity.RemoteableName.EditableState.StartsWith(name))
-						num++;
+						matchCount++;
 				}
 				else if (entity.Name.StartsWith(name))
 				{
-					num++;
+					matchCount++;
 				}
 			}
 
 			var format = LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CopiedNameFormat);
-			var value = num;
+			var value = matchCount;
 
 			// startFromOne raises the count by one and lowers the value by one, so only the
 			// thresholds below shift, not the number printed.
@@ -1071,19 +1071,19 @@ namespace Armonia.Shell
 				value--;
 			}
 
-			string str;
+			string copyName;
 
 			if (beforeAdd)
 			{
 				value++;
-				str = num >= 1 ? string.Format(format, name, value) : name;
+				copyName = matchCount >= 1 ? string.Format(format, name, value) : name;
 			}
 			else
 			{
-				str = num > 1 ? string.Format(format, name, value) : name;
+				copyName = matchCount > 1 ? string.Format(format, name, value) : name;
 			}
 
-			return str;
+			return copyName;
 		}
 
 		protected override void OnActivate()
@@ -1355,12 +1355,12 @@ namespace Armonia.Shell
 
 		public override void PasteStatus(string tag, IComponentContainer target)
 		{
-			var msg = ShowMessageBox(LocalizationManager.GetResource<string>(AudioCommonTextKeys.ConfirmOverrideSettings),
+			var answer = ShowMessageBox(LocalizationManager.GetResource<string>(AudioCommonTextKeys.ConfirmOverrideSettings),
 				LocalizationManager.GetResource<string>(AudioCommonTextKeys.OverrideSettingsQuestion),
 				MessageBoxButton.YesNo,
 				MessageBoxImage.Question);
 
-			if (msg == MessageBoxResult.Yes)
+			if (answer == MessageBoxResult.Yes)
 			{
 				try
 				{
@@ -1399,7 +1399,7 @@ namespace Armonia.Shell
 			}
 			else
 			{
-				int x = 0;
+				int listedCount = 0;
 				var summary = new System.Text.StringBuilder();
 
 				foreach (var entity in entitiesList)
@@ -1415,14 +1415,14 @@ namespace Armonia.Shell
 
 					// Checked before appending, so six names are listed and the ellipsis stands
 					// only for a further entry.
-					if (x > MAX_REMOVE_ENTRIES)
+					if (listedCount > MAX_REMOVE_ENTRIES)
 					{
 						summary.AppendLine("...");
 						break;
 					}
 
 					summary.AppendFormat("- {0} ({1}){2}", entity.Name, entity.Model.Name, Environment.NewLine);
-					x++;
+					listedCount++;
 				}
 
 				// The count excludes the skipped wrappers.
