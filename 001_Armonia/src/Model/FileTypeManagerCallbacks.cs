@@ -226,7 +226,7 @@ namespace Armonia.Model
         {
             // The generic importer is used for every project format. The final flag separates
             // project files from templates.
-            var result = AudioSystemImportExportCommon.ImportGenericAudioSystem(path, out AudioSystemStatus o, false);
+            var result = AudioSystemImportExportCommon.ImportGenericAudioSystem(path, out AudioSystemStatus status, false);
 
             if (result)
             {
@@ -237,7 +237,7 @@ namespace Armonia.Model
 
             // data is assigned even when the import fails, so callers must check the result before
             // using it.
-            data = o;
+            data = status;
 
             return result;
         }
@@ -246,23 +246,23 @@ namespace Armonia.Model
         public static bool ImportAudioSystemTemplate(string path, Type dataType, out object data)
         {
             // Importing a template never adds it to the recent file list.
-            var result = AudioSystemImportExportCommon.ImportGenericAudioSystem(path, out AudioSystemStatus o, true);
-            data = o;
+            var result = AudioSystemImportExportCommon.ImportGenericAudioSystem(path, out AudioSystemStatus status, true);
+            data = status;
             return result;
         }
 
         //--------------------------------------------------------------------------------------
         public static bool ImportAudioSystemTemplateV2(string path, Type dataType, out object data)
         {
-            var result = AudioSystemV4Manager.ImportAudioSystem(path, out AudioSystemStatus o, true);
-            data = o;
+            var result = AudioSystemV4Manager.ImportAudioSystem(path, out AudioSystemStatus status, true);
+            data = status;
             return result;
         }
 
         //--------------------------------------------------------------------------------------
         public static bool ImportAudioSystemV4(string path, Type dataType, out object data)
         {
-            var result = AudioSystemV4Manager.ImportAudioSystem(path, out AudioSystemStatus o, false);
+            var result = AudioSystemV4Manager.ImportAudioSystem(path, out AudioSystemStatus status, false);
 
             if (result)
             {
@@ -270,7 +270,7 @@ namespace Armonia.Model
 
                 recentFile.AddPath(path);
             }
-            data = o;
+            data = status;
 
             return result;
         }
