@@ -190,7 +190,7 @@ namespace Armonia.Model
                 AudioSystemImportExportCommon.SaveStatusSaving("Layout data");
 
                 workingFolder = TempManager.GetUniqueTempFolder();
-                string entitiesFolder = System.IO.Path.Combine(workingFolder, "Entities");
+                string entitiesFolder = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.ENTITIES_SUBFOLDER);
 
                 if (System.IO.Directory.Exists(entitiesFolder))
                 {
@@ -199,7 +199,7 @@ namespace Armonia.Model
 
                 System.IO.Directory.CreateDirectory(entitiesFolder);
                 setZeroDateTimeToFolder(entitiesFolder);
-                string remoteEntitiesFolder = System.IO.Path.Combine(workingFolder, "RemoteEntities");
+                string remoteEntitiesFolder = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.REMOTE_ENTITIES_SUBFOLDER);
 
                 if (System.IO.Directory.Exists(remoteEntitiesFolder))
                 {
@@ -208,7 +208,7 @@ namespace Armonia.Model
 
                 System.IO.Directory.CreateDirectory(remoteEntitiesFolder);
                 setZeroDateTimeToFolder(remoteEntitiesFolder);
-                string featuresFolder = System.IO.Path.Combine(workingFolder, "Features");
+                string featuresFolder = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.FEATURES_SUBFOLDER);
 
                 if (System.IO.Directory.Exists(featuresFolder))
                 {
@@ -217,7 +217,7 @@ namespace Armonia.Model
 
                 System.IO.Directory.CreateDirectory(featuresFolder);
                 setZeroDateTimeToFolder(featuresFolder);
-                string pluginsFolder = System.IO.Path.Combine(workingFolder, "Plugins");
+                string pluginsFolder = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.PLUGINS_SUBFOLDER);
 
                 if (System.IO.Directory.Exists(pluginsFolder))
                 {
@@ -226,7 +226,7 @@ namespace Armonia.Model
 
                 System.IO.Directory.CreateDirectory(pluginsFolder);
                 setZeroDateTimeToFolder(pluginsFolder);
-                string layoutFile = System.IO.Path.Combine(workingFolder, "Layout.xml");
+                string layoutFile = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.LAYOUT_FILE);
 
                 if (!AudioSystemImportExportCommon.TryGetArmoniaLayoutData(out string layout))
                 {
@@ -235,7 +235,7 @@ namespace Armonia.Model
 
                 System.IO.File.WriteAllText(layoutFile, layout);
                 setZeroDateTimeToFile(layoutFile);
-                string roomsFile = System.IO.Path.Combine(workingFolder, "Rooms.bin");
+                string roomsFile = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.ROOMS_FILE);
 
                 using (Stream s = System.IO.File.Create(roomsFile))
                 {
@@ -245,7 +245,7 @@ namespace Armonia.Model
 
                 setZeroDateTimeToFile(roomsFile);
                 infoStatus = ArmoniaStatusHelper.GetAudioSystemInfos(isTemplate, data.ForceLocal);
-                string infoFile = System.IO.Path.Combine(workingFolder, "SystemInfos.bin");
+                string infoFile = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.SYSTEM_INFOS_FILE);
 
                 using (Stream s = System.IO.File.Create(infoFile))
                 {
@@ -256,7 +256,7 @@ namespace Armonia.Model
 
                 setZeroDateTimeToFile(infoFile);
 
-                string danteDevicesStatusFile = System.IO.Path.Combine(workingFolder, "DanteDevices.bin");
+                string danteDevicesStatusFile = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.DANTE_DEVICES_FILE);
 
                 if (!DanteApiManager.Instance.ExportUserCreatedToFile(danteDevicesStatusFile))
                 {
@@ -274,7 +274,7 @@ namespace Armonia.Model
                 {
                     AudioSystemImportExportCommon.SaveStatusSaving("Installation Sys.");
 
-                    string isFolder = System.IO.Path.Combine(workingFolder, "4221 settings");
+                    string isFolder = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.INSTALL_SYS_FOLDER);
                     GarsalinSDK.IO.Directory.Ensure(isFolder);
 
                     if (!InstallationSystemHelper.ExportToFolder(isFolder, installConfigurationStatus, allEntities))
@@ -390,7 +390,7 @@ namespace Armonia.Model
                 //3
                 AudioSystemImportExportCommon.SaveStatus(TextKeysArmoniaCommon.ZipData);
                 IShell shell = IoC.Get<IShell>();
-                string previewFile = System.IO.Path.Combine(workingFolder, "preview.png");
+                string previewFile = System.IO.Path.Combine(workingFolder, AudioSystemImportExportCommon.PREVIEW_FILE);
 
                 if (shell.SelectedPane is ISupportPreview customPreview && customPreview.CanTakeAValidScreenshot())
                 {
@@ -532,7 +532,7 @@ namespace Armonia.Model
 
             LogManager.WriteTrace("LoadSystemFromFolder: Loading system infos");
             AudioSystemInfoStatus audioSystemInfoStatus = null;
-            string audioSystemInfoStatusFile = System.IO.Path.Combine(statusFolder, "SystemInfos.bin");
+            string audioSystemInfoStatusFile = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.SYSTEM_INFOS_FILE);
 
             // retro compatibility: In the old armoniaPlus there was an individual binary file in the AS folder.
             // For retrocompatibility we will check if this file still exists
@@ -547,7 +547,7 @@ namespace Armonia.Model
             }
             else
             {
-                string audioSystemNameFile = System.IO.Path.Combine(statusFolder, "SystemName.bin");
+                string audioSystemNameFile = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.SYSTEM_NAME_FILE);
 
                 using Stream stream = File.OpenRead(audioSystemNameFile);
                 audioSystem.Name = Serializer<string>.LoadBinary(stream);
@@ -571,7 +571,7 @@ namespace Armonia.Model
                 {
                     // retro compatibility: In the old armoniaPlus there was an individual binary file in the AS folder.
                     // For retrocompatibility we will check if this file still exists
-                    string systemProjectIdFile = System.IO.Path.Combine(statusFolder, "SystemId.bin");
+                    string systemProjectIdFile = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.SYSTEM_ID_FILE);
                     if (File.Exists(systemProjectIdFile))
                     {
                         using Stream stream = File.OpenRead(systemProjectIdFile);
@@ -596,7 +596,7 @@ namespace Armonia.Model
                 IoC.Get<IAudioSystemManagementService>().SetProjectVersionId(projectVersionId);
                 IoC.Get<IAudioSystemManagementService>().SetIsCloudProject(projectIsCloudProject);
 
-                string featuresFolder = System.IO.Path.Combine(statusFolder, "Features");
+                string featuresFolder = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.FEATURES_SUBFOLDER);
 
                 ForWithProgress(Directory.GetFiles(featuresFolder),
                     TextKeysArmoniaCommon.LoadingElement,
@@ -620,7 +620,7 @@ namespace Armonia.Model
             }
 
             //2.2 Load user created dante devices
-            string danteDevicesStatusFile = System.IO.Path.Combine(statusFolder, "DanteDevices.bin");
+            string danteDevicesStatusFile = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.DANTE_DEVICES_FILE);
 
             if (File.Exists(danteDevicesStatusFile))
             {
@@ -642,7 +642,7 @@ namespace Armonia.Model
 
             //3.1 Add entities
             LogManager.WriteTrace("LoadSystemFromFolder: Loading entities");
-            string entitiesFolder = System.IO.Path.Combine(statusFolder, "Entities");
+            string entitiesFolder = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.ENTITIES_SUBFOLDER);
             ThreadSafeList<AudioSystemStatusEntity> failedEntities = new ThreadSafeList<AudioSystemStatusEntity>();
 
             if (System.IO.Directory.Exists(entitiesFolder))
@@ -755,7 +755,7 @@ namespace Armonia.Model
             {
                 //4.1 Load Remote Entities
                 LogManager.WriteTrace("LoadSystemFromFolder: Loading RemoteEntities");
-                string remoteEntitiesStatusFolder = System.IO.Path.Combine(statusFolder, "RemoteEntities");
+                string remoteEntitiesStatusFolder = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.REMOTE_ENTITIES_SUBFOLDER);
 
                 if (System.IO.Directory.Exists(remoteEntitiesStatusFolder))
                 {
@@ -840,7 +840,7 @@ namespace Armonia.Model
             {
                 //5. 4221 settings
 
-                string isFolder = System.IO.Path.Combine(statusFolder, "4221 settings");
+                string isFolder = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.INSTALL_SYS_FOLDER);
                 InstallationSystemHelper.ImportProjectInfoFromFolder(isFolder);
 
                 if (IoC.Get<IProvideProjectMode>().ProjectMode == ProjectMode.Designing)
@@ -867,7 +867,7 @@ namespace Armonia.Model
             }
 
             //7. Plugins
-            string pluginsFolder = System.IO.Path.Combine(statusFolder, "Plugins");
+            string pluginsFolder = System.IO.Path.Combine(statusFolder, AudioSystemImportExportCommon.PLUGINS_SUBFOLDER);
 
             if (System.IO.Directory.Exists(pluginsFolder))
             {
