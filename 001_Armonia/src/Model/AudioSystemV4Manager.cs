@@ -143,7 +143,7 @@ namespace Armonia.Model
 				archiveFolderPath = GarsalinSDK.IO.TempManager.GetUniqueTempFolder();
 
 				//entities
-				var entities = Path.Combine(archiveFolderPath, "Entities");
+				var entities = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.ENTITIES_SUBFOLDER);
 				// Each record folder starts empty, so only the current status ends up in the
 				// archive and every folder exists even with no records. Import lists all four
 				// folders and throws if one is missing.
@@ -152,19 +152,19 @@ namespace Armonia.Model
 				Directory.CreateDirectory(entities);
 
 				//remote entities
-				var remoteEntities = Path.Combine(archiveFolderPath, "RemoteEntities");
+				var remoteEntities = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.REMOTE_ENTITIES_SUBFOLDER);
 				if (Directory.Exists(remoteEntities))
 					Directory.Delete(remoteEntities, true);
 				Directory.CreateDirectory(remoteEntities);
 
 				//features
-				var features = Path.Combine(archiveFolderPath, "Features");
+				var features = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.FEATURES_SUBFOLDER);
 				if (Directory.Exists(features))
 					Directory.Delete(features, true);
 				Directory.CreateDirectory(features);
 
 				//plugin
-				var plugins = Path.Combine(archiveFolderPath, "Plugins");
+				var plugins = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.PLUGINS_SUBFOLDER);
 				if (Directory.Exists(plugins))
 					Directory.Delete(plugins, true);
 				Directory.CreateDirectory(plugins);
@@ -178,7 +178,7 @@ namespace Armonia.Model
 				//dante
 				if (!string.IsNullOrEmpty(status.DanteManagerData))
 				{
-					File.WriteAllText(Path.Combine(archiveFolderPath, "DanteDevices.bin"), status.DanteManagerData);
+					File.WriteAllText(Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.DANTE_DEVICES_FILE), status.DanteManagerData);
 				}
 
 				//inst sys
@@ -187,7 +187,7 @@ namespace Armonia.Model
 				{
 					// The folder name must match the one import checks for. Import only sets
 					// InstSysDataPath when this folder exists.
-					var instSysArchivePath = Path.Combine(archiveFolderPath, "4221 settings");
+					var instSysArchivePath = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.INSTALL_SYS_FOLDER);
 					GarsalinSDK.IO.Directory.Ensure(instSysArchivePath);
 					// A failed copy aborts the export, so no archive is written without the
 					// installed system settings.
@@ -232,7 +232,7 @@ namespace Armonia.Model
 
 				//VALIDATE THE SCREENSHOT
 				IShell shell = IoC.Get<IShell>();
-				var screenShot = Path.Combine(archiveFolderPath, "preview.png");
+				var screenShot = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.PREVIEW_FILE);
 				if (shell.SelectedPane is ISupportPreview supportP && supportP.CanTakeAValidScreenshot())
 				{
 					AudioSystemV2Manager.TakeApplicationScreenshot(screenShot);
@@ -321,30 +321,30 @@ namespace Armonia.Model
 				var status = new ArmoniaStatus(systemInfo);
 
 				//LAYOUT
-				var layoutFilePath = Path.Combine(archiveFolderPath, "Layout.xml");
+				var layoutFilePath = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.LAYOUT_FILE);
 				if (File.Exists(layoutFilePath))
 				{
 					status.LayoutData = File.ReadAllText(layoutFilePath);
 				}
 
 				//dante
-				var danteFile = Path.Combine(archiveFolderPath, "DanteDevices.bin");
+				var danteFile = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.DANTE_DEVICES_FILE);
 				if (File.Exists(danteFile))
 				{
 					status.DanteManagerData = File.ReadAllText(danteFile);
 				}
 
 				//inst sys
-				var instSysPath = Path.Combine(archiveFolderPath, "4221 settings");
+				var instSysPath = Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.INSTALL_SYS_FOLDER);
 				if (System.IO.Directory.Exists(instSysPath))
 					status.InstSysDataPath = instSysPath;
 
 				// All four folders are read in parallel. Directory.GetFiles throws if a folder is
 				// missing, and the catch turns that into a failed import.
-				var entityStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, "Entities")).SelectAsync(getEntityStatusAsync);
-				var remoteEntityStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, "RemoteEntities")).SelectAsync(getRemoteEntityStatusAsync);
-				var featureStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, "Features")).SelectAsync(getBlockStatusAsync);
-				var pluginStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, "Plugins")).SelectAsync(getBlockStatusAsync);
+				var entityStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.ENTITIES_SUBFOLDER)).SelectAsync(getEntityStatusAsync);
+				var remoteEntityStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.REMOTE_ENTITIES_SUBFOLDER)).SelectAsync(getRemoteEntityStatusAsync);
+				var featureStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.FEATURES_SUBFOLDER)).SelectAsync(getBlockStatusAsync);
+				var pluginStatusTask = System.IO.Directory.GetFiles(Path.Combine(archiveFolderPath, AudioSystemImportExportCommon.PLUGINS_SUBFOLDER)).SelectAsync(getBlockStatusAsync);
 
 				//Entities
 				foreach (var (entityId, entityStatus) in entityStatusTask.Result)
