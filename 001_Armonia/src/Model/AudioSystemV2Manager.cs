@@ -825,9 +825,9 @@ namespace Armonia.Model
                         audioSystem.RestoreZone(zone, speakerHandleUniqueId);
                     }
 
-                    if (subZonesMapping.TryGetValue(id, out List<Pair<string, string>> pair))
+                    if (subZonesMapping.TryGetValue(id, out List<Pair<string, string>> subZones))
                     {
-                        audioSystem.RestoreSubZones(zone, pair);
+                        audioSystem.RestoreSubZones(zone, subZones);
                     }
                 });
 
