@@ -884,68 +884,6 @@ namespace Armonia.Shell
 			}
 		}
 
-		private bool CanOpenProjectProperties()
-		{
-			// Project properties are unavailable while user interaction is locked.
-			return !LockUserInteraction;
-		}
-
-		private bool CanViewHostAndChassisViews()
-		{
-			return !LockUserInteraction;
-		}
-
-		private void DoSaveProject()
-		{
-			// Saves over the current project path or cloud entry without asking for a new
-			// location.
-			ManagementService.SaveAudioSystemStatusOverCurrentAsync();
-		}
-
-		private void DoSaveProjectAs()
-		{
-			ShowSavingProjectWindow();
-		}
-
-		private void DoSaveTemplateAs()
-		{
-			ManagementService.SaveAudioSystemStatusAsTemplateAsync();
-		}
-
-		private void ShowProjectVersions()
-		{
-			ShowProjectVersionsWindow();
-		}
-
-		private void ShowProjectVersionsAndBrowse()
-		{
-			// true opens the versions window in browse mode; the other callers open it in the
-			// default mode.
-			ShowProjectVersionsWindow(true);
-		}
-
-		private void ShowProjectVersionsAndSave()
-		{
-			ShowProjectVersionsWindow();
-		}
-
-		private void ShowSaveToCloudWindow()
-		{
-			// true shows the save window targeting the cloud.
-			ShowSavingProjectWindow(true);
-		}
-
-		private bool canMoveToCloud()
-		{
-			// Moving to the cloud is blocked while user interaction is locked.
-			return !LockUserInteraction;
-		}
-
-		private bool canOpenProjectProperties()
-		{
-			return !LockUserInteraction;
-		}
-
 		#endregion
 
 		#region Protected Methods
