@@ -440,7 +440,7 @@ namespace Armonia.Shell
 			onLoginSucceeded();
 		}
 
-		private void m_autoUpdater_CheckCompleted(IAutoUpdaterFeedManager obj, GarsalinSDK.AutoUpdate.Event.CheckCompletedEventArgs e)
+		private void m_autoUpdater_CheckCompleted(IAutoUpdaterFeedManager feedManager, GarsalinSDK.AutoUpdate.Event.CheckCompletedEventArgs e)
 		{
 			// A failed check is reported only when the user forced it; background checks fail
 			// silently.
@@ -474,7 +474,7 @@ namespace Armonia.Shell
 			}
 			else
 			{
-				var skippedVersion = obj.GetSkippedVersion();
+				var skippedVersion = feedManager.GetSkippedVersion();
 				// A version the user chose to skip is not offered again.
 				if (skippedVersion != null && skippedVersion == version.Version)
 				{
@@ -484,7 +484,7 @@ namespace Armonia.Shell
 				var result = IoC.Get<ShowAutoUpdateMessageBox>().Invoke(e.VersionsValid);
 				if (result == UI.AutoUpdateBox.AutoUpdateMessageBoxResult.Skip)
 				{
-					obj.SkipVersion(version.Version);
+					feedManager.SkipVersion(version.Version);
 				}
 
 				// Skip and any answer other than Yes both end here without downloading.
@@ -500,7 +500,7 @@ namespace Armonia.Shell
 			m_autoUpdater.DownloadManager.DoDownloadAsync(version);
 		}
 
-		private void m_autoUpdater_DownloadCompleted(IAutoUpdaterDownloadManager obj, GarsalinSDK.AutoUpdate.Event.DownloadCompletedEventArgs e)
+		private void m_autoUpdater_DownloadCompleted(IAutoUpdaterDownloadManager downloadManager, GarsalinSDK.AutoUpdate.Event.DownloadCompletedEventArgs e)
 		{
 			var downloadStatus = IoC.Get<StatusBar.DownloadStatus.ViewModel>();
 
@@ -521,7 +521,7 @@ namespace Armonia.Shell
 			}
 		}
 
-		private void m_autoUpdater_DownloadProgress(IAutoUpdaterDownloadManager obj, GarsalinSDK.AutoUpdate.Event.DownloadProgressEventArgs e)
+		private void m_autoUpdater_DownloadProgress(IAutoUpdaterDownloadManager downloadManager, GarsalinSDK.AutoUpdate.Event.DownloadProgressEventArgs e)
 		{
 			var downloadStatus = IoC.Get<StatusBar.DownloadStatus.ViewModel>();
 			downloadStatus.DownloadPercentage = e.Percentage;
@@ -804,8 +804,7 @@ namespace Armonia.Shell
 				m_invalidAccessManagerLogin = false;
 				m_softwareStarted = true;
 
-				var handler = LoginSucceded;
-				handler?.Invoke(this, EventArgs.Empty);
+				LoginSucceded?.Invoke(this, EventArgs.Empty);
 
 				checkUserPermission();
 
@@ -820,8 +819,7 @@ namespace Armonia.Shell
 
 		private void onLogoutSucceeded()
 		{
-			var handler = LogoutSucceded;
-			handler?.Invoke(this, EventArgs.Empty);
+			LogoutSucceded?.Invoke(this, EventArgs.Empty);
 		}
 
 		private void showAbout()
@@ -886,68 +884,6 @@ namespace Armonia.Shell
 			}
 		}
 
-		private bool CanOpenProjectProperties()
-		{
-			// Project properties are unavailable while user interaction is locked.
-			return !LockUserInteraction;
-		}
-
-		private bool CanViewHostAndChassisViews()
-		{
-			return !LockUserInteraction;
-		}
-
-		private void DoSaveProject()
-		{
-			// Saves over the current project path or cloud entry without asking for a new
-			// location.
-			ManagementService.SaveAudioSystemStatusOverCurrentAsync();
-		}
-
-		private void DoSaveProjectAs()
-		{
-			ShowSavingProjectWindow();
-		}
-
-		private void DoSaveTemplateAs()
-		{
-			ManagementService.SaveAudioSystemStatusAsTemplateAsync();
-		}
-
-		private void ShowProjectVersions()
-		{
-			ShowProjectVersionsWindow();
-		}
-
-		private void ShowProjectVersionsAndBrowse()
-		{
-			// true opens the versions window in browse mode; the other callers open it in the
-			// default mode.
-			ShowProjectVersionsWindow(true);
-		}
-
-		private void ShowProjectVersionsAndSave()
-		{
-			ShowProjectVersionsWindow();
-		}
-
-		private void ShowSaveToCloudWindow()
-		{
-			// true shows the save window targeting the cloud.
-			ShowSavingProjectWindow(true);
-		}
-
-		private bool canMoveToCloud()
-		{
-			// Moving to the cloud is blocked while user interaction is locked.
-			return !LockUserInteraction;
-		}
-
-		private bool canOpenProjectProperties()
-		{
-			return !LockUserInteraction;
-		}
-
 		#endregion
 
 		#region Protected Methods
@@ -978,8 +914,8 @@ namespace Armonia.Shell
 				canOverride = CanPasteResult.CannotPasteInvalidTarget;
 			}
 
-			var m1 = statusModel != null ? statusModel.Name : null;
-			var m2 = targetModel != null ? targetModel.Name : null;
+			var statusModelName = statusModel != null ? statusModel.Name : null;
+			var targetModelName = targetModel != null ? targetModel.Name : null;
 
 			switch (canOverride)
 			{
@@ -1023,7 +959,7 @@ namespace Armonia.Shell
 
 			// Reached for every other result, naming both model names, which may be null when a
 			// model is not found.
-			ShowMessageBox(string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CannotOverrideSettingsFormat), m1, m2),
+			ShowMessageBox(string.Format(LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CannotOverrideSettingsFormat), statusModelName, targetModelName),
 				LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CannotOverrideSettingsExclamation),
 				MessageBoxButton.OK,
 				MessageBoxImage.Warning);
@@ -1039,11 +975,11 @@ namespace Armonia.Shell
 		/// </summary>
 		protected override string CreateEntityCopyName(string name, bool beforeAdd = false, bool startFromOne = false)
 		{
-			int num = 0;
+			int matchCount = 0;
 
 			if (startFromOne)
 			{
-				num++;
+				matchCount++;
 			}
 
 			foreach (var entity in m_host.AudioSystem.Entities)
@@ -1055,16 +991,16 @@ namespace Armonia.Shell
 					// Remoteable entities are matched on their editable name state rather than
 					// Name.
 					if (remEntity.RemoteableName.EditableState.StartsWith(name))
-						num++;
+						matchCount++;
 				}
 				else if (entity.Name.StartsWith(name))
 				{
-					num++;
+					matchCount++;
 				}
 			}
 
 			var format = LocalizationManager.GetResource<string>(TextKeysArmoniaCommon.CopiedNameFormat);
-			var value = num;
+			var value = matchCount;
 
 			// startFromOne raises the count by one and lowers the value by one, so only the
 			// thresholds below shift, not the number printed.
@@ -1073,19 +1009,19 @@ namespace Armonia.Shell
 				value--;
 			}
 
-			string str;
+			string copyName;
 
 			if (beforeAdd)
 			{
 				value++;
-				str = num >= 1 ? string.Format(format, name, value) : name;
+				copyName = matchCount >= 1 ? string.Format(format, name, value) : name;
 			}
 			else
 			{
-				str = num > 1 ? string.Format(format, name, value) : name;
+				copyName = matchCount > 1 ? string.Format(format, name, value) : name;
 			}
 
-			return str;
+			return copyName;
 		}
 
 		protected override void OnActivate()
@@ -1357,12 +1293,12 @@ namespace Armonia.Shell
 
 		public override void PasteStatus(string tag, IComponentContainer target)
 		{
-			var msg = ShowMessageBox(LocalizationManager.GetResource<string>(AudioCommonTextKeys.ConfirmOverrideSettings),
+			var answer = ShowMessageBox(LocalizationManager.GetResource<string>(AudioCommonTextKeys.ConfirmOverrideSettings),
 				LocalizationManager.GetResource<string>(AudioCommonTextKeys.OverrideSettingsQuestion),
 				MessageBoxButton.YesNo,
 				MessageBoxImage.Question);
 
-			if (msg == MessageBoxResult.Yes)
+			if (answer == MessageBoxResult.Yes)
 			{
 				try
 				{
@@ -1401,7 +1337,7 @@ namespace Armonia.Shell
 			}
 			else
 			{
-				int x = 0;
+				int listedCount = 0;
 				var summary = new System.Text.StringBuilder();
 
 				foreach (var entity in entitiesList)
@@ -1417,14 +1353,14 @@ namespace Armonia.Shell
 
 					// Checked before appending, so six names are listed and the ellipsis stands
 					// only for a further entry.
-					if (x > MAX_REMOVE_ENTRIES)
+					if (listedCount > MAX_REMOVE_ENTRIES)
 					{
 						summary.AppendLine("...");
 						break;
 					}
 
 					summary.AppendFormat("- {0} ({1}){2}", entity.Name, entity.Model.Name, Environment.NewLine);
-					x++;
+					listedCount++;
 				}
 
 				// The count excludes the skipped wrappers.
