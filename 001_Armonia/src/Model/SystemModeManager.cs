@@ -606,7 +606,7 @@ public class SystemModeManager : PropertyChangedBase, IProvideSystemMode, IProvi
                             if (!audioSystem.CommunicationManager.KnownAddresses.Contains(remote.CommunicationAddress.Address))
                             {
                                 // If this interface doesn't know the address and we don't know the reason, I signal it
-                                if (storedMan != ethManager || !storedMan.IsIPReachable(remote.CommunicationAddress.Address) || !ethernetManagers.Values.All(x => Equals(x.LocalEndPoint.Address, ethManager.LocalEndPoint.Address)))
+                                if (storedMan != ethManager || !storedMan.IsIPReachable((IPAddress)remote.CommunicationAddress.Address) || !ethernetManagers.Values.All(x => Equals(x.LocalEndPoint.Address, ethManager.LocalEndPoint.Address)))
                                 {
                                     if (showMessageBox)
                                     {
