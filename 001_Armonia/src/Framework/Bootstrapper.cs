@@ -113,7 +113,7 @@ namespace Armonia.Framework
 		/// True only once AfterConfigure has run. Before that IoC cannot be used, so the static
 		/// helpers fall back to plain platform dialogs.
 		/// </summary>
-		public static bool IsReady => m_bootstrapper != null;
+		public static bool IsReady => (object)m_bootstrapper != null;
 
 		/// <summary>
 		/// Logs first, so the error is recorded even if collecting diagnostics or showing the box
