@@ -428,7 +428,7 @@ namespace Armonia.Model
                                     // The workspace is shown so its view and designer boxes exist
                                     // in the visual tree before they are measured.
                                     workspace.Show();
-                                    var designerBoxes = VisualTreeHelper.FindChildren<DesignerBox>(workspace.GetView() as DependencyObject);
+                                    var designerBoxes = VisualTreeHelper.FindChildren<DesignerBox>(((IViewAware)workspace).GetView() as DependencyObject);
                                     Dictionary<string, double> controlsWidths = new Dictionary<string, double>();
                                     foreach (DesignerBox designerBox in designerBoxes)
                                     {
