@@ -184,10 +184,10 @@ namespace Armonia.Framework
             ShowWindowFromViewModel(loginBox, null, null, true);
         }
 
-        public ProjectVersionsBoxReturn ShowProjectVersionsBox(bool newVersion = false)
+        public ProjectVersionsBoxReturn ShowProjectVersionsBox(bool browse = false)
         {
             var projVerBox = IoC.Get<CreateProjectVersionsBox>()();
-            projVerBox.SetStart(newVersion);
+            projVerBox.SetStart(browse);
             ShowWindowFromViewModel(projVerBox, null, null, true);
             return projVerBox.Result;
         }

@@ -31,10 +31,10 @@ namespace Armonia.UI
         void ShowAccessManagerLoginBox();
 
         /// <summary>
-        /// Shows the versions of the current cloud project; with <paramref name="newVersion"/> true,
+        /// Shows the versions of the current cloud project; with <paramref name="browse"/> true,
         /// browses the project's auto-saves instead.
         /// </summary>
-        ProjectVersionsBoxReturn ShowProjectVersionsBox(bool newVersion = false);
+        ProjectVersionsBoxReturn ShowProjectVersionsBox(bool browse = false);
 
         /// <summary>Shows the box that saves the current project.</summary>
         SavingProjectBoxReturn ShowSavingProjectBox(bool isMoveToCloud, bool async = true);
