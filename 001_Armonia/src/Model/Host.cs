@@ -592,19 +592,19 @@ namespace Armonia.Model
             // The install id is kept encrypted in the app data folder. It is reused across runs
             // and regenerated only when the file is missing, cannot be decrypted or holds blank
             // text.
-            var pathKeys = Path.Combine(Info.AppDataDirectory, "install_id");
-            string idKey = null;
+            var installIdPath = Path.Combine(Info.AppDataDirectory, "install_id");
+            string installId = null;
             byte[] decrypted;
-            if (File.Exists(pathKeys) && Cypher.Decrypt(pathKeys, out decrypted))
-                idKey = Encoding.UTF8.GetString(decrypted);
+            if (File.Exists(installIdPath) && Cypher.Decrypt(installIdPath, out decrypted))
+                installId = Encoding.UTF8.GetString(decrypted);
 
-            if (string.IsNullOrWhiteSpace(idKey))
+            if (string.IsNullOrWhiteSpace(installId))
             {
-                idKey = Guid.NewGuid().ToString();
-                Cypher.Encrypt(Encoding.UTF8.GetBytes(idKey), pathKeys);
+                installId = Guid.NewGuid().ToString();
+                Cypher.Encrypt(Encoding.UTF8.GetBytes(installId), installIdPath);
             }
 
-            m_TrackedInfos = new TrackedInformations(idKey, Info.Version, Info.BuildType.ToString(),
+            m_TrackedInfos = new TrackedInformations(installId, Info.Version, Info.BuildType.ToString(),
                                                      EnvironmentInfo.GetProcessorsInfo(),
                                                      EnvironmentInfo.GetMemoryInfo(),
                                                      new ScreenInfo(System.Windows.SystemParameters.PrimaryScreenWidth, System.Windows.SystemParameters.PrimaryScreenHeight));
