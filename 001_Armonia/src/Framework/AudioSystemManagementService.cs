@@ -944,17 +944,17 @@ namespace Armonia.Framework
                 else
                 {
                     LogManager.Write(LogMessageType.Error, "Unsuccessfully loaded audio system file ({0})", path);
-
-                    AudioSystemLoadFailed?.Invoke(this, EventArgs.Empty);
-
-                    showLoadFailedMsgBox(path);
                 }
             }
             catch (Exception e)
             {
                 loaded = false;
                 LogManager.WriteError(e.GetLogMessage($"Could not load audio system file ({path})"));
+            }
 
+            // An unsuccessful import and one that throws both count as a failed load.
+            if (!loaded)
+            {
                 AudioSystemLoadFailed?.Invoke(this, EventArgs.Empty);
 
                 showLoadFailedMsgBox(path);
